@@ -3611,7 +3611,7 @@ namespace VelleRen
             {
                 Org = Org.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
             }
-            using (Aspose.Email.Outlook.MapiCalendar calendar = new Aspose.Email.Outlook.MapiCalendar("", "", "", DateTime.Now, DateTime.Now, Org, recp))
+            using (Aspose.Email.Outlook.MapiCalendar calendar = new Aspose.Email.Outlook.MapiCalendar("", "", "", new DateTime(), new DateTime(), Org, recp))
             {
                 try
                 {
@@ -3730,7 +3730,7 @@ namespace VelleRen
             {
                 Org = Org.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
             }
-            Aspose.Email.Outlook.MapiCalendar calendar = new Aspose.Email.Outlook.MapiCalendar("", "", "", DateTime.Now, DateTime.Now, Org, recp);
+            Aspose.Email.Outlook.MapiCalendar calendar = new Aspose.Email.Outlook.MapiCalendar("", "", "", new DateTime(), new DateTime(), Org, recp);
 
 
             try

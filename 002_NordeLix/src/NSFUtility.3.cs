@@ -592,12 +592,24 @@ namespace NordeLix
             {
             }
 
-            // The three name fields share one try block, so if Title is missing, ShortName and
-            // FullName are skipped as well.
             try
             {
                 mapiContact.NameInfo.DisplayNamePrefix = Mail.GetFirstItem("Title").Text;
+            }
+            catch
+            {
+            }
+
+            try
+            {
                 mapiContact.NameInfo.Nickname = Mail.GetFirstItem("ShortName").Text;
+            }
+            catch
+            {
+            }
+
+            try
+            {
                 mapiContact.NameInfo.DisplayName = Mail.GetFirstItem("FullName").Text;
             }
             catch

@@ -77,20 +77,20 @@ namespace NordeLix
             // reminder. Any other value, empty included, becomes a plain appointment. Only
             // meetings get the organizer and recipients.
             if (apptType=="1"){
-                CalendarObj = new MapiCalendar("", "", "Anniversary", DateTime.Now, DateTime.Now);
+                CalendarObj = new MapiCalendar("", "", "Anniversary", new DateTime(), new DateTime());
             }   
             else if (apptType == "2"){
-                CalendarObj = new MapiCalendar("", "", "All Day Event", DateTime.Now, DateTime.Now);
+                CalendarObj = new MapiCalendar("", "", "All Day Event", new DateTime(), new DateTime());
                 CalendarObj.IsAllDay = true;
             }   
             else if (apptType == "3"){
-                CalendarObj = new MapiCalendar("", "", "Meeting", DateTime.Now, DateTime.Now, Organizer, Recipients);
+                CalendarObj = new MapiCalendar("", "", "Meeting", new DateTime(), new DateTime(), Organizer, Recipients);
             }   
             else if (apptType == "4"){
-                CalendarObj = new MapiCalendar("", "", "Reminder", DateTime.Now, DateTime.Now);
+                CalendarObj = new MapiCalendar("", "", "Reminder", new DateTime(), new DateTime());
             }
             else{
-                    CalendarObj = new MapiCalendar("", "", "Appointment", DateTime.Now, DateTime.Now);
+                    CalendarObj = new MapiCalendar("", "", "Appointment", new DateTime(), new DateTime());
             }
 
 

@@ -67,25 +67,25 @@ namespace NordeLix
             string app = DisplayString(Mail.GetItemValue("AppointmentType"));
             if (app == "1")
             {
-                appt = new MapiCalendar("", "", "Anniversary", DateTime.Now, DateTime.Now);
+                appt = new MapiCalendar("", "", "Anniversary", new DateTime(), new DateTime());
             }
             else if (app == "2")
             {
-                appt = new MapiCalendar("", "", "All Day Event", DateTime.Now, DateTime.Now);
+                appt = new MapiCalendar("", "", "All Day Event", new DateTime(), new DateTime());
                 appt.IsAllDay = true;
             }
             else if (app == "3")
             {            
-                appt = new MapiCalendar("", "", "Meeting", DateTime.Now, DateTime.Now,sendermail,Collect);
+                appt = new MapiCalendar("", "", "Meeting", new DateTime(), new DateTime(),sendermail,Collect);
 
             }
             else if (app == "4")
             {
-                appt = new MapiCalendar("", "", "Reminder", DateTime.Now, DateTime.Now);
+                appt = new MapiCalendar("", "", "Reminder", new DateTime(), new DateTime());
             }
             else
             {
-                appt = new MapiCalendar("", "", "Appointment", DateTime.Now, DateTime.Now);
+                appt = new MapiCalendar("", "", "Appointment", new DateTime(), new DateTime());
             }
 
             bool result=false;

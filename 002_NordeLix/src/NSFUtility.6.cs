@@ -186,20 +186,5 @@ namespace NordeLix
             }
             return SendMailTask;
         }
-
-        private static string TempAttachmentPath(string name)
-        {
-            string tempDir = System.IO.Path.GetFullPath(System.IO.Path.GetTempPath());
-            // GetFileName drops any directory parts of the attachment name, and a null name
-            // becomes an empty name.
-            string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(tempDir, System.IO.Path.GetFileName(name ?? "")));
-            // The path must lie strictly inside the temp folder; an empty name resolves to the
-            // folder itself and is rejected.
-            if (path.Length <= tempDir.Length || !path.StartsWith(tempDir, StringComparison.OrdinalIgnoreCase))
-            {
-                throw new ArgumentException("Invalid attachment name: " + name);
-            }
-            return path;
-        }
     }
 }
