@@ -80,7 +80,7 @@ namespace VelleRen
         }
 
 
-        public static string DisplayString(object obj)
+        public string DisplayString(object obj)
         {
             if (obj == null) { return "null"; }
             Type objType = obj.GetType();
@@ -90,7 +90,7 @@ namespace VelleRen
             return arr[0].ToString();
         }
 
-        public static string DisplayStringByIndex(object o, int i)
+        public string DisplayStringByIndex(object o, int i)
         {
             if (o == null) { return "null"; }
             Type objType = o.GetType();

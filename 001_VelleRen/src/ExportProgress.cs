@@ -84,7 +84,7 @@ namespace VelleRen
         bool CreateLogs;
         string NammingConvention;
         Hashtable CalendarIdTable = new Hashtable();
-        char[] ic = new char[16] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~', '?', '#' };
+        internal static char[] ic = new char[16] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~', '?', '#' };
         char[] c = new char[13] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
         char[] nsf = new char[7] { '.', 'n', 's', 'f', 'N', 'S', 'F' };
         string Option;
@@ -3971,7 +3971,7 @@ namespace VelleRen
         /// <param name="file">Full path to the file</param>
         /// <param name="ext">The extension if it differs from the
         /// extension of the file name.</param>
-        private string AppendFileNumberIfExists(string @file, string ext)
+        internal static string AppendFileNumberIfExists(string @file, string ext)
         {
             string path = Path.GetDirectoryName(file);
             string fileOnly = Path.GetFileNameWithoutExtension(file);
@@ -4059,7 +4059,7 @@ namespace VelleRen
         }
 
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
-        public static string DisplayString(object o)
+        public string DisplayString(object o)
         {
             if (o == null) return "null";
             Type t = o.GetType();
@@ -4067,7 +4067,7 @@ namespace VelleRen
         }
 
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
-        public static string DisplayStringByIndex(object o, int i)
+        public string DisplayStringByIndex(object o, int i)
         {
             if (o == null) return "null";
             Type t = o.GetType();

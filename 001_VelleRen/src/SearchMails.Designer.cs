@@ -151,10 +151,6 @@ namespace VelleRen
             // 
             this.imageListTree.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListTree.ImageStream")));
             this.imageListTree.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageListTree.Images.SetKeyName(0, "desktop.png");
-            this.imageListTree.Images.SetKeyName(1, "folder_open.png");
-            this.imageListTree.Images.SetKeyName(2, "folder_close.PNG");
-            this.imageListTree.Images.SetKeyName(3, "nsf-icon.png");
             // 
             // checkBoxSelectAll
             // 
@@ -485,10 +481,6 @@ namespace VelleRen
             // 
             this.imageListMail.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListMail.ImageStream")));
             this.imageListMail.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageListMail.Images.SetKeyName(0, "Read.png");
-            this.imageListMail.Images.SetKeyName(1, "Read_Attachment.png");
-            this.imageListMail.Images.SetKeyName(2, "Unread.png");
-            this.imageListMail.Images.SetKeyName(3, "Unread_Attachment.png");
             // 
             // SearchMails
             // 

@@ -96,6 +96,19 @@ namespace VelleRen
             }
         }
 
+        /// <summary>
+        /// The folder tree of the databases, built as this dialog builds its own, for the other windows.
+        /// </summary>
+        internal static TreeNode[] BuildFolderTree(List<string> nsfpaths)
+        {
+            using (SearchMails search = new SearchMails(nsfpaths))
+            {
+                TreeNode[] nodes = search.treeViewSearch.Nodes.Cast<TreeNode>().ToArray();
+                search.treeViewSearch.Nodes.Clear();
+                return nodes;
+            }
+        }
+
         private void SearchMails_Load(object sender, EventArgs e)
         {
 
@@ -675,6 +688,14 @@ namespace VelleRen
             // result, even when filling in the sub-items fails. This keeps list positions and
             // result indexes aligned. Call it only for an item that is then added to mailList.
             searchResultList.Add(mail);
+            return BuildRow(mail);
+        }
+
+        /// <summary>
+        /// The list row of a message: its read and attachment icon, then FROM, TO, SUBJECT and DATE/TIME.
+        /// </summary>
+        internal static ListViewItem BuildRow(MapiMessage mail)
+        {
             ListViewItem s = new ListViewItem();
             try
             {
@@ -713,7 +734,7 @@ namespace VelleRen
         /// two bytes in the given encoding, so a two-byte UTF-8 character written as two codes
         /// becomes one character. Any single "=XX" still left afterwards is deleted.
         /// </summary>
-        private static string ReplaceCharCodes(string str, string encoding)
+        internal static string ReplaceCharCodes(string str, string encoding)
         {
             Encoding enc = Encoding.GetEncoding(encoding);
 
@@ -753,7 +774,7 @@ namespace VelleRen
         /// Content-Type, and a Content-ID in angle brackets. A blank line and then the data follow.
         /// A part that does not fit ends the loop, and the images found so far are returned.
         /// </summary>
-        private List<NotesCIDImage> GetCIDImages(string body)
+        internal static List<NotesCIDImage> GetCIDImages(string body)
         {
             List<NotesCIDImage> ret = new List<NotesCIDImage>();
 
