@@ -89,7 +89,7 @@ namespace VelleRen
             GroupBox group = new GroupBox { Text = title, Location = new System.Drawing.Point(280, y), Size = new System.Drawing.Size(465, 52), Name = "groupBox" + title.Replace(" ", "") };
             for (int i = 0; i < texts.Length; i++)
             {
-                group.Controls.Add(new RadioButton { Text = texts[i], Tag = values[i], Checked = i == 0, AutoSize = true, Location = new System.Drawing.Point(10 + i * (450 / texts.Length), 22) });
+                group.Controls.Add(new RadioButton { Text = texts[i], Tag = values[i], Checked = i == 0, Size = new System.Drawing.Size(450 / texts.Length - 4, 22), Location = new System.Drawing.Point(10 + i * (450 / texts.Length), 20) });
             }
             return group;
         }

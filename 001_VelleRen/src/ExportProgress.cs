@@ -1229,7 +1229,7 @@ namespace VelleRen
                                 if (folderInfo.IsCalendar)
                                 {
                                     string sub = Mail.GetFirstItem("Subject").Text;
-                                    SaveCalendar(cmsg, path,"." + format, sub);
+                                    SaveCalendar(cmsg, path + "/", ".ics", sub);
                                 }
                                 else
                                 {

@@ -108,15 +108,26 @@ namespace Aspose.Email.Mail
                 contentStream.CopyTo(copy);
                 content = copy.ToArray();
             }
-            ContentType = new System.Net.Mime.ContentType(mediaType);
+            ContentType = new ContentType(mediaType);
             ContentStream = new MemoryStream(content, false);
         }
 
         public string ContentId { get; set; }
-        public System.Net.Mime.ContentType ContentType { get; }
+        public ContentType ContentType { get; }
         public Stream ContentStream { get; }
 
         internal byte[] GetBytes() => content;
+    }
+
+    /// <summary>The media type of a resource, kept as it was given.</summary>
+    public class ContentType
+    {
+        public ContentType(string mediaType)
+        {
+            MediaType = mediaType;
+        }
+
+        public string MediaType { get; }
     }
 
     public class AttachmentCollection : List<Attachment>
@@ -251,7 +262,10 @@ namespace Aspose.Email.Mail
                 builder.HtmlBody = html;
             foreach (LinkedResource resource in LinkedResources)
             {
-                MimeKit.MimeEntity linked = builder.LinkedResources.Add(resource.ContentId ?? "image", resource.GetBytes(), MimeKit.ContentType.Parse(resource.ContentType.MediaType));
+                MimeKit.ContentType type;
+                if (!MimeKit.ContentType.TryParse(resource.ContentType.MediaType, out type))
+                    type = new MimeKit.ContentType("application", "octet-stream");
+                MimeKit.MimeEntity linked = builder.LinkedResources.Add(resource.ContentId ?? "image", resource.GetBytes(), type);
                 linked.ContentId = resource.ContentId;
             }
             if (!webArchive)
