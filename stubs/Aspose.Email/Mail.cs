@@ -247,11 +247,13 @@ namespace Aspose.Email.Mail
             mime.Subject = Subject ?? "";
             if (Date != default(DateTime))
                 mime.Date = new DateTimeOffset(Date);
-            if (From != null)
-                mime.From.Add(new MimeKit.MailboxAddress(From.DisplayName, From.Address));
-            foreach (var list in new[] { (To, mime.To), (CC, mime.Cc), (Bcc, mime.Bcc) })
-                foreach (MailAddress address in list.Item1)
-                    list.Item2.Add(new MimeKit.MailboxAddress(address.DisplayName, address.Address));
+            foreach (var list in new[] { (new MailAddressCollection { From }, mime.From), (To, mime.To), (CC, mime.Cc), (Bcc, mime.Bcc) })
+                foreach (MailAddress address in list.Item1.Where(a => a != null))
+                {
+                    // A Notes name that is no internet address (an organizer such as Ann Lee/Acme) is left out.
+                    if (MimeKit.MailboxAddress.TryParse(address.Address, out MimeKit.MailboxAddress mailbox))
+                        list.Item2.Add(new MimeKit.MailboxAddress(address.DisplayName, mailbox.Address));
+                }
             MimeKit.BodyBuilder builder = new MimeKit.BodyBuilder();
             string html = HtmlBody;
             if (webArchive && string.IsNullOrEmpty(html))

@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Outlook.Pst;
+using Xunit;
+using OutlookMsg = MsgReader.Outlook.Storage.Message;
+
+namespace VelleRen.Tests
+{
+    /// <summary>The exports, started from the Export dialog as the main window opens it.</summary>
+    public class ExportTests
+    {
+        private static readonly string[] AllSamples = { "mail.nsf", "names.nsf", "notebook.nsf" };
+
+        /// <summary>Chooses in the dialog, clicks Export and lets ExportProgress run; returns the destination's NordeLix folder.</summary>
+        private static string Run(string format, string option, Action<Export> choose = null, params string[] files)
+        {
+            string folder = Samples.NewFolder();
+            Ui.Run(() =>
+            {
+                Export export = new Export((files.Length > 0 ? files : AllSamples).Select(Samples.PathOf).ToList());
+                export.Show();
+                Choose(export, "groupBoxExportTo", format);
+                Choose(export, "groupBoxExport", option);
+                Ui.Get<TextBox>(export, "textBoxPath").Text = folder;
+                choose?.Invoke(export);
+                Ui.Click(export, "btnExport_Click");
+                export.Dispose();
+            }, form => form is ExportProgress);
+            Assert.Contains("MessageBoxForm: Export Finished!", Ui.Seen);
+            return Path.Combine(folder, "NordeLix");
+        }
+
+        private static void Choose(Export export, string group, string value)
+        {
+            foreach (RadioButton radio in export.Controls[group].Controls)
+                radio.Checked = (string)radio.Tag == value;
+        }
+
+        private static void Check(Export export, string box) => Ui.Get<CheckBox>(export, box).Checked = true;
+
+        private static string[] Files(string folder) => Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+
+        [Fact]
+        public void PstOneFilePerDatabaseOrOneForAll()
+        {
+            string each = Run("pst", "all");
+            string mailPst = Directory.GetFiles(each, "mail.nsf (*.pst").Single();
+            using (PersonalStorage pst = PersonalStorage.FromFile(mailPst))
+            {
+                Assert.Equal(new[] { "Quarterly report", "Team meeting notes" }, pst.RootFolder.GetSubFolder("Inbox").EnumerateMapiMessages().Select(m => m.Subject));
+                Assert.Equal(5, pst.RootFolder.GetSubFolder("Calendar").ContentCount);
+                Assert.Equal("Sprint planning", pst.RootFolder.GetSubFolder("Folders").GetSubFolder("Projects").GetSubFolder("Active").EnumerateMapiMessages().Single().Subject);
+            }
+            Assert.Single(Directory.GetFiles(each, "names.nsf (*.pst"));
+
+            string single = Run("pst", "all", export => Check(export, "checkBoxSingle"));
+            using (PersonalStorage pst = PersonalStorage.FromFile(Directory.GetFiles(single, "Converted PST (*.pst").Single()))
+                Assert.Equal(3, pst.RootFolder.GetSubFolder("names.nsf").GetSubFolder("Contacts").ContentCount);
+        }
+
+        [Fact]
+        public void DemoRefusesToSplitAPst()
+        {
+            string folder = Run("pst", "all", export => Check(export, "checkBoxSplit"));
+            Assert.Contains("MessageBoxForm: To Use This Feature Please Puchase A Valid License!", Ui.Seen);
+            Assert.Empty(Directory.GetFiles(folder, "*.pst"));
+        }
+
+        [Fact]
+        public void MsgFilesPerFolder()
+        {
+            string folder = Run("msg", "all");
+            Assert.Equal(new[] { "Quarterly report.msg", "Team meeting notes.msg" }, Files(Path.Combine(folder, "mail.nsf", "Inbox")));
+            using (OutlookMsg msg = new OutlookMsg(Path.Combine(folder, "mail.nsf", "Inbox", "Quarterly report.msg"), FileAccess.Read))
+            {
+                Assert.Equal("ann.lee@acme.example", msg.Sender.Email);
+                Assert.Equal("report.txt", msg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().Single().FileName);
+            }
+            Assert.Equal(new[] { "Ann Lee.msg", "Bob Stone.msg", "Carol King.msg" }, Files(Path.Combine(folder, "names.nsf", "Contacts")));
+            Assert.Equal(new[] { "Book list.msg", "Wifi codes.msg" }, Files(Path.Combine(folder, "notebook.nsf", "Folders", "Notes")));
+            // Calendar entries are written as .ics in their folder, the repeating one numbered.
+            Assert.Equal(new[] { "Company holiday.ics", "Design review.ics", "Weekly standup (1).ics", "Weekly standup (2).ics", "Weekly standup.ics" },
+                Files(Path.Combine(folder, "mail.nsf", "Calendar")));
+        }
+
+        [Fact]
+        public void EmlFilesOpenAsMime()
+        {
+            string folder = Run("eml", "all");
+            MimeKit.MimeMessage mail = MimeKit.MimeMessage.Load(Path.Combine(folder, "mail.nsf", "Sent", "Logo proposal.eml"));
+            Assert.Equal("Logo proposal", mail.Subject);
+            Assert.Equal("ann.lee@acme.example", mail.To.Mailboxes.Single().Address);
+            Assert.Contains("Our new logo", mail.HtmlBody);
+        }
+
+        [Fact]
+        public void RtfFilesHoldTheText()
+        {
+            string folder = Run("rtf", "all", null, "mail.nsf");
+            Assert.Contains("Kickoff is on Monday.", File.ReadAllText(Path.Combine(folder, "mail.nsf", "Folders", "Projects", "Project kickoff.rtf")));
+        }
+
+        [Fact]
+        public void MboxHoldsEveryMessage()
+        {
+            string folder = Run("mbox", "all", null, "mail.nsf");
+            int count = 0;
+            MimeKit.MimeParser parser = new MimeKit.MimeParser(File.OpenRead(Path.Combine(folder, "..", "Mailbox.mbox")), MimeKit.MimeFormat.Mbox);
+            while (!parser.IsEndOfStream)
+            {
+                MimeKit.MimeMessage message = parser.ParseMessage();
+                count++;
+                Assert.NotNull(message.Subject);
+            }
+            // Inbox 2, Sent 1, Drafts 1, Calendar 5, All 7, Archive 1, Projects 1, Active 1, Tasks 2.
+            Assert.Equal(21, count);
+        }
+
+        [Fact]
+        public void MhtmlIsARelatedHtmlDocument()
+        {
+            string folder = Run("mhtml", "all", null, "mail.nsf");
+            MimeKit.MimeMessage page = MimeKit.MimeMessage.Load(Path.Combine(folder, "mail.nsf", "Inbox", "Team meeting notes.mhtml"));
+            Assert.Contains("Agenda", page.HtmlBody);
+            Assert.Equal("A20000000000000000000000000000020", page.BodyParts.Single(p => p.ContentId != null).ContentId);
+        }
+
+        [Fact]
+        public void SelectedExportsOnlyTheCheckedFolders()
+        {
+            string folder = Run("msg", "selected", export => ((TreeView)export.Controls["treeViewExport"]).Nodes[0].Nodes[1].Checked = true, "mail.nsf");
+            // A checked folder under an unchecked database lands directly in the destination's NordeLix folder.
+            Assert.Equal(new[] { "Sent" }, Directory.GetDirectories(folder).Select(Path.GetFileName));
+            Assert.Equal(new[] { "Logo proposal.msg" }, Files(Path.Combine(folder, "Sent")));
+        }
+
+        [Fact]
+        public void ContactsBecomeVCards()
+        {
+            string folder = Run("pst", "contacts");
+            // The folder is named after the file with the trailing characters of ".nsf" trimmed: "names" gives "name".
+            string[] cards = Files(Path.Combine(folder, "name", "Contacts"));
+            Assert.Equal(new[] { "Ann Lee.vcf", "Bob Stone.vcf", "Carol King.vcf" }, cards);
+            string ann = File.ReadAllText(Path.Combine(folder, "name", "Contacts", "Ann Lee.vcf"));
+            Assert.Contains("BEGIN:VCARD", ann);
+            Assert.Contains("FN:Ann Lee", ann);
+            Assert.Contains("TEL;TYPE=CELL:+1 555 0101", ann);
+        }
+
+        [Fact]
+        public void CalendarsBecomeICalendarFiles()
+        {
+            string folder = Run("pst", "calendars", null, "mail.nsf");
+            string calendar = Path.Combine(folder, "mail", "Calendar");
+            Assert.Equal(5, Directory.GetFiles(calendar, "*.ics").Length);
+            string[] starts = new[] { "Weekly standup.ics", "Weekly standup (1).ics", "Weekly standup (2).ics" }
+                .Select(f => File.ReadAllLines(Path.Combine(calendar, f)).Single(l => l.StartsWith("DTSTART"))).ToArray();
+            Assert.Equal(new[] { "DTSTART:20240401T090000Z", "DTSTART:20240408T090000Z", "DTSTART:20240415T090000Z" }, starts);
+            Assert.Contains("LOCATION:Room 4", File.ReadAllText(Path.Combine(calendar, "Design review.ics")));
+        }
+
+        [Fact]
+        public void NamingDateFilterExcludeAllAndLog()
+        {
+            string folder = Run("eml", "all", export =>
+            {
+                ((ComboBox)export.Controls["comboBoxNaming"]).SelectedItem = "Subject+Date(YYYY-MM-DD)";
+                Check(export, "checkBoxDateFilter");
+                Ui.Get<DateTimePicker>(export, "dateTimeFrom").Value = new DateTime(2024, 1, 15);
+                Ui.Get<DateTimePicker>(export, "dateTimeTo").Value = new DateTime(2024, 2, 10);
+                Check(export, "checkBoxExcludeAll");
+                Check(export, "checkBoxLogs");
+            }, "mail.nsf");
+            // Both bounds are kept: 15 January and 10 February; 20 February falls outside.
+            Assert.Equal(new[] { "Quarterly report (2024-01-15).eml", "Team meeting notes (2024-02-10).eml" }, Files(Path.Combine(folder, "mail.nsf", "Inbox")));
+            Assert.Empty(Files(Path.Combine(folder, "mail.nsf", "Sent")));
+            Assert.False(Directory.Exists(Path.Combine(folder, "mail.nsf", "All")));
+            Assert.Contains("::[ Export Completed! ]", File.ReadAllText(Directory.GetFiles(folder, "*.log").Single()));
+        }
+    }
+}

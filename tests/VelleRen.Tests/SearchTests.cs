@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Outlook;
+using Aspose.Email.Outlook.Pst;
+using Xunit;
+using OutlookMsg = MsgReader.Outlook.Storage.Message;
+
+namespace VelleRen.Tests
+{
+    /// <summary>The search dialog and the export of checked items.</summary>
+    public class SearchTests
+    {
+        private static SearchMails Open(params string[] files)
+        {
+            SearchMails search = new SearchMails(files.Select(Samples.PathOf).ToList());
+            search.Show();
+            return search;
+        }
+
+        private static TreeNode Folder(SearchMails search, string text)
+        {
+            IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+            return All(Ui.Get<TreeView>(search, "treeViewSearch").Nodes).First(n => n.Text == text);
+        }
+
+        /// <summary>Clicks Search and waits for the search thread; returns the subjects listed.</summary>
+        private static string[] Search(SearchMails search)
+        {
+            Ui.Click(search, "buttonSearch_Click");
+            Ui.WaitForThread(search, "searchThread");
+            return Ui.Get<ListView>(search, "mailList").Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
+        }
+
+        [Fact]
+        public void SearchByTextListsTheMatchingItems()
+        {
+            Ui.Run(() =>
+            {
+                SearchMails search = Open("mail.nsf");
+                Folder(search, "Inbox (2)").Checked = true;
+                Ui.Get<TextBox>(search, "TO").Text = "eve";
+                Assert.Equal(new[] { "Team meeting notes" }, Search(search));
+                search.Dispose();
+            });
+            Assert.Contains("MessageBoxForm: 1 Messages Found!", Ui.Seen);
+        }
+
+        [Fact]
+        public void EachKindOfCriterion()
+        {
+            Ui.Run(() =>
+            {
+                SearchMails search = Open("mail.nsf");
+                Folder(search, "Inbox (2)").Checked = true;
+                Folder(search, "Sent (1)").Checked = true;
+                // No text and no other criterion: the search asks for one.
+                Assert.Empty(Search(search));
+                Assert.Contains("MessageBoxForm: Please Select A Search Criteria!", Ui.Seen);
+
+                Ui.Get<RadioButton>(search, "receivedBefore").Checked = true;
+                Ui.Get<DateTimePicker>(search, "dateTimeBefore").Value = new DateTime(2024, 2, 1);
+                Assert.Equal(new[] { "Quarterly report" }, Search(search));
+
+                Ui.Get<RadioButton>(search, "hasAttachments").Checked = true;
+                Assert.Equal(new[] { "Quarterly report" }, Search(search));
+
+                Ui.Get<RadioButton>(search, "radioButtonSubject").Checked = true;
+                Ui.Get<TextBox>(search, "Subject").Text = "LOGO";
+                Assert.Equal(new[] { "Logo proposal" }, Search(search));
+                search.Dispose();
+            });
+        }
+
+        [Fact]
+        public void TreeSortsViewsIntoDefaultUserAndToDoFolders()
+        {
+            Ui.Run(() =>
+            {
+                SearchMails search = Open("mail.nsf", "names.nsf");
+                TreeNodeCollection roots = Ui.Get<TreeView>(search, "treeViewSearch").Nodes;
+                Assert.Equal(new[] { "mail.nsf", "names.nsf" }, roots.Cast<TreeNode>().Select(n => n.Text));
+                TreeNode mail = roots[0];
+                Assert.Equal(new[] { "Inbox (2)", "Sent (1)", "Drafts (1)", "Calendar (5)", "All (7)", "Folders", "To do's" }, mail.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                // User folders are sorted by name and nested by their backslash parts.
+                Assert.Equal(new[] { "Archive (1)", "Projects (1)" }, mail.Nodes[5].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                NSFTreeNode active = (NSFTreeNode)mail.Nodes[5].Nodes[1].Nodes[0];
+                Assert.Equal("Active (1)", active.Text);
+                Assert.Equal("Projects\\Active", active.Name);
+                NSFTreeNode tasks = (NSFTreeNode)mail.Nodes[6].Nodes[0];
+                Assert.Equal("Tasks (2)", tasks.Text);
+                Assert.Equal("Task", tasks.ToolTipText);
+                NSFTreeNode inbox = (NSFTreeNode)mail.Nodes[0];
+                Assert.Equal("($Inbox)", inbox.Name);
+                Assert.Equal(Samples.PathOf("mail.nsf"), inbox.Tag);
+                Assert.Equal("Calendar", mail.Nodes[3].ToolTipText);
+                // Left-out views (Groups) do not show; contacts are labelled as such.
+                Assert.Equal(new[] { "Contacts (3)", "Folders", "To do's" }, roots[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal("Contacts", roots[1].Nodes[0].ToolTipText);
+                search.Dispose();
+            });
+        }
+
+        /// <summary>Searches the Inbox for every mail and exports the results through ExportSelected.</summary>
+        private static string ExportResults(string format, int copies)
+        {
+            string folder = Samples.NewFolder();
+            Ui.Run(() =>
+            {
+                SearchMails search = Open("mail.nsf");
+                Folder(search, "Inbox (2)").Checked = true;
+                Ui.Get<TextBox>(search, "TO").Text = "acme";
+                Search(search);
+                List<MapiMessage> results = Ui.Get<List<MapiMessage>>(search, "searchResultList");
+                List<MapiMessage> messages = Enumerable.Range(0, copies).SelectMany(n => results).ToList();
+                ExportSelected export = new ExportSelected(messages);
+                export.Show();
+                Ui.Get<TextBox>(export, "textBoxPath").Text = folder;
+                Ui.Get<RadioButton>(export, "radio" + format).Checked = true;
+                Ui.Click(export, "btnExport_Click");
+                export.Dispose();
+                search.Dispose();
+            });
+            return folder;
+        }
+
+        [Fact]
+        public void ExportSelectedWritesPst()
+        {
+            string folder = ExportResults("Pst", 1);
+            using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(folder, "Selected Items.pst")))
+            {
+                FolderInfo items = pst.RootFolder.GetSubFolder("Selected Items");
+                Assert.Equal(new[] { "Quarterly report", "Team meeting notes" }, items.EnumerateMapiMessages().Select(m => m.Subject));
+            }
+            Assert.Contains("MessageBoxForm: 2 Item(s) Exported!", Ui.Seen);
+        }
+
+        [Fact]
+        public void ExportSelectedWritesEml()
+        {
+            string folder = ExportResults("Eml", 1);
+            MimeKit.MimeMessage mail = MimeKit.MimeMessage.Load(Path.Combine(folder, "Quarterly report.eml"));
+            Assert.Equal("ann.lee@acme.example", mail.From.Mailboxes.Single().Address);
+            Assert.Equal("report.txt", mail.Attachments.Single().ContentDisposition.FileName);
+            Assert.True(File.Exists(Path.Combine(folder, "Team meeting notes.eml")));
+        }
+
+        [Fact]
+        public void ExportSelectedWritesMsgNumberedAndAtMost20WithoutLicence()
+        {
+            string folder = ExportResults("Msg", 13);
+            string[] files = Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+            Assert.Equal(20, files.Length);
+            Assert.Contains("Quarterly report.msg", files);
+            Assert.Contains("Quarterly report (1).msg", files);
+            Assert.Contains("Team meeting notes (9).msg", files);
+            using (OutlookMsg msg = new OutlookMsg(Path.Combine(folder, "Team meeting notes.msg"), FileAccess.Read))
+                Assert.Equal("Team meeting notes", msg.Subject);
+        }
+    }
+}
