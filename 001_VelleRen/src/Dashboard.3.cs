@@ -784,9 +784,7 @@ namespace VelleRen
         private void toolStripMenuItemClose_Click(object sender, EventArgs e)
         {
             treeViewMail.Nodes.Clear();
-            // Clear on the ListView also removes its columns, while toolStripClose_Click clears
-            // only the items.
-            mailList.Clear();
+            mailList.Items.Clear();
             mailCount = 0;
             mails.Clear();
             attachmentList.Clear();

@@ -84,7 +84,7 @@ namespace Aspose.Email.Outlook
 
         protected MapiMessageItemBase(string messageClass)
         {
-            Attachments = new MapiAttachmentCollection(this);
+            Attachments = new MapiAttachmentCollection();
             Recipients = new MapiRecipientCollection();
             MessageClass = messageClass;
         }
@@ -397,10 +397,6 @@ namespace Aspose.Email.Outlook
 
     public class MapiAttachmentCollection : List<MapiAttachment>
     {
-        internal MapiAttachmentCollection(MapiMessageItemBase owner)
-        {
-        }
-
         public MapiAttachment Add(string name, byte[] data)
         {
             MapiAttachment attachment = new Aspose.Email.Mapi.MapiAttachment { DisplayName = name, Content = data };

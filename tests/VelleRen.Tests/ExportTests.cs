@@ -179,5 +179,29 @@ namespace VelleRen.Tests
             Assert.False(Directory.Exists(Path.Combine(folder, "mail.nsf", "All")));
             Assert.Contains("::[ Export Completed! ]", File.ReadAllText(Directory.GetFiles(folder, "*.log").Single()));
         }
+
+        [Fact]
+        public void PauseResumeAndAbort()
+        {
+            string folder = Samples.NewFolder();
+            Ui.Run(() =>
+            {
+                TreeView tree = (TreeView)new Export(AllSamples.Select(Samples.PathOf).ToList()).Controls["treeViewExport"];
+                foreach (TreeNode node in tree.Nodes)
+                    node.Checked = true;
+                ExportProgress progress = new ExportProgress(AllSamples.Select(Samples.PathOf).ToList(), tree, "Subject", folder, "all", "msg",
+                    false, 1, "MB", false, true, false, DateTime.Now, DateTime.Now, false, true);
+                progress.Show();
+                System.Threading.Thread export = Ui.Get<System.Threading.Thread>(progress, "ExportingThread");
+                Ui.Click(progress, "btnPause_Click");
+                Assert.Equal("Resume", Ui.Get<Button>(progress, "btnPause").Text);
+                Ui.Click(progress, "btnPause_Click");
+                Assert.Equal("Pause", Ui.Get<Button>(progress, "btnPause").Text);
+                Ui.Click(progress, "btnAbort_Click");
+                Ui.WaitFor(() => !export.IsAlive);
+                Assert.True(progress.IsDisposed || !progress.Visible);
+            });
+            Assert.Contains(":: Error: Aborted by User!", File.ReadAllText(Directory.GetFiles(Path.Combine(folder, "NordeLix"), "*.log").Single()));
+        }
     }
 }
