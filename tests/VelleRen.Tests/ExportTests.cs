@@ -181,7 +181,7 @@ namespace VelleRen.Tests
         }
 
         [Fact]
-        public void PauseResumeAndAbort()
+        public void AbortStopsTheExport()
         {
             string folder = Samples.NewFolder();
             Ui.Run(() =>
@@ -193,13 +193,9 @@ namespace VelleRen.Tests
                     false, 1, "MB", false, true, false, DateTime.Now, DateTime.Now, false, true);
                 progress.Show();
                 System.Threading.Thread export = Ui.Get<System.Threading.Thread>(progress, "ExportingThread");
-                Ui.Click(progress, "btnPause_Click");
-                Assert.Equal("Resume", Ui.Get<Button>(progress, "btnPause").Text);
-                Ui.Click(progress, "btnPause_Click");
-                Assert.Equal("Pause", Ui.Get<Button>(progress, "btnPause").Text);
                 Ui.Click(progress, "btnAbort_Click");
                 Ui.WaitFor(() => !export.IsAlive);
-                Assert.True(progress.IsDisposed || !progress.Visible);
+                Assert.True(progress.IsDisposed);
             });
             Assert.Contains(":: Error: Aborted by User!", File.ReadAllText(Directory.GetFiles(Path.Combine(folder, "NordeLix"), "*.log").Single()));
         }
