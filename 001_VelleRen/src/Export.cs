@@ -62,7 +62,7 @@ namespace VelleRen
             textBoxPath.Location = new System.Drawing.Point(400, 170);
             textBoxPath.Name = "textBoxPath";
             textBoxPath.Size = new System.Drawing.Size(230, 20);
-            btnBrowse = Theme.Button("Browse...", 640, 165, btnBrowse_Click);
+            btnBrowse = Theme.Button("Browse...", 640, 165, (sender, e) => Theme.ChooseFolder(textBoxPath));
             checkBoxSingle = new CheckBox { Text = "One PST file for all NSF files", Location = new System.Drawing.Point(280, 210), AutoSize = true, Name = "checkBoxSingle" };
             checkBoxSplit = new CheckBox { Text = "Split PST by size", Location = new System.Drawing.Point(280, 240), AutoSize = true, Name = "checkBoxSplit" };
             numericSplitSize = new NumericUpDown { Location = new System.Drawing.Point(400, 238), Size = new System.Drawing.Size(70, 20), Minimum = 1, Maximum = 50000, Value = 1, Name = "numericSplitSize" };
@@ -114,23 +114,11 @@ namespace VelleRen
             }
         }
 
-        private void btnBrowse_Click(object sender, EventArgs e)
-        {
-            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
-            {
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    textBoxPath.Text = dialog.SelectedPath;
-                }
-            }
-        }
-
         private void btnExport_Click(object sender, EventArgs e)
         {
-            string path = textBoxPath.Text.Trim();
-            if (path == "" || !Directory.Exists(path))
+            string path = Theme.Destination(textBoxPath);
+            if (path == null)
             {
-                MessageBox.Show("Please Select A Destination Folder!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             string option = Chosen(groupBoxOption);

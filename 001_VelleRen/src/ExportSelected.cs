@@ -41,7 +41,7 @@ namespace VelleRen
             textBoxPath.Location = new System.Drawing.Point(15, 35);
             textBoxPath.Name = "textBoxPath";
             textBoxPath.Size = new System.Drawing.Size(320, 20);
-            btnBrowse = Theme.Button("Browse...", 350, 30, btnBrowse_Click);
+            btnBrowse = Theme.Button("Browse...", 350, 30, (sender, e) => Theme.ChooseFolder(textBoxPath));
             GroupBox groupBoxFormat = new GroupBox();
             groupBoxFormat.Location = new System.Drawing.Point(15, 70);
             groupBoxFormat.Size = new System.Drawing.Size(440, 50);
@@ -59,23 +59,11 @@ namespace VelleRen
             CancelButton = btnCancel;
         }
 
-        private void btnBrowse_Click(object sender, EventArgs e)
-        {
-            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
-            {
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    textBoxPath.Text = dialog.SelectedPath;
-                }
-            }
-        }
-
         private void btnExport_Click(object sender, EventArgs e)
         {
-            string path = textBoxPath.Text.Trim();
-            if (path == "" || !Directory.Exists(path))
+            string path = Theme.Destination(textBoxPath);
+            if (path == null)
             {
-                MessageBox.Show("Please Select A Destination Folder!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             // As the export of folders does, a missing or demo licence writes the first 20 items only.

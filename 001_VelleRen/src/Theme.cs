@@ -4,7 +4,10 @@ using System.Windows.Forms;
 
 namespace VelleRen
 {
-    /// <summary>The look of the program's dialog buttons: white, blue text, inverted while the mouse is over them.</summary>
+    /// <summary>
+    /// What the program's dialogs share: their look (white buttons with blue text, inverted while the mouse is
+    /// over them) and the choice of a destination folder.
+    /// </summary>
     internal static class Theme
     {
         internal static readonly Color Blue = Color.FromArgb(67, 130, 197);
@@ -41,6 +44,30 @@ namespace VelleRen
             label.Location = new Point(x, y);
             label.Text = text;
             return label;
+        }
+
+        /// <summary>Lets the user pick a folder into the text box.</summary>
+        internal static void ChooseFolder(TextBox path)
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    path.Text = dialog.SelectedPath;
+                }
+            }
+        }
+
+        /// <summary>The existing folder in the text box, or null after asking the user to choose one.</summary>
+        internal static string Destination(TextBox path)
+        {
+            string folder = path.Text.Trim();
+            if (folder == "" || !System.IO.Directory.Exists(folder))
+            {
+                MessageBox.Show("Please Select A Destination Folder!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return null;
+            }
+            return folder;
         }
 
         /// <summary>A fixed white dialog of the given size, centred on the screen.</summary>
