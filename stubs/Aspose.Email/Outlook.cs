@@ -287,11 +287,7 @@ namespace Aspose.Email.Outlook
         /// <summary>The mail form of the message: inline images (attachments with a content id) become linked resources.</summary>
         public Mail.MailMessage ToMailMessage(MailConversionOptions options)
         {
-            return Interpret(new Mail.MailMessage());
-        }
-
-        internal T Interpret<T>(T mail) where T : Mail.MailMessage
-        {
+            Mail.MailMessage mail = new Mail.MailMessage();
             mail.Subject = Subject;
             mail.Body = Body;
             mail.HtmlBody = BodyHtml ?? "";

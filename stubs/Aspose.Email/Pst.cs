@@ -45,14 +45,6 @@ namespace Aspose.Email.Outlook.Pst
 
     public class ItemMovedEventArgs : EventArgs
     {
-        internal ItemMovedEventArgs(MapiMessage item, string destinationFolder)
-        {
-            Item = item;
-            DestinationFolder = destinationFolder;
-        }
-
-        public MapiMessage Item { get; }
-        public string DestinationFolder { get; }
     }
 
     public delegate void StorageProcessedEventHandler(object sender, StorageProcessedEventArgs e);
@@ -141,7 +133,7 @@ namespace Aspose.Email.Outlook.Pst
                     WriteChunk(chunk, folderPath, ++part);
                     chunk = new List<(string[], MapiMessage)> { item };
                 }
-                ItemMoved?.Invoke(this, new ItemMovedEventArgs(item.Message, string.Join("\\", item.Folders)));
+                ItemMoved?.Invoke(this, new ItemMovedEventArgs());
             }
             if (chunk.Count > 0)
                 WriteChunk(chunk, folderPath, ++part);

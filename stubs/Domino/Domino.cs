@@ -57,7 +57,6 @@ namespace Domino
         internal NotesDatabase(NotesSession session, string path)
         {
             Session = session;
-            FilePath = path;
             XmlDocument dxl = new XmlDocument();
             dxl.Load(path);
             foreach (XmlElement element in dxl.DocumentElement.ChildNodes.OfType<XmlElement>())
@@ -66,8 +65,6 @@ namespace Domino
                     views.Add(new NotesView(this, element));
             }
         }
-
-        public string FilePath { get; }
 
         public object Views => views.Cast<object>().ToArray();
 

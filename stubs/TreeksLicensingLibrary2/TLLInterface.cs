@@ -21,10 +21,7 @@ namespace TreeksLicensingLibrary2.EasyIntegration
         /// <param name="licenseKey">The key to check.</param>
         public TLLInterface(string productResource, string licenseKey)
         {
-            LicenseKey = licenseKey;
         }
-
-        public string LicenseKey { get; }
 
         /// <summary>The validated licence; always null here.</summary>
         public License MyLicense => null;
