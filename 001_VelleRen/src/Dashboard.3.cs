@@ -507,6 +507,7 @@ namespace VelleRen
                 // Search works on the NSF paths already chosen, not on the loaded tree.
                 SearchMails search = new SearchMails(NSFFilePaths);
                 search.ShowDialog();
+                search.Dispose();
             }
             else
             {
@@ -535,6 +536,7 @@ namespace VelleRen
                     GenerateTreeThread = new Thread(new ThreadStart(RunGenerateTree));
                     GenerateTreeThread.Start();
                 }
+                browse.Dispose();
                 // Close is enabled even if browsing was cancelled.
                 toolStripClose.Enabled = true;
             }
@@ -560,6 +562,7 @@ namespace VelleRen
             {
                 ActivateNow act = new ActivateNow();
                 act.ShowDialog();
+                act.Dispose();
             }
             else
             {
@@ -628,6 +631,7 @@ namespace VelleRen
                     GenerateTreeThread = new Thread(new ThreadStart(RunGenerateTree));
                     GenerateTreeThread.Start();
                 }
+                browse.Dispose();
                 toolStripClose.Enabled = true;
             }
             else
@@ -643,11 +647,13 @@ namespace VelleRen
                     }
                     ExportSelected saveSelected = new ExportSelected(messageList);
                     saveSelected.ShowDialog();
+                    saveSelected.Dispose();
                 }
                 else
                 {
                     Form export = new Export(NSFFilePaths);
                     export.ShowDialog();
+                    export.Dispose();
                 }
             }
         }
@@ -658,6 +664,7 @@ namespace VelleRen
             {
                 ActivateNow act = new ActivateNow();
                 act.ShowDialog();
+                act.Dispose();
             }
             else
             {
@@ -702,6 +709,7 @@ namespace VelleRen
             {
                 ActivateNow act = new ActivateNow();
                 act.ShowDialog();
+                act.Dispose();
             }
             else
             {
@@ -746,6 +754,7 @@ namespace VelleRen
             {
                 ActivateNow act = new ActivateNow();
                 act.ShowDialog();
+                act.Dispose();
             }
             else
             {
@@ -767,6 +776,7 @@ namespace VelleRen
             {
                 ActivateNow act = new ActivateNow();
                 act.ShowDialog();
+                act.Dispose();
             }
             else
             {
@@ -833,6 +843,7 @@ namespace VelleRen
         {
             ActivateNow act = new ActivateNow();
             act.ShowDialog();
+            act.Dispose();
         }
 
         private void aboutUsToolStripMenuItem_Click(object sender, EventArgs e)
@@ -841,6 +852,7 @@ namespace VelleRen
             if (aboutDialog.ShowDialog() == DialogResult.OK)
             {
             }
+            aboutDialog.Dispose();
         }
 
         private void softwareGuideToolStripMenuItem_Click(object sender, EventArgs e)

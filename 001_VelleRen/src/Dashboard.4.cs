@@ -35,27 +35,32 @@ namespace VelleRen
                 {
                     Mail mail = new Mail(mails[index], "Contacts");
                     mail.ShowDialog();
+                    mail.Dispose();
                 }
                 else if (folderName.Equals("Calendar") || folderName.Contains("Calendar") || folderName.Contains("Holidays") || folderName.Contains("Birthdays"))
                 {
                     Mail mail = new Mail(mails[index], "Calendar");
                     mail.ShowDialog();
+                    mail.Dispose();
 
                 }
                 else if (folderName.Equals("Notes"))
                 {
                     Mail mail = new Mail(mails[index], "Notes");
                     mail.ShowDialog();
+                    mail.Dispose();
                 }
                 else if (folderName.Equals("Tasks"))
                 {
                     Mail mail = new Mail(mails[index], "Tasks");
                     mail.ShowDialog();
+                    mail.Dispose();
                 }
                 else if (folderName.Equals("Journal"))
                 {
                     Mail mail = new Mail(mails[index], "Journal");
                     mail.ShowDialog();
+                    mail.Dispose();
                 }
 
 
@@ -63,6 +68,7 @@ namespace VelleRen
                 {
                     Mail mail = new Mail(mails[index], "Mail");
                     mail.ShowDialog();
+                    mail.Dispose();
                 }
             }
             else
@@ -122,6 +128,7 @@ namespace VelleRen
         {
             frmOfflineLicense f = new frmOfflineLicense();
             f.ShowDialog();
+            f.Dispose();
         }
 
         private void saveAsEMLToolStripMenuItem_Click(object sender, EventArgs e)
@@ -137,6 +144,7 @@ namespace VelleRen
             {
                 ActivateNow activeNow = new ActivateNow();
                 activeNow.ShowDialog();
+                activeNow.Dispose();
             }
             else if (mailList.SelectedItems.Count == 0)
             {

@@ -518,7 +518,6 @@ namespace VelleRen
             this.labelMore.Location = new System.Drawing.Point(690, 28);
             this.labelMore.Name = "labelMore";
             this.labelMore.Text = "More...";
-            this.labelMore.Visible = false;
             this.labelMore.Click += new System.EventHandler(this.labelMore_Click);
             // 
             // panelTitle

@@ -131,11 +131,16 @@ namespace VelleRen
                 }
             }
             bool demo = tlli.MyLicense == null || tlli.MyLicense.IsDemo;
-            ExportProgress progress = new ExportProgress(NSFFilePaths, treeViewExport, (string)comboBoxNaming.SelectedItem, path, option, Chosen(groupBoxFormat),
+            using (ExportProgress progress = new ExportProgress(NSFFilePaths, treeViewExport, (string)comboBoxNaming.SelectedItem, path, option, Chosen(groupBoxFormat),
                 checkBoxSplit.Checked, numericSplitSize.Value, (string)comboBoxUnit.SelectedItem, checkBoxSingle.Checked, demo,
-                checkBoxDateFilter.Checked, dateTimeFrom.Value, dateTimeTo.Value, checkBoxExcludeAll.Checked, checkBoxLogs.Checked);
-            progress.ShowDialog();
-            MessageBox.Show("Export Finished!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                checkBoxDateFilter.Checked, dateTimeFrom.Value, dateTimeTo.Value, checkBoxExcludeAll.Checked, checkBoxLogs.Checked))
+            {
+                // ExportProgress ends with OK only when the export completed.
+                if (progress.ShowDialog() == DialogResult.OK)
+                {
+                    MessageBox.Show("Export Finished!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+            }
         }
     }
 }

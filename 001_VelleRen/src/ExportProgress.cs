@@ -169,9 +169,9 @@ namespace VelleRen
                                 sw.WriteLine(DateTime.Now + "::Error: No NSF with contacts added to the application!");
                             }
                         }
-                        MessageBox.Show("No NSF with contacts added to the application!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         this.Invoke(new MethodInvoker(delegate()
                         {
+                            MessageBox.Show("No NSF with contacts added to the application!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             this.DialogResult = DialogResult.None;
                             this.Close();
                         }));
@@ -239,9 +239,9 @@ namespace VelleRen
                             sw.WriteLine(DateTime.Now + "::Error: No NSF with Calendar added to the application!");
                         }
                     }
-                    MessageBox.Show("No NSF with Calendar added to the application!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.Invoke(new MethodInvoker(delegate()
                     {
+                        MessageBox.Show("No NSF with Calendar added to the application!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         this.DialogResult = DialogResult.None;
                     }));
                 }
@@ -341,7 +341,13 @@ namespace VelleRen
                         {
                             if (Demo)
                             {
-                                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                this.Invoke(new MethodInvoker(delegate()
+                                {
+                                    MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                    this.Close();
+                                }));
+                                // Nothing is exported: the export ends here, as Abort ends it.
+                                Thread.CurrentThread.Abort();
                             }
                             else
                             {
@@ -441,7 +447,13 @@ namespace VelleRen
                         {
                             if (Demo)
                             {
-                                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                this.Invoke(new MethodInvoker(delegate()
+                                {
+                                    MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                    this.Close();
+                                }));
+                                // Nothing is exported: the export ends here, as Abort ends it.
+                                Thread.CurrentThread.Abort();
                             }
                             else
                             {
@@ -612,7 +624,13 @@ namespace VelleRen
                     {
                         if (Demo)
                         {
-                            MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                            this.Invoke(new MethodInvoker(delegate()
+                            {
+                                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                this.Close();
+                            }));
+                            // Nothing is exported: the export ends here, as Abort ends it.
+                            Thread.CurrentThread.Abort();
                         }
                         else
                         {
@@ -684,7 +702,13 @@ namespace VelleRen
                     {
                         if (Demo)
                         {
-                            MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                            this.Invoke(new MethodInvoker(delegate()
+                            {
+                                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                this.Close();
+                            }));
+                            // Nothing is exported: the export ends here, as Abort ends it.
+                            Thread.CurrentThread.Abort();
                         }
                         else
                         {
@@ -3259,7 +3283,7 @@ namespace VelleRen
                     }
                     catch (System.Exception ex)
                     {
-                        outMailMessage.DeliveryTime = Convert.ToDateTime(this.DisplayString(Mail.GetItemValue("PostedDate")));
+                        outMailMessage.DeliveryTime = Convert.ToDateTime(this.DisplayString(Mail.GetItemValue("DeliveredDate")));
                     }
                     try
                     {

@@ -113,7 +113,7 @@ namespace VelleRen
             textBoxBody.ScrollBars = ScrollBars.Vertical;
             Panel panelButtons = new Panel();
             panelButtons.Dock = DockStyle.Bottom;
-            panelButtons.Height = 45;
+            panelButtons.Size = new System.Drawing.Size(640, 45);
             btnClose = Theme.Button("Close", 525, 7, (sender, e) => Close());
             btnClose.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             panelButtons.Controls.Add(btnClose);

@@ -125,6 +125,7 @@ namespace VelleRen
                 {
                     Mail m = new Mail(searchResultList[mailIndex]);
                     m.ShowDialog();
+                    m.Dispose();
                 }
             }
             else
@@ -471,15 +472,15 @@ namespace VelleRen
                 this.Invoke((MethodInvoker)(() =>
                 {
                     SearchImage.Visible = false;
+                    if (searchResultList.Count > 0)
+                    {
+                        MessageBox.Show(searchResultList.Count + " Messages Found!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
+                    else
+                    {
+                        MessageBox.Show("No Results Found!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
                 }));
-                if (searchResultList.Count > 0)
-                {
-                    MessageBox.Show(searchResultList.Count + " Messages Found!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                }
-                else
-                {
-                    MessageBox.Show("No Results Found!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                }
                 // This is skipped when an exception ends the search early, and buttonStop then
                 // stays enabled.
                 this.Invoke((MethodInvoker)(() =>
@@ -1664,12 +1665,12 @@ namespace VelleRen
                     try
                     {
                         // DeliveryTime, which the date filters and the date column read, is parsed
-                        // from PostedDate only.
+                        // from PostedDate, or from DeliveredDate when PostedDate can't be read.
                         mapiMessage.DeliveryTime = Convert.ToDateTime(DisplayString(Mail.GetItemValue("PostedDate")));
                     }
                     catch (Exception eDelivery)
                     {
-                        mapiMessage.DeliveryTime = Convert.ToDateTime(DisplayString(Mail.GetItemValue("PostedDate")));
+                        mapiMessage.DeliveryTime = Convert.ToDateTime(DisplayString(Mail.GetItemValue("DeliveredDate")));
                     }
                     try
                     {
@@ -2723,6 +2724,7 @@ namespace VelleRen
             {
                 ActivateNow AN = new ActivateNow();
                 AN.ShowDialog();
+                AN.Dispose();
             }
             else if (mailList.SelectedItems.Count > 0)
             {
@@ -2780,6 +2782,7 @@ namespace VelleRen
                         }
                         ExportSelected ES = new ExportSelected(MapiMessages);
                         ES.ShowDialog();
+                        ES.Dispose();
                     }
                     else
                     {

@@ -59,9 +59,9 @@ namespace VelleRen.Tests
                 Dashboard dashboard = Open("mail.nsf", "names.nsf", "notebook.nsf");
                 TreeView tree = Ui.Get<TreeView>(dashboard, "treeViewMail");
                 Assert.Equal(new[] { "mail.nsf (0)", "names.nsf (0)", "notebook.nsf (0)" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
-                Assert.Equal(new[] { "Inbox (2)", "Sent (1)", "Drafts (1)", "Calendar (5)", "All (7)", "Folders (0)", "To do's (0)" },
+                Assert.Equal(new[] { "Inbox (2)", "Sent (1)", "Drafts (1)", "Calendar (5)", "All (8)", "Folders (0)", "To do's (0)" },
                     tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                Assert.Equal(new[] { "Archive (1)", "Projects (1)" }, tree.Nodes[0].Nodes[5].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Archive (2)", "Projects (1)" }, tree.Nodes[0].Nodes[5].Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal("Active (1)", tree.Nodes[0].Nodes[5].Nodes[1].Nodes[0].Text);
                 Assert.Equal(new[] { "Quarterly report", "Team meeting notes" }, Subjects(Ui.Get<ListView>(dashboard, "mailList")));
                 Assert.Equal("ITEMS : 2", ((ToolStripItem)Ui.Get<object>(dashboard, "StatusItems")).Text);

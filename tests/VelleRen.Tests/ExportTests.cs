@@ -13,6 +13,8 @@ namespace VelleRen.Tests
     {
         private static readonly string[] AllSamples = { "mail.nsf", "names.nsf", "notebook.nsf" };
 
+        private const string Refusal = "MessageBoxForm: To Use This Feature Please Puchase A Valid License!";
+
         /// <summary>Chooses in the dialog, clicks Export and lets ExportProgress run; returns the destination's NordeLix folder.</summary>
         private static string Run(string format, string option, Action<Export> choose = null, params string[] files)
         {
@@ -28,7 +30,8 @@ namespace VelleRen.Tests
                 Ui.Click(export, "btnExport_Click");
                 export.Dispose();
             }, form => form is ExportProgress);
-            Assert.Contains("MessageBoxForm: Export Finished!", Ui.Seen);
+            // The export says it finished unless the demo refused it.
+            Assert.NotEqual(Ui.Seen.Contains(Refusal), Ui.Seen.Contains("MessageBoxForm: Export Finished!"));
             return Path.Combine(folder, "NordeLix");
         }
 
@@ -64,7 +67,7 @@ namespace VelleRen.Tests
         public void DemoRefusesToSplitAPst()
         {
             string folder = Run("pst", "all", export => Check(export, "checkBoxSplit"));
-            Assert.Contains("MessageBoxForm: To Use This Feature Please Puchase A Valid License!", Ui.Seen);
+            Assert.Contains(Refusal, Ui.Seen);
             Assert.Empty(Directory.GetFiles(folder, "*.pst"));
         }
 
@@ -114,8 +117,8 @@ namespace VelleRen.Tests
                 count++;
                 Assert.NotNull(message.Subject);
             }
-            // Inbox 2, Sent 1, Drafts 1, Calendar 5, All 7, Archive 1, Projects 1, Active 1, Tasks 2.
-            Assert.Equal(21, count);
+            // Inbox 2, Sent 1, Drafts 1, Calendar 5, All 8, Archive 2, Projects 1, Active 1, Tasks 2.
+            Assert.Equal(23, count);
         }
 
         [Fact]

@@ -20,11 +20,24 @@ namespace VelleRen.Tests
                 Assert.Equal(DialogResult.None, activate.DialogResult);
                 activate.Dispose();
 
-                frmOfflineLicense offline = new frmOfflineLicense();
-                Assert.False(offline.Activate("licence.lic"));
-                offline.Dispose();
+                Dashboard dashboard = new Dashboard();
+                Ui.Click(dashboard, "offlineActivationToolStripMenuItem_Click");
+                dashboard.Dispose();
+            }, form =>
+            {
+                // Help > Offline Activation: a licence file is chosen and activated.
+                if (!(form is frmOfflineLicense offline))
+                    return false;
+                offline.BeginInvoke((MethodInvoker)(() =>
+                {
+                    Ui.Get<TextBox>(offline, "textBoxFile").Text = "licence.lic";
+                    Ui.Get<Button>(offline, "buttonActivate").PerformClick();
+                    offline.Close();
+                }));
+                return true;
             });
-            Assert.Equal(new[] { "MessageBoxForm: The licence key was not accepted.", "MessageBoxForm: The licence file was not accepted." }, Ui.Seen.ToArray());
+            Assert.Equal(new[] { "MessageBoxForm: The licence key was not accepted.", "frmOfflineLicense: Offline Activation", "MessageBoxForm: The licence file was not accepted." },
+                Ui.Seen.ToArray());
         }
 
         [Fact]

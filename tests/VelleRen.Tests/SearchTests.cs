@@ -64,6 +64,12 @@ namespace VelleRen.Tests
                 Ui.Get<DateTimePicker>(search, "dateTimeBefore").Value = new DateTime(2024, 2, 1);
                 Assert.Equal(new[] { "Quarterly report" }, Search(search));
 
+                // "Newsletter March" has a delivered date, no posted date and no recipients.
+                Folder(search, "Archive (2)").Checked = true;
+                Ui.Get<RadioButton>(search, "receivedAfter").Checked = true;
+                Ui.Get<DateTimePicker>(search, "dateTimeAfter").Value = new DateTime(2024, 3, 1);
+                Assert.Equal(new[] { "Turkish greetings", "Newsletter March" }, Search(search));
+
                 Ui.Get<RadioButton>(search, "hasAttachments").Checked = true;
                 Assert.Equal(new[] { "Quarterly report" }, Search(search));
 
@@ -83,9 +89,9 @@ namespace VelleRen.Tests
                 TreeNodeCollection roots = Ui.Get<TreeView>(search, "treeViewSearch").Nodes;
                 Assert.Equal(new[] { "mail.nsf", "names.nsf" }, roots.Cast<TreeNode>().Select(n => n.Text));
                 TreeNode mail = roots[0];
-                Assert.Equal(new[] { "Inbox (2)", "Sent (1)", "Drafts (1)", "Calendar (5)", "All (7)", "Folders", "To do's" }, mail.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Inbox (2)", "Sent (1)", "Drafts (1)", "Calendar (5)", "All (8)", "Folders", "To do's" }, mail.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 // User folders are sorted by name and nested by their backslash parts.
-                Assert.Equal(new[] { "Archive (1)", "Projects (1)" }, mail.Nodes[5].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Archive (2)", "Projects (1)" }, mail.Nodes[5].Nodes.Cast<TreeNode>().Select(n => n.Text));
                 NSFTreeNode active = (NSFTreeNode)mail.Nodes[5].Nodes[1].Nodes[0];
                 Assert.Equal("Active (1)", active.Text);
                 Assert.Equal("Projects\\Active", active.Name);
