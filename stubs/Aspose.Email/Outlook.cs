@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using Aspose.Email.Mail;
@@ -332,12 +333,80 @@ namespace Aspose.Email.Outlook
         public bool ConvertAsTnef { get; set; }
     }
 
-    /// <summary>Turns an Outlook item into a mail message.</summary>
+    /// <summary>
+    /// Turns an Outlook item into a mail message. A contact, task or appointment puts its own fields first,
+    /// one a line in the text body and as a table in the HTML body, then its body.
+    /// </summary>
     public class MailMessageInterpretor
     {
         public Aspose.Email.Mail.MailMessage Interpret(MapiMessage message)
         {
-            return message.ToMailMessage(new MailConversionOptions());
+            Mail.MailMessage mail = message.ToMailMessage(new MailConversionOptions());
+            (string Name, string Value)[] fields = Fields(message.ToMapiMessageItem());
+            if (fields.Length > 0)
+            {
+                string body = mail.Body ?? "";
+                mail.Body = string.Concat(fields.Select(f => f.Name + " : " + f.Value + "\r\n")) + "\r\n" + body;
+                mail.HtmlBody = "<table>" + string.Concat(fields.Select(f => "<tr><td>" + WebUtility.HtmlEncode(f.Name) + "</td><td>" + WebUtility.HtmlEncode(f.Value) + "</td></tr>"))
+                    + "</table>" + (mail.HtmlBody != "" ? mail.HtmlBody : "<p>" + WebUtility.HtmlEncode(body).Replace("\n", "<br>") + "</p>");
+            }
+            return mail;
+        }
+
+        internal virtual (string Name, string Value)[] Fields(IMapiMessageItem item) => new (string, string)[0];
+
+        internal static string When(DateTime time) => time.ToLongDateString() + " " + time.ToLongTimeString();
+    }
+
+    internal class ContactInterpretor : MailMessageInterpretor
+    {
+        internal override (string Name, string Value)[] Fields(IMapiMessageItem item)
+        {
+            MapiContact contact = (MapiContact)item;
+            MapiContactElectronicAddressPropertySet mails = contact.ElectronicAddresses;
+            return new[]
+            {
+                ("NAME", contact.NameInfo.DisplayName),
+                ("PRIMARY PHONE", contact.Telephones.PrimaryTelephoneNumber),
+                ("MOBILE PHONE", contact.Telephones.MobileTelephoneNumber),
+                ("HOME", contact.Telephones.HomeTelephoneNumber),
+                ("BUSINESS", contact.Telephones.BusinessTelephoneNumber),
+                ("HOME ADDRESS", contact.PhysicalAddresses.HomeAddress.Address),
+                ("BUSINESS ADDRESS", contact.PhysicalAddresses.WorkAddress.Address),
+                ("E-Mails", string.Join(";", mails.DefaultEmailAddress.EmailAddress, mails.Email1.EmailAddress, mails.Email2.EmailAddress, mails.Email3.EmailAddress)),
+            };
+        }
+    }
+
+    internal class TaskInterpretor : MailMessageInterpretor
+    {
+        internal override (string Name, string Value)[] Fields(IMapiMessageItem item)
+        {
+            MapiTask task = (MapiTask)item;
+            return new[]
+            {
+                ("SUBJECT", task.Subject),
+                ("START", When(task.StartDate)),
+                ("STATUS", task.Status.ToString()),
+                ("DUE DATE", When(task.DueDate)),
+                ("PRIORITY", task.Sensitivity.ToString()),
+                ("PERCENTAGE COMPLETED", task.PercentComplete + "%"),
+            };
+        }
+    }
+
+    internal class AppointmentInterpretor : MailMessageInterpretor
+    {
+        internal override (string Name, string Value)[] Fields(IMapiMessageItem item)
+        {
+            MapiCalendar calendar = (MapiCalendar)item;
+            return new[]
+            {
+                ("SUBJECT", calendar.Subject),
+                ("LOCATION", calendar.Location),
+                ("START DATE", When(calendar.StartDate)),
+                ("END DATE", When(calendar.EndDate)),
+            };
         }
     }
 
@@ -345,8 +414,16 @@ namespace Aspose.Email.Outlook
     {
         public static MailMessageInterpretorFactory Instance { get; } = new MailMessageInterpretorFactory();
 
+        /// <summary>The interpretor for the kind of item that the message class names.</summary>
         public MailMessageInterpretor GetIntepretor(string messageClass)
         {
+            messageClass = messageClass ?? "";
+            if (messageClass.StartsWith("IPM.Contact", StringComparison.OrdinalIgnoreCase))
+                return new ContactInterpretor();
+            if (messageClass.StartsWith("IPM.Task", StringComparison.OrdinalIgnoreCase))
+                return new TaskInterpretor();
+            if (messageClass.StartsWith("IPM.Appointment", StringComparison.OrdinalIgnoreCase))
+                return new AppointmentInterpretor();
             return new MailMessageInterpretor();
         }
     }

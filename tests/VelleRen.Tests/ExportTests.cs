@@ -96,7 +96,20 @@ namespace VelleRen.Tests
             Assert.Equal("Logo proposal", mail.Subject);
             Assert.Equal("ann.lee@acme.example", mail.To.Mailboxes.Single().Address);
             Assert.Contains("Our new logo", mail.HtmlBody);
+            // A contact and a task carry their own fields, one a line, before their text.
+            string contact = MimeKit.MimeMessage.Load(Path.Combine(folder, "names.nsf", "Contacts", "Ann Lee.eml")).TextBody;
+            Assert.Contains("NAME : Ann Lee", contact);
+            Assert.Contains("MOBILE PHONE : +1 555 0101", contact);
+            Assert.Contains("ann.lee@acme.example", contact);
+            MimeKit.MimeMessage task = MimeKit.MimeMessage.Load(Path.Combine(folder, "mail.nsf", "To do's", "Tasks", "Prepare slides.eml"));
+            Assert.Contains("START : " + When(new DateTime(2024, 3, 11, 9, 0, 0, DateTimeKind.Utc)), task.TextBody);
+            Assert.Contains("DUE DATE : " + When(new DateTime(2024, 3, 13, 17, 0, 0, DateTimeKind.Utc)), task.TextBody);
+            Assert.Contains("STATUS : TaskInProgress", task.TextBody);
+            Assert.Contains("<tr><td>STATUS</td><td>TaskInProgress</td></tr>", task.HtmlBody);
         }
+
+        /// <summary>A time as the viewer shows it.</summary>
+        private static string When(DateTime utc) => utc.ToLocalTime().ToLongDateString() + " " + utc.ToLocalTime().ToLongTimeString();
 
         [Fact]
         public void RtfFilesHoldTheText()
