@@ -1,7 +1,7 @@
 // Replacement for the Aspose.Email mail library, written for this project. The PST file format itself
 // is not rebuilt: PersonalStorage is a plain stand-in that keeps a folder tree of messages in one
-// compound file at the given path (OpenMcdf), each message stored in its .msg layout and written as
-// it is added. The mbox writer writes real mboxrd text.
+// compound file at the given path (OpenMcdf), each message stored as a .msg file in one stream and
+// written as it is added. The mbox writer writes real mboxrd text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -208,7 +208,7 @@ namespace Aspose.Email.Outlook.Pst
 
         private IEnumerable<string> Entries(char kind)
         {
-            return Storage.EnumerateEntries().Where(e => e.Type == EntryType.Storage && e.Name[0] == kind).Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal);
+            return Storage.EnumerateEntries().Where(e => e.Name[0] == kind).Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal);
         }
 
         public string DisplayName
@@ -268,18 +268,31 @@ namespace Aspose.Email.Outlook.Pst
             return folder;
         }
 
-        /// <summary>Stores the message in its .msg layout and writes it to the file at once.</summary>
+        /// <summary>Stores the message as a .msg file in one stream and writes it to the file at once.</summary>
         public string AddMessage(MapiMessage message)
         {
             string id = "M" + (Entries('M').Count() + 1).ToString("D7");
-            MsgFile.Write(message, Storage.CreateStorage(id));
+            using (MemoryStream msg = new MemoryStream())
+            using (CfbStream stream = Storage.CreateStream(id))
+            {
+                MsgFile.Save(message, msg);
+                msg.WriteTo(stream);
+            }
             pst.Flush();
             return EntryIdString + "/" + id;
         }
 
         public IEnumerable<MapiMessage> EnumerateMapiMessages()
         {
-            return Entries('M').Select(n => MsgFile.Read<MapiMessage>(Storage.OpenStorage(n))).ToList();
+            return Entries('M').Select(n =>
+            {
+                using (CfbStream stream = Storage.OpenStream(n))
+                {
+                    MemoryStream msg = new MemoryStream();
+                    stream.CopyTo(msg);
+                    return MsgFile.Load<MapiMessage>(msg);
+                }
+            }).ToList();
         }
     }
 }
