@@ -120,6 +120,17 @@ namespace VelleRen
             }
             this.Close();
         }
+        /// <summary>The demo's refusal to split a PST: nothing is exported, and the export ends here as Abort ends it.</summary>
+        private void RefuseSplit()
+        {
+            this.Invoke(new MethodInvoker(delegate()
+            {
+                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                this.Close();
+            }));
+            Thread.CurrentThread.Abort();
+        }
+
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private void StartExportingThread()
         {
@@ -341,13 +352,7 @@ namespace VelleRen
                         {
                             if (Demo)
                             {
-                                this.Invoke(new MethodInvoker(delegate()
-                                {
-                                    MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                                    this.Close();
-                                }));
-                                // Nothing is exported: the export ends here, as Abort ends it.
-                                Thread.CurrentThread.Abort();
+                                RefuseSplit();
                             }
                             else
                             {
@@ -447,13 +452,7 @@ namespace VelleRen
                         {
                             if (Demo)
                             {
-                                this.Invoke(new MethodInvoker(delegate()
-                                {
-                                    MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                                    this.Close();
-                                }));
-                                // Nothing is exported: the export ends here, as Abort ends it.
-                                Thread.CurrentThread.Abort();
+                                RefuseSplit();
                             }
                             else
                             {
@@ -624,13 +623,7 @@ namespace VelleRen
                     {
                         if (Demo)
                         {
-                            this.Invoke(new MethodInvoker(delegate()
-                            {
-                                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                                this.Close();
-                            }));
-                            // Nothing is exported: the export ends here, as Abort ends it.
-                            Thread.CurrentThread.Abort();
+                            RefuseSplit();
                         }
                         else
                         {
@@ -702,13 +695,7 @@ namespace VelleRen
                     {
                         if (Demo)
                         {
-                            this.Invoke(new MethodInvoker(delegate()
-                            {
-                                MessageBox.Show("To Use This Feature Please Puchase A Valid License!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                                this.Close();
-                            }));
-                            // Nothing is exported: the export ends here, as Abort ends it.
-                            Thread.CurrentThread.Abort();
+                            RefuseSplit();
                         }
                         else
                         {
