@@ -19,7 +19,7 @@ namespace Aspose.Email.Mail
         public string Address { get; }
         public string DisplayName { get; }
 
-        /// <summary>Reads "Name &lt;user@host&gt;" or "user@host"; anything else is refused.</summary>
+        /// <summary>Reads "Name &lt;user@host&gt;" or "user@host", where the user part may hold spaces (a Notes name such as "Uma Reyes@Orbit"); anything else is refused.</summary>
         public static implicit operator MailAddress(string address)
         {
             return Parse(address);
@@ -36,7 +36,7 @@ namespace Aspose.Email.Mail
                 text = text.Substring(open + 1, text.Length - open - 2).Trim();
             }
             int at = text.IndexOf('@');
-            if (at <= 0 || at != text.LastIndexOf('@') || at == text.Length - 1 || text.Any(char.IsWhiteSpace))
+            if (at <= 0 || at != text.LastIndexOf('@') || at == text.Length - 1 || text.Substring(at).Any(char.IsWhiteSpace))
                 throw new FormatException("The address is not in a recognized format: " + text);
             return new MailAddress(text, displayName);
         }
@@ -250,8 +250,12 @@ namespace Aspose.Email.Mail
             foreach (var list in new[] { (new MailAddressCollection { From }, mime.From), (To, mime.To), (CC, mime.Cc), (Bcc, mime.Bcc) })
                 foreach (MailAddress address in list.Item1.Where(a => a != null))
                 {
-                    // A Notes name that is no internet address (an organizer such as Ann Lee/Acme) is left out.
-                    if (MimeKit.MailboxAddress.TryParse(address.Address, out MimeKit.MailboxAddress mailbox))
+                    // A user part with spaces is quoted ("Uma Reyes"@Orbit); a Notes name with no host
+                    // (an organizer such as Ann Lee/Acme) is left out.
+                    string text = address.Address;
+                    int at = text.LastIndexOf('@');
+                    if (MimeKit.MailboxAddress.TryParse(text, out MimeKit.MailboxAddress mailbox)
+                        || (at > 0 && MimeKit.MailboxAddress.TryParse("\"" + text.Substring(0, at) + "\"" + text.Substring(at), out mailbox)))
                         list.Item2.Add(new MimeKit.MailboxAddress(address.DisplayName, mailbox.Address));
                 }
             MimeKit.BodyBuilder builder = new MimeKit.BodyBuilder();

@@ -395,21 +395,6 @@ namespace Aspose.Email.Outlook
         }
     }
 
-    internal class AppointmentInterpretor : MailMessageInterpretor
-    {
-        internal override (string Name, string Value)[] Fields(IMapiMessageItem item)
-        {
-            MapiCalendar calendar = (MapiCalendar)item;
-            return new[]
-            {
-                ("SUBJECT", calendar.Subject),
-                ("LOCATION", calendar.Location),
-                ("START DATE", When(calendar.StartDate)),
-                ("END DATE", When(calendar.EndDate)),
-            };
-        }
-    }
-
     public class MailMessageInterpretorFactory
     {
         public static MailMessageInterpretorFactory Instance { get; } = new MailMessageInterpretorFactory();
@@ -422,8 +407,6 @@ namespace Aspose.Email.Outlook
                 return new ContactInterpretor();
             if (messageClass.StartsWith("IPM.Task", StringComparison.OrdinalIgnoreCase))
                 return new TaskInterpretor();
-            if (messageClass.StartsWith("IPM.Appointment", StringComparison.OrdinalIgnoreCase))
-                return new AppointmentInterpretor();
             return new MailMessageInterpretor();
         }
     }

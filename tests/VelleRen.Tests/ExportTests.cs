@@ -96,6 +96,11 @@ namespace VelleRen.Tests
             Assert.Equal("Logo proposal", mail.Subject);
             Assert.Equal("ann.lee@acme.example", mail.To.Mailboxes.Single().Address);
             Assert.Contains("Our new logo", mail.HtmlBody);
+            // Notes names with no internet form keep their spaces: the user part is quoted.
+            MimeKit.MimeMessage draft = MimeKit.MimeMessage.Load(Directory.GetFiles(Path.Combine(folder, "mail.nsf", "Drafts")).Single());
+            Assert.Equal("\"Uma Reyes\"@Orbit", draft.From.Mailboxes.Single().Address);
+            Assert.Equal("\"Mia Hart\"@Orbit", draft.To.Mailboxes.Single().Address);
+            Assert.Equal("\"Otto Vance\"@Orbit", draft.Cc.Mailboxes.Single().Address);
             // A contact and a task carry their own fields, one a line, before their text.
             string contact = MimeKit.MimeMessage.Load(Path.Combine(folder, "names.nsf", "Contacts", "Ann Lee.eml")).TextBody;
             Assert.Contains("NAME : Ann Lee", contact);
