@@ -719,9 +719,7 @@ namespace VelleRen
 
                 if (notesItem.Name == "Category")
                 {
-                    // The category goes into slot 1 of Categories, not slot 0 as in the task
-                    // conversion.
-                    mapiNote.Categories[1] = this.DisplayString(notesItem.Text);
+                    mapiNote.Categories = new[] { notesItem.Text };
                 }
             }
 
@@ -775,9 +773,8 @@ namespace VelleRen
                     mapiTask.Subject = notesItem.Text;
                 }
 
-                // The item name is compared case-sensitively with "STARTDATETIME", as are the
-                // other names in this loop.
-                if (notesItem.Name == "STARTDATETIME")
+                // Item names are case-insensitive in Notes, so "STARTDATETIME" matches any casing.
+                if (notesItem.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
                 {
                     mapiTask.StartDate = Convert.ToDateTime(notesItem.Text);
                 }
@@ -790,7 +787,7 @@ namespace VelleRen
                 if (notesItem.Name == "status")
                 {
                     var status = notesItem.Text;
-                    mapiTask.Status = MapiTaskStatus.InProgress;
+                    mapiTask.Status = status == "2" ? MapiTaskStatus.Completed : status == "0" ? MapiTaskStatus.NotStarted : MapiTaskStatus.InProgress;
                 }
 
                 if (notesItem.Name == "Body")
@@ -800,7 +797,7 @@ namespace VelleRen
 
                 if (notesItem.Name == "Category")
                 {
-                    mapiTask.Categories[0] = notesItem.Text;
+                    mapiTask.Categories = new[] { notesItem.Text };
                 }
 
                 if (notesItem.Name == "CompletedDateTime")

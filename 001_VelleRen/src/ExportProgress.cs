@@ -3852,7 +3852,7 @@ namespace VelleRen
                 }
                 if (item.Name == "Category")
                 {
-                    note.Categories[1] = DisplayString(item.Text);
+                    note.Categories = new[] { item.Text };
                 }
             }
 
@@ -3899,7 +3899,7 @@ namespace VelleRen
                 {
                     task.Subject = item.Text;
                 }
-                if (item.Name == "STARTDATETIME")
+                if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
                 {
                     task.StartDate = Convert.ToDateTime(item.Text);
                 }
@@ -3910,7 +3910,7 @@ namespace VelleRen
                 if (item.Name == "status")
                 {
                     string Status = item.Text;
-                    task.Status = Aspose.Email.Outlook.MapiTaskStatus.TaskInProgress;
+                    task.Status = Status == "2" ? Aspose.Email.Outlook.MapiTaskStatus.Completed : Status == "0" ? Aspose.Email.Outlook.MapiTaskStatus.NotStarted : Aspose.Email.Outlook.MapiTaskStatus.TaskInProgress;
                 }
                 if (item.Name == "Body")
                 {
@@ -3918,7 +3918,7 @@ namespace VelleRen
                 }
                 if (item.Name == "Category")
                 {
-                    task.Categories[0] = item.Text;
+                    task.Categories = new[] { item.Text };
                 }
                 if (item.Name == "CompletedDateTime")
                 {

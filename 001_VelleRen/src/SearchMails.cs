@@ -2257,7 +2257,7 @@ namespace VelleRen
                 }
                 if (nItem.Name == "Category")
                 {
-                    NI.Categories[1] = DisplayString(nItem.Text);
+                    NI.Categories = new[] { nItem.Text };
                 }
             }
 
@@ -2299,7 +2299,7 @@ namespace VelleRen
                 {
                     TI.Subject = nItem.Text;
                 }
-                if (nItem.Name == "STARTDATETIME")
+                if (nItem.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
                 {
                     TI.StartDate = Convert.ToDateTime(nItem.Text);
                 }
@@ -2309,8 +2309,7 @@ namespace VelleRen
                 }
                 if (nItem.Name == "status")
                 {
-                    // Any status item, whatever its value, sets InProgress.
-                    TI.Status = MapiTaskStatus.InProgress;
+                    TI.Status = nItem.Text == "2" ? MapiTaskStatus.Completed : nItem.Text == "0" ? MapiTaskStatus.NotStarted : MapiTaskStatus.InProgress;
                 }
                 if (nItem.Name == "Body")
                 {
@@ -2318,7 +2317,7 @@ namespace VelleRen
                 }
                 if (nItem.Name == "Category")
                 {
-                    TI.Categories[0] = nItem.Text;
+                    TI.Categories = new[] { nItem.Text };
                 }
                 if (nItem.Name == "CompletedDateTime")
                 {

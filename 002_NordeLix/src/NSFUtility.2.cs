@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Permissions;
 
 using Domino;
@@ -34,11 +35,20 @@ namespace NordeLix
                 setting.OutputDOCTYPE = false;
 
 
-                string DXLString = setting.Export(Mail);
+                string DXLString = "";
                 XmlDocument XMLDoc = new XmlDocument();
-                // Parsing the exported string loads the whole document into memory. A document
-                // that fails to parse throws here, outside any catch in this method.
-                XMLDoc.InnerXml = DXLString;
+                // Parsing the exported string loads the whole document into memory. An export or
+                // parse failure switches MIME conversion back on before it leaves this method.
+                try
+                {
+                    DXLString = setting.Export(Mail);
+                    XMLDoc.InnerXml = DXLString;
+                }
+                catch
+                {
+                    Session.ConvertMime = true;
+                    throw;
+                }
                 List<NotesCIDImage> NotesCIDImageList = new List<NotesCIDImage>();
                 // The GetElementsByTagName lists are live. Nodes changed below are seen by any
                 // later walk of the same list.
@@ -48,7 +58,7 @@ namespace NordeLix
                 XmlNodeList Xtextboxes = XMLDoc.GetElementsByTagName("urllink");
                 foreach (XmlNode Xtextbox in Xtextboxes)
                 {
-                    foreach (XmlNode Xtextboxchildnode in Xtextbox.ChildNodes)
+                    foreach (XmlNode Xtextboxchildnode in Xtextbox.ChildNodes.Cast<XmlNode>().ToList())
                     {
                         if (Xtextboxchildnode.Name == "compositedata")
                             Xtextbox.RemoveChild(Xtextboxchildnode);
@@ -93,6 +103,7 @@ namespace NordeLix
                             // cannot link the picture to its inline resource.
                             imgsrc.Value = ("cid:" + ncidimage.CID);
                             img.Attributes.Append(imgsrc);
+                            img.Attributes.Append(imgstyle);
                             // The picture's original attributes, such as its size, are moved onto
                             // the img element. Append takes each attribute away from its former
                             // owner.
@@ -131,8 +142,8 @@ namespace NordeLix
                                         break;
                                     case "color":
                                         // The Notes colour "system" has no HTML equivalent, so it
-                                        // is mapped to a fixed grey.
-                                        fontformat += " color=\"" + (finalFontFormat.Value == "system" ? "#c0c0c0" : finalFontFormat.Value) + "\"";
+                                        // is mapped to the default black.
+                                        fontformat += " color=\"" + (finalFontFormat.Value == "system" ? "#000000" : finalFontFormat.Value) + "\"";
                                         break;
                                 }
                             }
@@ -573,6 +584,7 @@ namespace NordeLix
                                         // same path.
                                         Attachment.ExtractFile(path);
                                         MailMessageMail.AddAttachment(new Attachment(path));
+                                        File.Delete(path);
                                     }
                                     catch (Exception)
                                     {

@@ -406,7 +406,7 @@ namespace NordeLix
 
             try
             {
-                mapiContact.NameInfo.Surname = Mail.GetFirstItem("Suffix").Text;
+                mapiContact.NameInfo.Generation = Mail.GetFirstItem("Suffix").Text;
             }
             catch
             {
@@ -475,7 +475,6 @@ namespace NordeLix
 
             try
             {
-                // LastName is written after Suffix, so when both exist the surname holds LastName.
                 mapiContact.NameInfo.Surname = Mail.GetFirstItem("LastName").Text;
             }
             catch
@@ -484,9 +483,9 @@ namespace NordeLix
 
             try
             {
-                // The default address and Email1 both take the "miscPhone1" item, which differs
-                // only in case from the "MiscPhone1" item used for the other telephone number.
-                mapiContact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = Mail.GetFirstItem("miscPhone1").Text;
+                // The default address and Email1 take the mail address; "MiscPhone1" is the other
+                // telephone number.
+                mapiContact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch
             {
@@ -494,7 +493,7 @@ namespace NordeLix
 
             try
             {
-                mapiContact.ElectronicAddresses.Email1.EmailAddress = Mail.GetFirstItem("miscPhone1").Text;
+                mapiContact.ElectronicAddresses.Email1.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch
             {
@@ -883,7 +882,7 @@ namespace NordeLix
 
             try
             {
-                mapiContact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = Mail.GetFirstItem("miscPhone1").Text;
+                mapiContact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch
             {
@@ -891,7 +890,7 @@ namespace NordeLix
 
             try
             {
-                mapiContact.ElectronicAddresses.Email1.EmailAddress = Mail.GetFirstItem("miscPhone1").Text;
+                mapiContact.ElectronicAddresses.Email1.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch
             {
@@ -1050,8 +1049,8 @@ namespace NordeLix
 
             //to save as msg
             mapiContact.Save(mem, Aspose.Email.Mapi.ContactSaveFormat.Msg);
-            // The stream is passed as Save left it, with no rewind to the start; any change to how
-            // it is read back must keep that position in mind.
+            // The stream is rewound so the message is read back from its start.
+            mem.Position = 0;
             Aspose.Email.Mapi.MapiMessage converted = Aspose.Email.Mapi.MapiMessage.FromStream(mem);
             return converted;
         }

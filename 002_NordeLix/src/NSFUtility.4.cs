@@ -96,9 +96,9 @@ namespace NordeLix
 
             // ReminderSet
             Reminder = false;
-            // ReminderSet is true only when $Alarm parses as a boolean and that value is true; an
-            // unparseable or missing value leaves the reminder off.
-            CalendarObj.ReminderSet = bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out Reminder) && Reminder;
+            // ReminderSet is true when $Alarm holds 1, as Notes stores it, or parses as a boolean
+            // true; any other or a missing value leaves the reminder off.
+            CalendarObj.ReminderSet = DisplayString(Mail.GetItemValue("$Alarm")) == "1" || bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out Reminder) && Reminder;
             if (CalendarObj.ReminderSet)
             {
                 try
@@ -137,7 +137,7 @@ namespace NordeLix
             //categories
             try
             {
-                CalendarObj.Categories = (string[])Mail.GetItemValue("Categories");
+                CalendarObj.Categories = Array.ConvertAll((object[])Mail.GetFirstItem("Categories").Values, category => category.ToString());
             }
             catch (Exception)
             {

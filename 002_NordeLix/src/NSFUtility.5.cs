@@ -89,9 +89,9 @@ namespace NordeLix
             }
 
             bool result=false;
-            // A reminder is set only when $Alarm parses as a boolean true. Anything else leaves
-            // ReminderSet false and the offset and sound are not read.
-            appt.ReminderSet = bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out result) && result;
+            // A reminder is set when $Alarm holds 1, as Notes stores it, or parses as a boolean true.
+            // Anything else leaves ReminderSet false and the offset and sound are not read.
+            appt.ReminderSet = DisplayString(Mail.GetItemValue("$Alarm")) == "1" || bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out result) && result;
             if (appt.ReminderSet)
             {
                 try
@@ -113,7 +113,7 @@ namespace NordeLix
             catch (Exception e) { }
             try
             {
-                appt.Categories = (string[])Mail.GetItemValue("Categories");
+                appt.Categories = Array.ConvertAll((object[])Mail.GetFirstItem("Categories").Values, category => category.ToString());
             }
             catch (Exception e) { }
             try
@@ -208,6 +208,7 @@ namespace NordeLix
             // address can be set on the resulting message.
             MemoryStream stm = new MemoryStream();
             appt.Save(stm, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+            stm.Position = 0;
             MapiMessage message = MapiMessage.FromStream(stm);
   
             message.SenderEmailAddress = sendermail;

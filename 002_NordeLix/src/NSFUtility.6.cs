@@ -89,9 +89,9 @@ namespace NordeLix
             }
 
             bool trumat = false;
-            // ReminderSet is true only when $Alarm parses as a boolean and is true; an empty or
-            // unparsable value leaves it false.
-            SendMailTask.ReminderSet = bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out trumat) && trumat;
+            // ReminderSet is true when $Alarm holds 1, as Notes stores it, or parses as a boolean
+            // true; an empty or other value leaves it false.
+            SendMailTask.ReminderSet = DisplayString(Mail.GetItemValue("$Alarm")) == "1" || bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out trumat) && trumat;
             if (SendMailTask.ReminderSet)
             {
                 try

@@ -30,7 +30,7 @@ namespace NordeLix
                 if (item.Name == "Body" || item.Name == "Comment")
                     mapiMesssage.Body = item.Text;
                 if (item.Name == "Category")
-                    mapiMesssage.Categories[1] = DisplayString(item.Text);
+                    mapiMesssage.Categories = new[] { item.Text };
             }
             if (Mail.HasEmbedded)
             {
@@ -40,12 +40,10 @@ namespace NordeLix
                     {
                         foreach (var filename in (object[])Docsubject.Values)
                         {
-                            Mail.GetAttachment(filename.ToString()).ExtractFile(System.IO.Path.GetTempPath()
-                                + Mail.GetAttachment(filename.ToString()).Name);
+                            Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mapiMesssage.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
-                               System.IO.File.ReadAllBytes(System.IO.Path.GetTempPath() +
-                                                           Mail.GetAttachment(filename.ToString()).Name));
-                            File.Delete(System.IO.Path.GetTempPath() + Mail.GetAttachment(filename.ToString()).Name);
+                               System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
+                            File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
                     }
                 }//for attachments
@@ -67,7 +65,7 @@ namespace NordeLix
                 if (item.Name == "Body" || item.Name == "Comment")
                     mapiMesssage.Body = item.Text;
                 if (item.Name == "Category")
-                    mapiMesssage.Categories[1] = (DisplayString(item.Text));
+                    mapiMesssage.Categories = new[] { item.Text };
             }
             if (Mail.HasEmbedded)
             {
@@ -77,12 +75,10 @@ namespace NordeLix
                     {
                         foreach (var filename in (object[])Docsubject.Values)
                         {
-                            Mail.GetAttachment(filename.ToString()).ExtractFile(System.IO.Path.GetTempPath()
-                                + Mail.GetAttachment(filename.ToString()).Name);
+                            Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mapiMesssage.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
-                               System.IO.File.ReadAllBytes(System.IO.Path.GetTempPath() +
-                                                           Mail.GetAttachment(filename.ToString()).Name));
-                            File.Delete(System.IO.Path.GetTempPath() + Mail.GetAttachment(filename.ToString()).Name);
+                               System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
+                            File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
                     }
                 }//for attachments
@@ -90,6 +86,7 @@ namespace NordeLix
 
             MemoryStream mmoStrMessage = new MemoryStream();
             mapiMesssage.Save(mmoStrMessage, NoteSaveFormat.Msg);
+            mmoStrMessage.Position = 0;
             MapiMessage message = MapiMessage.FromStream(mmoStrMessage);
             return message;
         }
@@ -103,19 +100,19 @@ namespace NordeLix
                 NotesItem item = (NotesItem)x.GetValue(i);
                 if (item.Name == "Subject")
                     mpTask.Subject = item.Text;
-                if (item.Name == "STARTDATETIME")
+                if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
                     mpTask.StartDate = Convert.ToDateTime(item.Text).ToUniversalTime();
                 if (item.Name == "DueDateTime")
                     mpTask.DueDate = (Convert.ToDateTime(item.Text).ToUniversalTime());
                 if (item.Name == "status")
                 {
                     string value = item.Text;
-                    mpTask.Status = MapiTaskStatus.InProgress;
+                    mpTask.Status = value == "2" ? MapiTaskStatus.Completed : value == "0" ? MapiTaskStatus.NotStarted : MapiTaskStatus.InProgress;
                 }
                 if (item.Name == "Body")
                     mpTask.Body = item.Text;
                 if (item.Name == "Category")
-                    mpTask.Categories[0] = item.Text;
+                    mpTask.Categories = new[] { item.Text };
 
                 if (item.Name == "CompletedDateTime")
                     mpTask.DateCompleted = Convert.ToDateTime(item.Text).ToUniversalTime();
@@ -129,12 +126,10 @@ namespace NordeLix
                     {
                         foreach (var filename in (object[])Docsubject.Values)
                         {
-                            Mail.GetAttachment(filename.ToString()).ExtractFile(System.IO.Path.GetTempPath()
-                                + Mail.GetAttachment(filename.ToString()).Name);
+                            Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mpTask.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
-                               System.IO.File.ReadAllBytes(System.IO.Path.GetTempPath() +
-                                                           Mail.GetAttachment(filename.ToString()).Name));
-                            File.Delete(System.IO.Path.GetTempPath() + Mail.GetAttachment(filename.ToString()).Name);
+                               System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
+                            File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
                     }
                 }//for attachments
@@ -151,19 +146,19 @@ namespace NordeLix
                 NotesItem item = (NotesItem)x.GetValue(i);
                 if (item.Name == "Subject")
                     mpTask.Subject = item.Text;
-                if (item.Name == "STARTDATETIME")
+                if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
                     mpTask.StartDate = Convert.ToDateTime(item.Text).ToUniversalTime();
                 if (item.Name == "DueDateTime")
                     mpTask.DueDate = (Convert.ToDateTime(item.Text).ToUniversalTime());
                 if (item.Name == "status")
                 {
                     string value = item.Text;
-                    mpTask.Status = MapiTaskStatus.InProgress;
+                    mpTask.Status = value == "2" ? MapiTaskStatus.Completed : value == "0" ? MapiTaskStatus.NotStarted : MapiTaskStatus.InProgress;
                 }
                 if (item.Name == "Body")
                     mpTask.Body = item.Text;
                 if (item.Name == "Category")
-                    mpTask.Categories[0] = item.Text;
+                    mpTask.Categories = new[] { item.Text };
 
                 if (item.Name == "CompletedDateTime")
                     mpTask.DateCompleted = Convert.ToDateTime(item.Text).ToUniversalTime();
@@ -177,18 +172,17 @@ namespace NordeLix
                     {
                         foreach (var filename in (object[])Docsubject.Values)
                         {
-                            Mail.GetAttachment(filename.ToString()).ExtractFile(System.IO.Path.GetTempPath()
-                                + Mail.GetAttachment(filename.ToString()).Name);
+                            Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mpTask.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
-                               System.IO.File.ReadAllBytes(System.IO.Path.GetTempPath() +
-                                                           Mail.GetAttachment(filename.ToString()).Name));
-                            File.Delete(System.IO.Path.GetTempPath() + Mail.GetAttachment(filename.ToString()).Name);
+                               System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
+                            File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
                     }
                 }//for attachments
             }
             MemoryStream memoStrMessage = new MemoryStream();
             mpTask.Save(memoStrMessage, TaskSaveFormat.Msg);
+            memoStrMessage.Position = 0;
             MapiMessage message = MapiMessage.FromStream(memoStrMessage);
             return message;
         }
@@ -204,19 +198,19 @@ namespace NordeLix
                 NotesItem item = (NotesItem)x.GetValue(i);
                 if (item.Name == "Subject")
                     mpTask.Subject = item.Text;
-                if (item.Name == "STARTDATETIME")
+                if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
                     mpTask.StartDate = Convert.ToDateTime(item.Text).ToUniversalTime();
                 if (item.Name == "DueDateTime")
                     mpTask.DueDate = (Convert.ToDateTime(item.Text).ToUniversalTime());
                 if (item.Name == "status")
                 {
                     string value = item.Text;
-                    mpTask.Status = MapiTaskStatus.InProgress;
+                    mpTask.Status = value == "2" ? MapiTaskStatus.Completed : value == "0" ? MapiTaskStatus.NotStarted : MapiTaskStatus.InProgress;
                 }
                 if (item.Name == "Body")
                     mpTask.Body = item.Text;
                 if (item.Name == "Category")
-                    mpTask.Categories[0] = item.Text;
+                    mpTask.Categories = new[] { item.Text };
 
                 if (item.Name == "CompletedDateTime")
                 {
@@ -233,12 +227,10 @@ namespace NordeLix
                     {
                         foreach (var filename in (object[])Docsubject.Values)
                         {
-                            Mail.GetAttachment(filename.ToString()).ExtractFile(System.IO.Path.GetTempPath()
-                                + Mail.GetAttachment(filename.ToString()).Name);
+                            Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mpTask.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
-                               System.IO.File.ReadAllBytes(System.IO.Path.GetTempPath() +
-                                                           Mail.GetAttachment(filename.ToString()).Name));
-                            File.Delete(System.IO.Path.GetTempPath() + Mail.GetAttachment(filename.ToString()).Name);
+                               System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
+                            File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
                     }
                 }//for attachments
@@ -248,7 +240,9 @@ namespace NordeLix
             taskToAppend.Subject = mpTask.Subject;
             taskToAppend.StartDate = mpTask.StartDate;
             taskToAppend.DueDate = mpTask.DueDate;
-            taskToAppend.Status = ExchangeTaskStatus.WaitingOnOthers;
+            taskToAppend.Status = (ExchangeTaskStatus)mpTask.Status;
+            taskToAppend.Body = mpTask.Body;
+            taskToAppend.CompleteDate = mpTask.DateCompleted;
 
             ExchangeTask message = taskToAppend;
             foreach (MapiAttachment att in mpTask.Attachments)

@@ -109,9 +109,11 @@ namespace NordeLix
 
                     body = body.Substring(startIndex);
 
-                    // Anything after the last '=' in the data is cut off.
+                    // Anything after the last '=' in the data is cut off; data with no padding is
+                    // kept whole.
                     nextIndex = imgData.LastIndexOf("=");
-                    imgData = imgData.Substring(0, nextIndex + 1);
+                    if (nextIndex > -1)
+                        imgData = imgData.Substring(0, nextIndex + 1);
 
                     lstCIDImages.Add(new NotesCIDImage(imgType, contentId, imgData, null, null));
 
@@ -157,7 +159,7 @@ namespace NordeLix
                 sPreamble = mimeEntity.Preamble;
 
                 for (Domino.NotesMIMEEntity child = mimeEntity.GetFirstChildEntity();
-                        child != null; child = child.GetNextEntity(Domino.SEARCH_PATH.SEARCH_DEPTH))
+                        child != null; child = child.GetNextSibling())
                 {
                     GetMimeChild(writer, child);
                 }
@@ -216,7 +218,7 @@ namespace NordeLix
                         try
                         {
                             GetMimeChild(writer, child);
-                            child = child.GetNextEntity(Domino.SEARCH_PATH.SEARCH_DEPTH);
+                            child = child.GetNextSibling();
                         }
                         catch (Exception)
                         {
@@ -255,16 +257,12 @@ namespace NordeLix
                         return GetMapiMessage(Mail);
                     }
 
-                    // Each entity found by a depth-first walk from the Body root goes through
-                    // GetMIME, which writes its headers, its body and its children into one
-                    // stream.
-                    for (; mimeEntity != null; mimeEntity = mimeEntity.GetNextEntity(Domino.SEARCH_PATH.SEARCH_DEPTH))
-                    {
-                        GetMIME(writer, mimeEntity);
-                    }
+                    // The Body root goes through GetMIME, which writes its headers, its body and
+                    // its children into one stream.
+                    GetMIME(writer, mimeEntity);
 
                     // The stream is rewound so the loader reads from the start. GetMIME flushes
-                    // the writer after each entity.
+                    // the writer.
                     mimeStream.Position = 0;
                     msg = Aspose.Email.MailMessage.Load(mimeStream);
 
@@ -324,6 +322,7 @@ namespace NordeLix
                                             obj.ExtractFile(file_path);
 
                                             msg.AddAttachment(new Aspose.Email.Attachment(file_path));
+                                            File.Delete(file_path);
                                         }
                                         catch (Exception)
                                         {

@@ -39,6 +39,7 @@ namespace Aspose.Email.Outlook
         public string Surname { get => Text(Tag.Surname); set => Text(Tag.Surname, value); }
         public string Initials { get => Text(Tag.Initials); set => Text(Tag.Initials, value); }
         public string Nickname { get => Text(Tag.Nickname); set => Text(Tag.Nickname, value); }
+        public string Generation { get => Text(Tag.Generation); set => Text(Tag.Generation, value); }
     }
 
     public class MapiContactProfessionalPropertySet : MapiContactPropertySet
@@ -168,7 +169,7 @@ namespace Aspose.Email.Outlook
             CalendarText.Line(card, "VERSION", "3.0");
             MapiContactNamePropertySet name = NameInfo;
             CalendarText.Line(card, "FN", name.DisplayName);
-            card.Append("N:").Append(string.Join(";", new[] { name.Surname, name.GivenName, name.MiddleName, name.DisplayNamePrefix, "" }.Select(CalendarText.Escape))).Append("\r\n");
+            card.Append("N:").Append(string.Join(";", new[] { name.Surname, name.GivenName, name.MiddleName, name.DisplayNamePrefix, name.Generation }.Select(CalendarText.Escape))).Append("\r\n");
             CalendarText.Line(card, "NICKNAME", name.Nickname);
             MapiContactProfessionalPropertySet work = ProfessionalInfo;
             if (work.CompanyName.Length > 0 || work.DepartmentName.Length > 0)

@@ -37,7 +37,7 @@ namespace Aspose.Email.Outlook
             Body = 0x1000001F, Html = 0x10130102, DisplayName = 0x3001001F, AddrType = 0x3002001F, EmailAddress = 0x3003001F,
             CreationTime = 0x30070040, AttachData = 0x37010102, AttachFilename = 0x3704001F, AttachMethod = 0x37050003,
             AttachLongFilename = 0x3707001F, AttachMimeTag = 0x370E001F, AttachContentId = 0x3712001F, SmtpAddress = 0x39FE001F,
-            GivenName = 0x3A06001F, BusinessPhone = 0x3A08001F, HomePhone = 0x3A09001F, Initials = 0x3A0A001F, Location = 0x3A0D001F,
+            Generation = 0x3A05001F, GivenName = 0x3A06001F, BusinessPhone = 0x3A08001F, HomePhone = 0x3A09001F, Initials = 0x3A0A001F, Location = 0x3A0D001F,
             Surname = 0x3A11001F, CompanyName = 0x3A16001F, Title = 0x3A17001F, DepartmentName = 0x3A18001F, PrimaryPhone = 0x3A1A001F,
             MobilePhone = 0x3A1C001F, OtherPhone = 0x3A1F001F, Pager = 0x3A21001F, BusinessFax = 0x3A24001F, HomeFax = 0x3A25001F,
             WorkCountry = 0x3A26001F, WorkCity = 0x3A27001F, WorkState = 0x3A28001F, WorkStreet = 0x3A29001F, WorkPostalCode = 0x3A2A001F,

@@ -202,6 +202,8 @@ namespace Aspose.Email.Clients.Exchange.WebService
         public DateTime StartDate { get; set; }
         public DateTime DueDate { get; set; }
         public ExchangeTaskStatus Status { get; set; }
+        public string Body { get; set; }
+        public DateTime CompleteDate { get; set; }
         public Aspose.Email.Mail.AttachmentCollection Attachments { get; } = new Aspose.Email.Mail.AttachmentCollection();
     }
 }

@@ -117,6 +117,8 @@ namespace VelleRen.Tests
                 Preview("Tasks", 1, 3);
                 Assert.Equal("SUBJECT : Book venue", Text(dashboard, "labelSubject"));
                 Assert.StartsWith("DUE DATE : " + new DateTime(2024, 3, 20).ToLongDateString(), Text(dashboard, "labelDueDate"));
+                Assert.StartsWith("START : " + new DateTime(2024, 3, 15).ToLongDateString(), Text(dashboard, "labelStart"));
+                Assert.Equal("STATUS : Completed", Text(dashboard, "labelStatus"));
 
                 Preview("Notes", 1, 4);
                 Assert.Equal("SUBJECT : Wifi codes", Text(dashboard, "labelSubject"));

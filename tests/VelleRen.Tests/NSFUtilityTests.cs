@@ -103,6 +103,8 @@ namespace VelleRen.Tests
                 Assert.Equal("ann.lee@acme.example", msg.Contact.Email2EmailAddress);
             }
             var contact = (Aspose.Email.Outlook.MapiContact)ann.ToMapiMessageItem();
+            // MiscPhone1 is the other telephone number, never an e-mail address.
+            Assert.Equal("ann.lee@acme.example", contact.ElectronicAddresses.DefaultEmailAddress.EmailAddress);
             Assert.Equal("Ms.", contact.NameInfo.DisplayNamePrefix);
             Assert.Equal("1 Main St, Springfield, IL-62701, USA", contact.PhysicalAddresses.HomeAddress.Address);
             Assert.Equal("100 Market St, Chicago, IL-60601, USA", contact.PhysicalAddresses.WorkAddress.Address);
@@ -115,6 +117,7 @@ namespace VelleRen.Tests
             // AltFullNameSort is missing, so the nickname stays ShortName.
             Assert.Equal("annie", item.NameInfo.Nickname);
             Assert.Equal("+1 555 0102", item.Telephones.HomeTelephoneNumber);
+            Assert.Equal("ann.lee@acme.example", item.ElectronicAddresses.Email1.EmailAddress);
         }
 
         [Fact]
@@ -131,7 +134,9 @@ namespace VelleRen.Tests
                 Assert.Equal(3, msg.Recipients.Count);
             }
             MapiCalendar item = utility.ToMapiCalendarItem(meeting);
+            // $Alarm holds the number 1.
             Assert.True(item.ReminderSet);
+            Assert.Equal(new[] { "Design", "Review" }, item.Categories);
             Assert.Equal(15, item.ReminderDelta);
             Assert.Equal(2, item.Sequence);
             Assert.Equal("Review of the new design.", item.Body);
@@ -170,6 +175,7 @@ namespace VelleRen.Tests
                 Assert.Equal("wifi.txt", msg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().Single().FileName);
             }
             Assert.Equal(new DateTime(2024, 1, 20, 8, 15, 0), utility.ToMapiNoteItem(wifi).CreationDate.ToUniversalTime());
+            Assert.Equal(new[] { "Home" }, utility.ToMapiNoteItem(wifi).Categories);
         }
 
         [Fact]
@@ -182,7 +188,7 @@ namespace VelleRen.Tests
                 Assert.Equal("Book venue", msg.Subject);
                 Assert.Equal(new DateTime(2024, 3, 15, 9, 0, 0), msg.Task.StartDate.Value.ToUniversalTime());
                 Assert.Equal(new DateTime(2024, 3, 20, 17, 0, 0), msg.Task.DueDate.Value.ToUniversalTime());
-                Assert.Equal(MsgReader.Outlook.TaskStatus.InProgress, msg.Task.Status);
+                Assert.Equal(MsgReader.Outlook.TaskStatus.Complete, msg.Task.Status);
             }
             MapiTask item = utility.ToMapiTaskItem(venue);
             Assert.Equal(new DateTime(2024, 3, 18, 12, 0, 0), item.DateCompleted.ToUniversalTime());
@@ -190,13 +196,15 @@ namespace VelleRen.Tests
         }
 
         [Fact]
-        public void ExchangeTaskWaitsOnOthersAndCarriesFiles()
+        public void ExchangeTaskKeepsStatusBodyCompletionAndFiles()
         {
             var task = utility.ToMapiETask(Samples.Document(session, "mail.nsf", "(To do's)\\Tasks", 2));
 
             Assert.Equal("Book venue", task.Subject);
             Assert.Equal(new DateTime(2024, 3, 15, 9, 0, 0), task.StartDate.ToUniversalTime());
-            Assert.Equal(Aspose.Email.Clients.Exchange.WebService.ExchangeTaskStatus.WaitingOnOthers, task.Status);
+            Assert.Equal(Aspose.Email.Clients.Exchange.WebService.ExchangeTaskStatus.Completed, task.Status);
+            Assert.Equal("Venue for the offsite.", task.Body);
+            Assert.Equal(new DateTime(2024, 3, 18, 12, 0, 0), task.CompleteDate.ToUniversalTime());
             var file = task.Attachments.Single();
             Assert.Equal("venues.txt", file.Name);
             Assert.Equal("Hall A\nHall B\n", new StreamReader(file.ContentStream).ReadToEnd());
