@@ -21,6 +21,7 @@ namespace VelleRen
 				string htmlBody = "";
 				string unformattedhtml = "";
 				string contentType = "";
+				bool decodedMime = false;
 				Domino.NotesDXLExporter exporter = session.CreateDXLExporter();
 				exporter.ConvertNotesbitmapsToGIF = true;
 				exporter.OutputDOCTYPE = false;
@@ -80,11 +81,10 @@ namespace VelleRen
 							string font = "";
 							try
 							{
-								// Turns the run's self-closing font element into an open tag,
-								// drops every "pt" (so "10pt" becomes "10", and "pt" inside text
-								// is lost too), and appends a closing tag. If the result is not
-								// well-formed XML, InnerXml throws and the run stays as it was.
-								run.InnerXml = run.InnerXml.Replace("/>", ">").Replace("pt", "") + " </font>";
+								// Turns the run's self-closing font element into an open tag and
+								// appends a closing tag. If the result is not well-formed XML,
+								// InnerXml throws and the run stays as it was.
+								run.InnerXml = run.InnerXml.Replace("/>", ">") + " </font>";
 								foreach (XmlNode attribute in run.FirstChild.Attributes)
 								{
 									switch (attribute.Name)
@@ -93,15 +93,15 @@ namespace VelleRen
 											font = font + " face=\"" + attribute.Value + "\"";
 											break;
 										case "size":
-											// DXL point sizes become HTML size values by integer
-											// division, so 10 becomes 2 and 12 becomes 3; a size
-											// under 4 gives 0.
-											font = font + " size=\"" + (Convert.ToInt32(attribute.Value) / 4) + "\"";
+											// DXL point sizes such as "10pt" become HTML size values
+											// by integer division, so 10 becomes 2 and 12 becomes 3;
+											// a size under 4 gives 0.
+											font = font + " size=\"" + (Convert.ToInt32(attribute.Value.Replace("pt", "")) / 4) + "\"";
 											break;
 										case "color":
 											// DXL writes "system" for the default colour, and HTML
-											// has no such value, so it is written as #c0c0c0.
-											font = font + " color=\"" + (attribute.Value == "system" ? "#c0c0c0" : attribute.Value) + "\"";
+											// has no such value, so it is written as black.
+											font = font + " color=\"" + (attribute.Value == "system" ? "#000000" : attribute.Value) + "\"";
 											break;
 									}
 								}
@@ -158,7 +158,7 @@ namespace VelleRen
 				{
 					try
 					{
-						int i = 0;
+						int i = cid_images.Count;
 						foreach (XmlNode image in images)
 						{
 							string attributes = "";
@@ -168,9 +168,8 @@ namespace VelleRen
 								attributes = attributes + " " + attribute.Name + "=\"" + attribute.Value + "\"";
 							}
 							attributes = attributes + " style=\"margin:4px 4px 0px;\"";
-							// The CID counter restarts at 0 here, so these CIDs can equal ones
-							// already in cid_images from the attachmentref pass, giving two linked
-							// resources with the same ContentId.
+							// The CID counter goes on after the images of the attachmentref
+							// pass, so every linked resource has its own ContentId.
 							cid_images.Add(new NotesCIDImage(image.FirstChild.Name, CID, image.FirstChild.InnerText.Trim('\n'), image.ParentNode, attributes));
 						}
 						foreach (NotesCIDImage cid_image in cid_images)
@@ -184,7 +183,7 @@ namespace VelleRen
 							string font = "";
 							try
 							{
-								run.InnerXml = run.InnerXml.Replace("/>", ">").Replace("pt", "") + " </font>";
+								run.InnerXml = run.InnerXml.Replace("/>", ">") + " </font>";
 								foreach (XmlNode attribute in run.FirstChild.Attributes)
 								{
 									switch (attribute.Name)
@@ -193,10 +192,10 @@ namespace VelleRen
 											font = font + " face=\"" + attribute.Value + "\"";
 											break;
 										case "size":
-											font = font + " size=\"" + (Convert.ToInt32(attribute.Value) / 4) + "\"";
+											font = font + " size=\"" + (Convert.ToInt32(attribute.Value.Replace("pt", "")) / 4) + "\"";
 											break;
 										case "color":
-											font = font + " color=\"" + (attribute.Value == "system" ? "#c0c0c0" : attribute.Value) + "\"";
+											font = font + " color=\"" + (attribute.Value == "system" ? "#000000" : attribute.Value) + "\"";
 											break;
 									}
 								}
@@ -224,6 +223,9 @@ namespace VelleRen
 							{
 							}
 						}
+						// The body is built again from every paragraph, replacing the one the
+						// attachmentref pass built.
+						htmlBody = "";
 						XmlNodeList paragraphs = dom.GetElementsByTagName("par");
 						foreach (XmlNode paragraph in paragraphs)
 						{
@@ -247,6 +249,8 @@ namespace VelleRen
 						Domino.NotesMIMEEntity mime = item.GetMIMEEntity();
 						if ((mime != null))
 						{
+							// Decoded MIME text holds no escapes, unless a part is read raw below.
+							decodedMime = true;
 							if (mime.ContentType.ToString() == "multipart")
 							{
 								Domino.NotesMIMEEntity next_child = mime.GetFirstChildEntity();
@@ -283,6 +287,7 @@ namespace VelleRen
 									{
 										if (next_child.ContentSubType.ToString() == "html")
 										{
+											decodedMime = decodedMime && next_child.Encoding.ToString() != "ENC_QUOTED_PRINTABLE";
 											string mimeContent = next_child.ContentAsText;
 											mimeContent = mimeContent.Replace("=3D", "=");
 											mimeContent = mimeContent.Replace("=" + Environment.NewLine, "");
@@ -291,6 +296,7 @@ namespace VelleRen
 										}
 										else if (next_child.ContentSubType.ToString() == "plain")
 										{
+											next_child.DecodeContent();
 											unformattedhtml += next_child.ContentAsText;
 										}
 									}
@@ -308,6 +314,11 @@ namespace VelleRen
 										}
 									}
 									next_child = next_entity;
+								}
+								// With no HTML part, the plain text becomes the body.
+								if (htmlBody == "")
+								{
+									htmlBody = unformattedhtml;
 								}
 							}
 							else
@@ -340,6 +351,8 @@ namespace VelleRen
 								{
 									try
 									{
+										// The content is decoded, so no escapes are left in it.
+										mime.DecodeContent();
 										if (mime.ContentSubType.ToString() == "html")
 										{
 											htmlBody = mime.ContentAsText;
@@ -374,38 +387,41 @@ namespace VelleRen
 						{
 							if (((htmlBody != null)) && htmlBody != "")
 							{
-								// Removes leftover quoted-printable escapes. Most are deleted
-								// rather than decoded, so the characters they encode, such as
-								// non-breaking spaces and accented letters, are dropped; only =2E
-								// becomes a period.
-								htmlBody = htmlBody.Replace("=A0", "");
-								htmlBody = htmlBody.Replace("=09", "");
-								htmlBody = htmlBody.Replace("=3D", "");
-								htmlBody = htmlBody.Replace("=0D", "");
-								htmlBody = htmlBody.Replace("=0A", "");
-								htmlBody = htmlBody.Replace("=2E", ".");
-								htmlBody = htmlBody.Replace("=C2", "");
-								htmlBody = htmlBody.Replace("=E2", "");
-								htmlBody = htmlBody.Replace("=80", "");
-								htmlBody = htmlBody.Replace("=99", "");
-								htmlBody = htmlBody.Replace("=20", "");
-								htmlBody = htmlBody.Replace("=5F", "");
-								htmlBody = htmlBody.Replace("=3F", "");
-								htmlBody = htmlBody.Replace("=E8", "");
-								htmlBody = htmlBody.Replace("=3F", "");
-								htmlBody = htmlBody.Replace("=E8", "");
-								htmlBody = htmlBody.Replace("=E9", "");
-								htmlBody = htmlBody.Replace("=EA", "");
-								htmlBody = htmlBody.Replace("=EB", "");
-								htmlBody = htmlBody.Replace("=EC", "");
-								htmlBody = htmlBody.Replace("=F0", "");
-								htmlBody = htmlBody.Replace("=9C", "");
-								htmlBody = htmlBody.Replace("=9D", "");
-								// A soft break is first turned into a space, so the
-								// Environment.NewLine form on the next line only matches when the
-								// newline is not CRLF.
-								htmlBody = htmlBody.Replace("=\r\n", " ");
-								htmlBody = htmlBody.Replace("=" + Environment.NewLine, "");
+								// Removes leftover quoted-printable escapes from text read from a
+								// quoted-printable part. Most are deleted rather than decoded, so the
+								// characters they encode, such as non-breaking spaces and accented
+								// letters, are dropped; only =2E becomes a period.
+								if (!decodedMime)
+								{
+									htmlBody = htmlBody.Replace("=A0", "");
+									htmlBody = htmlBody.Replace("=09", "");
+									htmlBody = htmlBody.Replace("=3D", "");
+									htmlBody = htmlBody.Replace("=0D", "");
+									htmlBody = htmlBody.Replace("=0A", "");
+									htmlBody = htmlBody.Replace("=2E", ".");
+									htmlBody = htmlBody.Replace("=C2", "");
+									htmlBody = htmlBody.Replace("=E2", "");
+									htmlBody = htmlBody.Replace("=80", "");
+									htmlBody = htmlBody.Replace("=99", "");
+									htmlBody = htmlBody.Replace("=20", "");
+									htmlBody = htmlBody.Replace("=5F", "");
+									htmlBody = htmlBody.Replace("=3F", "");
+									htmlBody = htmlBody.Replace("=E8", "");
+									htmlBody = htmlBody.Replace("=3F", "");
+									htmlBody = htmlBody.Replace("=E8", "");
+									htmlBody = htmlBody.Replace("=E9", "");
+									htmlBody = htmlBody.Replace("=EA", "");
+									htmlBody = htmlBody.Replace("=EB", "");
+									htmlBody = htmlBody.Replace("=EC", "");
+									htmlBody = htmlBody.Replace("=F0", "");
+									htmlBody = htmlBody.Replace("=9C", "");
+									htmlBody = htmlBody.Replace("=9D", "");
+									// A soft break is first turned into a space, so the
+									// Environment.NewLine form on the next line only matches when the
+									// newline is not CRLF.
+									htmlBody = htmlBody.Replace("=\r\n", " ");
+									htmlBody = htmlBody.Replace("=" + Environment.NewLine, "");
+								}
 
 								// An empty contentType means the body is plain text, so line
 								// breaks are made into <br> and URLs into links.
@@ -511,7 +527,7 @@ namespace VelleRen
 						}
 					}
 				}
-				message.HtmlBody = ReplaceCharCodes(htmlBody, "UTF-8");
+				message.HtmlBody = decodedMime ? htmlBody : ReplaceCharCodes(htmlBody, "UTF-8");
 
 
 				// MIME conversion is off while the body is read, so the Body item and the DXL keep
@@ -819,8 +835,16 @@ namespace VelleRen
 										{
 											continue;
 										}
-										Mail.GetAttachment(arry_attach[j].ToString()).ExtractFile(path_innerf);
-										message.AddAttachment(new Aspose.Email.Mail.Attachment(path_innerf));
+										// An attachment that fails to extract is left out alone.
+										try
+										{
+											Mail.GetAttachment(arry_attach[j].ToString()).ExtractFile(path_innerf);
+											message.AddAttachment(new Aspose.Email.Mail.Attachment(path_innerf));
+											File.Delete(path_innerf);
+										}
+										catch (Exception ex)
+										{
+										}
 									}
 								}
 							}

@@ -2390,7 +2390,8 @@ namespace VelleRen
                     String imgBase64 = body.Substring(start, end - start);
                     body = body.Substring(start);
                     int imgEndIndex = imgBase64.LastIndexOf("=");
-                    imgBase64 = imgBase64.Substring(0, imgEndIndex + 1);
+                    if (imgEndIndex > -1)
+                        imgBase64 = imgBase64.Substring(0, imgEndIndex + 1);
                     //We register the image
                     images.Add(new NotesCIDImage(type, cid, imgBase64, null, null));
                     body = body.Substring(body.IndexOf("_=--") + 6);
@@ -2420,6 +2421,7 @@ namespace VelleRen
                 String concatenedBody = "";
                 String plainBody = "";
                 String flag = "";
+                bool decodedMime = false;
 
                 Domino.NotesDXLExporter Exporter = session.CreateDXLExporter();
                 Exporter.ConvertNotesbitmapsToGIF = true;
@@ -2517,7 +2519,7 @@ namespace VelleRen
                             try
                             {
 
-                                n.InnerXml = n.InnerXml.Replace("/>", ">").Replace("pt", "") + " </font>";
+                                n.InnerXml = n.InnerXml.Replace("/>", ">") + " </font>";
 
                                 foreach (System.Xml.XmlNode para in n.FirstChild.Attributes)
                                 {
@@ -2527,10 +2529,10 @@ namespace VelleRen
                                             paramsValue += " face=\"" + para.Value + "\"";
                                             break;
                                         case "size":
-                                            paramsValue += " size=\"" + (Convert.ToInt32(para.Value) / 4) + "\"";
+                                            paramsValue += " size=\"" + (Convert.ToInt32(para.Value.Replace("pt", "")) / 4) + "\"";
                                             break;
                                         case "color":
-                                            paramsValue += " color=\"" + (para.Value == "system" ? "#c0c0c0" : para.Value) + "\"";
+                                            paramsValue += " color=\"" + (para.Value == "system" ? "#000000" : para.Value) + "\"";
                                             break;
                                     }
                                 }
@@ -2586,7 +2588,8 @@ namespace VelleRen
                     try
                     {
 
-                        int counter = 0;
+                        //The CIDs go on after those of the attachment references
+                        int counter = bigPictures.Count;
 
                         //We scan the big pictures
                         foreach (System.Xml.XmlNode n in pictures)
@@ -2631,7 +2634,7 @@ namespace VelleRen
                             try
                             {
 
-                                n.InnerXml = n.InnerXml.Replace("/>", ">").Replace("pt", "") + " </font>";
+                                n.InnerXml = n.InnerXml.Replace("/>", ">") + " </font>";
 
                                 foreach (System.Xml.XmlNode para in n.FirstChild.Attributes)
                                 {
@@ -2641,10 +2644,10 @@ namespace VelleRen
                                             paramsValue += " face=\"" + para.Value + "\"";
                                             break;
                                         case "size":
-                                            paramsValue += " size=\"" + (Convert.ToInt32(para.Value) / 4) + "\"";
+                                            paramsValue += " size=\"" + (Convert.ToInt32(para.Value.Replace("pt", "")) / 4) + "\"";
                                             break;
                                         case "color":
-                                            paramsValue += " color=\"" + (para.Value == "system" ? "#c0c0c0" : para.Value) + "\"";
+                                            paramsValue += " color=\"" + (para.Value == "system" ? "#000000" : para.Value) + "\"";
                                             break;
                                     }
                                 }
@@ -2675,7 +2678,8 @@ namespace VelleRen
                         System.Xml.XmlNodeList paragraphs;
                         paragraphs = dom.GetElementsByTagName("par");
 
-                        //And concatenate them all
+                        //And concatenate them all, in place of the body built before
+                        concatenedBody = "";
                         foreach (System.Xml.XmlNode n in paragraphs)
                         {
                             concatenedBody += n.InnerXml + "<br/>";
@@ -2701,6 +2705,8 @@ namespace VelleRen
                         Domino.NotesMIMEEntity entity = body.GetMIMEEntity();
                         if (entity != null)
                         {
+                            //Decoded MIME text holds no escapes, unless a part is read raw below
+                            decodedMime = true;
                             if (entity.ContentType.ToString().Equals("multipart"))
                             {
                                 Domino.NotesMIMEEntity eChild = entity.GetFirstChildEntity();
@@ -2731,6 +2737,7 @@ namespace VelleRen
                                     }
                                     else if (eChild.ContentSubType.ToString().Equals("html"))
                                     {
+                                        decodedMime = decodedMime && eChild.Encoding.ToString() != "ENC_QUOTED_PRINTABLE";
                                         string txt = eChild.ContentAsText;
 
                                         txt = txt.Replace("=3D", "=");
@@ -2742,6 +2749,7 @@ namespace VelleRen
                                     }
                                     else if (eChild.ContentSubType.ToString().Equals("plain"))
                                     {
+                                        eChild.DecodeContent();
                                         plainBody += eChild.ContentAsText;
                                     }
                                     Domino.NotesMIMEEntity nextChild = eChild.GetFirstChildEntity();
@@ -2758,6 +2766,11 @@ namespace VelleRen
                                         }
                                     }
                                     eChild = nextChild;
+                                }
+                                //With no html part the plain text is the body
+                                if (concatenedBody == "")
+                                {
+                                    concatenedBody = plainBody;
                                 }
                             }
                             else
@@ -2794,6 +2807,8 @@ namespace VelleRen
                                 {
                                     try
                                     {
+                                        //The content is decoded, so no escapes are left in it
+                                        entity.DecodeContent();
                                         if (entity.ContentSubType.Equals("html"))
                                         {
                                             concatenedBody = entity.ContentAsText;
@@ -2827,31 +2842,35 @@ namespace VelleRen
                         {
                             if (concatenedBody != null && concatenedBody != "")
                             {
-                                concatenedBody = concatenedBody.Replace("=A0", "");
-                                concatenedBody = concatenedBody.Replace("=09", "");
-                                concatenedBody = concatenedBody.Replace("=3D", "");
-                                concatenedBody = concatenedBody.Replace("=0D", "");
-                                concatenedBody = concatenedBody.Replace("=0A", "");
-                                concatenedBody = concatenedBody.Replace("=2E", ".");
-                                concatenedBody = concatenedBody.Replace("=C2", "");
-                                concatenedBody = concatenedBody.Replace("=E2", "");
-                                concatenedBody = concatenedBody.Replace("=80", "");
-                                concatenedBody = concatenedBody.Replace("=99", "");
-                                concatenedBody = concatenedBody.Replace("=20", "");
-                                concatenedBody = concatenedBody.Replace("=5F", "");
-                                concatenedBody = concatenedBody.Replace("=3F", "");
-                                concatenedBody = concatenedBody.Replace("=E8", "");
-                                concatenedBody = concatenedBody.Replace("=3F", "");
-                                concatenedBody = concatenedBody.Replace("=E8", "");
-                                concatenedBody = concatenedBody.Replace("=E9", "");
-                                concatenedBody = concatenedBody.Replace("=EA", "");
-                                concatenedBody = concatenedBody.Replace("=EB", "");
-                                concatenedBody = concatenedBody.Replace("=EC", "");
-                                concatenedBody = concatenedBody.Replace("=F0", "");
-                                concatenedBody = concatenedBody.Replace("=9C", "");
-                                concatenedBody = concatenedBody.Replace("=9D", "");
-                                concatenedBody = concatenedBody.Replace("=\r\n", " ");
-                                concatenedBody = concatenedBody.Replace("=" + Environment.NewLine, "");
+                                //Escapes left by a quoted-printable part are removed
+                                if (!decodedMime)
+                                {
+                                    concatenedBody = concatenedBody.Replace("=A0", "");
+                                    concatenedBody = concatenedBody.Replace("=09", "");
+                                    concatenedBody = concatenedBody.Replace("=3D", "");
+                                    concatenedBody = concatenedBody.Replace("=0D", "");
+                                    concatenedBody = concatenedBody.Replace("=0A", "");
+                                    concatenedBody = concatenedBody.Replace("=2E", ".");
+                                    concatenedBody = concatenedBody.Replace("=C2", "");
+                                    concatenedBody = concatenedBody.Replace("=E2", "");
+                                    concatenedBody = concatenedBody.Replace("=80", "");
+                                    concatenedBody = concatenedBody.Replace("=99", "");
+                                    concatenedBody = concatenedBody.Replace("=20", "");
+                                    concatenedBody = concatenedBody.Replace("=5F", "");
+                                    concatenedBody = concatenedBody.Replace("=3F", "");
+                                    concatenedBody = concatenedBody.Replace("=E8", "");
+                                    concatenedBody = concatenedBody.Replace("=3F", "");
+                                    concatenedBody = concatenedBody.Replace("=E8", "");
+                                    concatenedBody = concatenedBody.Replace("=E9", "");
+                                    concatenedBody = concatenedBody.Replace("=EA", "");
+                                    concatenedBody = concatenedBody.Replace("=EB", "");
+                                    concatenedBody = concatenedBody.Replace("=EC", "");
+                                    concatenedBody = concatenedBody.Replace("=F0", "");
+                                    concatenedBody = concatenedBody.Replace("=9C", "");
+                                    concatenedBody = concatenedBody.Replace("=9D", "");
+                                    concatenedBody = concatenedBody.Replace("=\r\n", " ");
+                                    concatenedBody = concatenedBody.Replace("=" + Environment.NewLine, "");
+                                }
 
                                 if (flag == "")
                                 {
@@ -2955,7 +2974,7 @@ namespace VelleRen
                         catch (System.Exception ex) { }
                     }
                 }
-                m.HtmlBody = ReplaceCharCodes(concatenedBody, "UTF-8");
+                m.HtmlBody = decodedMime ? concatenedBody : ReplaceCharCodes(concatenedBody, "UTF-8");
                 session.ConvertMime = true;
 
 

@@ -807,9 +807,10 @@ namespace VelleRen
 
                     body = body.Substring(imageStart);
                     // Cuts the data after its last '=', which is the base64 padding. Data
-                    // containing no '=' ends up empty.
+                    // containing no '=' is kept whole.
                     imageEnd = image.LastIndexOf("=");
-                    image = image.Substring(0, imageEnd + 1);
+                    if (imageEnd > -1)
+                        image = image.Substring(0, imageEnd + 1);
 
                     ret.Add(new NotesCIDImage(contentType, contentId, image, null, null));
                     // Moves past "_=--" and the CRLF after it: 4 + 2 = 6 characters.
@@ -844,6 +845,7 @@ namespace VelleRen
                 string body = "";
                 string body2 = "";
                 string convType = "";
+                bool decodedMime = false;
 
                 NotesDXLExporter dxlExport = session.CreateDXLExporter();
                 // Notes bitmaps are exported as GIF so they can be attached as image resources.
@@ -913,9 +915,8 @@ namespace VelleRen
                                 // Turning the self-closed font element into an opening tag and
                                 // appending </font> makes the rest of the run a child of that font
                                 // element. That is why node.FirstChild.InnerText below yields the
-                                // whole run's text. Every "pt" in the run's markup is removed, so
-                                // a size of "10pt" becomes "10".
-                                node.InnerXml = node.InnerXml.Replace("/>", ">").Replace("pt", "") + " </font>";
+                                // whole run's text.
+                                node.InnerXml = node.InnerXml.Replace("/>", ">") + " </font>";
                                 foreach (XmlNode tempNode in node.FirstChild.Attributes)
                                 {
                                     switch (tempNode.Name)
@@ -924,15 +925,16 @@ namespace VelleRen
                                             font = font + " face=\"" + tempNode.Value + "\"";
                                             break;
                                         case "size":
-                                            // Sizes are divided by four with integer division to
-                                            // give an HTML font size: 10 gives 2, 12 gives 3, 14
-                                            // gives 3. A value that is not a whole number throws,
-                                            // and the run keeps the markup from the rewrite above.
-                                            font = font + " size=\"" + (Convert.ToInt32(tempNode.Value) / 4).ToString() + "\"";
+                                            // Sizes such as "10pt" are divided by four with integer
+                                            // division to give an HTML font size: 10 gives 2, 12
+                                            // gives 3, 14 gives 3. A value that is not a whole number
+                                            // throws, and the run keeps the markup from the rewrite
+                                            // above.
+                                            font = font + " size=\"" + (Convert.ToInt32(tempNode.Value.Replace("pt", "")) / 4).ToString() + "\"";
                                             break;
                                         case "color":
-                                            // A "system" colour is written as #c0c0c0.
-                                            font = font + " color=\"" + (tempNode.Value == "system" ? "#c0c0c0" : tempNode.Value) + "\"";
+                                            // A "system" colour is written as black.
+                                            font = font + " color=\"" + (tempNode.Value == "system" ? "#000000" : tempNode.Value) + "\"";
                                             break;
                                     }
                                 }
@@ -987,12 +989,13 @@ namespace VelleRen
                 }            
 
                 // Runs whenever the export contains picture elements, whether or not the branch
-                // above produced a body. The body is appended to, not replaced.
+                // above produced a body. The body is built again from every paragraph.
                 if (pictures.Count > 0 || (pictures.Count>0 & bDxl==true))
                 {
                     try
                     {
-                        int tempCounter = 0; ;
+                        // Picture IDs go on after those of the attachment references.
+                        int tempCounter = carr.Count;
                         foreach (XmlNode picXml in pictures)
                         {
                             string attributes = "";
@@ -1020,9 +1023,8 @@ namespace VelleRen
                             try
                             {
                                 // This is the same rewrite as in the attachment-reference branch.
-                                // The font element now wraps the rest of the run, and every "pt"
-                                // in the run's markup is removed.
-                                node.InnerXml = node.InnerXml.Replace("/>", ">").Replace("pt", "") + " </font>";
+                                // The font element now wraps the rest of the run.
+                                node.InnerXml = node.InnerXml.Replace("/>", ">") + " </font>";
                                 foreach (XmlNode tempNode in node.FirstChild.Attributes)
                                 {
                                     switch (tempNode.Name)
@@ -1033,10 +1035,10 @@ namespace VelleRen
                                         case "size":
                                             // Same size mapping as above: 10 becomes 2, 16 becomes
                                             // 4.
-                                            font = font + " size=\"" + (Convert.ToInt32(tempNode.Value) / 4).ToString() + "\"";
+                                            font = font + " size=\"" + (Convert.ToInt32(tempNode.Value.Replace("pt", "")) / 4).ToString() + "\"";
                                             break;
                                         case "color":
-                                            font = font + " color=\"" + (tempNode.Value == "system" ? "#c0c0c0" : tempNode.Value) + "\"";
+                                            font = font + " color=\"" + (tempNode.Value == "system" ? "#000000" : tempNode.Value) + "\"";
                                             break;
                                     }
                                 }
@@ -1065,6 +1067,7 @@ namespace VelleRen
                             }
                         }                     
 
+                        body = "";
                         XmlNodeList paragraphs = document.GetElementsByTagName("par");
                         foreach (XmlNode node in paragraphs)
                         {
@@ -1091,6 +1094,8 @@ namespace VelleRen
                         NotesMIMEEntity mimeEntity = NotesBody.GetMIMEEntity();
                         if (mimeEntity != null)
                         {
+                            // Decoded MIME text holds no escapes, unless a part is read raw below.
+                            decodedMime = true;
                             // ContentType is the top-level type only, so "multipart" covers every
                             // multipart subtype.
                             if (mimeEntity.ContentType.ToString() == "multipart")
@@ -1130,6 +1135,7 @@ namespace VelleRen
                                     {
                                         if (childEntity.ContentSubType.ToString() == "html")
                                         {
+                                            decodedMime = decodedMime && childEntity.Encoding.ToString() != "ENC_QUOTED_PRINTABLE";
                                             string temps = childEntity.ContentAsText;
                                             temps = temps.Replace("=3D", "=");
                                             temps = temps.Replace("=" + System.Environment.NewLine, "");
@@ -1138,6 +1144,7 @@ namespace VelleRen
                                         }
                                         else if (childEntity.ContentSubType.ToString() == "plain")
                                         {
+                                            childEntity.DecodeContent();
                                             body2 += childEntity.ContentAsText;
                                         }
                                     }
@@ -1152,6 +1159,11 @@ namespace VelleRen
                                                 nextEntity = nextEntity.GetNextSibling();
                                         }
                                     }
+                                }
+                                // With no HTML part, the plain text becomes the body.
+                                if (body == "")
+                                {
+                                    body = body2;
                                 }
                             }
                             else
@@ -1186,6 +1198,8 @@ namespace VelleRen
                                 {
                                     try
                                     {
+                                        // The content is decoded, so no escapes are left in it.
+                                        mimeEntity.DecodeContent();
                                         if (mimeEntity.ContentSubType.ToString() == "html")
                                         {
                                             body = mimeEntity.ContentAsText;
@@ -1201,9 +1215,8 @@ namespace VelleRen
 
                                     }
                                 }
-                                // An empty HTML body falls back to the plain text. This copy
-                                // happens only for single-part bodies. A multipart body with no
-                                // HTML part stays empty and uses the NotesBody.Text branch below.
+                                // An empty HTML body falls back to the plain text, as it does
+                                // for a multipart body above.
                                 try
                                 {
                                     if (body == null || body == "")
@@ -1221,35 +1234,38 @@ namespace VelleRen
                         {
                             if (body != null && body != "")
                             {
-                                // These quoted-printable codes are stripped before
-                                // ReplaceCharCodes runs at the end, so they are removed rather
-                                // than decoded. "=2E" is kept as "." and an "=" before a CRLF
-                                // becomes a space.
-                                body = body.Replace("=A0", "");
-                                body = body.Replace("=09", "");
-                                body = body.Replace("=3D", "");
-                                body = body.Replace("=0D", "");
-                                body = body.Replace("=0A", "");
-                                body = body.Replace("=2E", ".");
-                                body = body.Replace("=C2", "");
-                                body = body.Replace("=E2", "");
-                                body = body.Replace("=80", "");
-                                body = body.Replace("=99", "");
-                                body = body.Replace("=20", "");
-                                body = body.Replace("=5F", "");
-                                body = body.Replace("=3F", "");
-                                body = body.Replace("=E8", "");
-                                body = body.Replace("=3F", "");
-                                body = body.Replace("=E8", "");
-                                body = body.Replace("=E9", "");
-                                body = body.Replace("=EA", "");
-                                body = body.Replace("=EB", "");
-                                body = body.Replace("=EC", "");
-                                body = body.Replace("=F0", "");
-                                body = body.Replace("=9C", "");
-                                body = body.Replace("=9D", "");
-                                body = body.Replace("=\r\n", " ");
-                                body = body.Replace("=" + System.Environment.NewLine, "");
+                                // Text read from a quoted-printable part has these codes stripped
+                                // before ReplaceCharCodes runs at the end, so they are removed
+                                // rather than decoded. "=2E" is kept as "." and an "=" before a
+                                // CRLF becomes a space.
+                                if (!decodedMime)
+                                {
+                                    body = body.Replace("=A0", "");
+                                    body = body.Replace("=09", "");
+                                    body = body.Replace("=3D", "");
+                                    body = body.Replace("=0D", "");
+                                    body = body.Replace("=0A", "");
+                                    body = body.Replace("=2E", ".");
+                                    body = body.Replace("=C2", "");
+                                    body = body.Replace("=E2", "");
+                                    body = body.Replace("=80", "");
+                                    body = body.Replace("=99", "");
+                                    body = body.Replace("=20", "");
+                                    body = body.Replace("=5F", "");
+                                    body = body.Replace("=3F", "");
+                                    body = body.Replace("=E8", "");
+                                    body = body.Replace("=3F", "");
+                                    body = body.Replace("=E8", "");
+                                    body = body.Replace("=E9", "");
+                                    body = body.Replace("=EA", "");
+                                    body = body.Replace("=EB", "");
+                                    body = body.Replace("=EC", "");
+                                    body = body.Replace("=F0", "");
+                                    body = body.Replace("=9C", "");
+                                    body = body.Replace("=9D", "");
+                                    body = body.Replace("=\r\n", " ");
+                                    body = body.Replace("=" + System.Environment.NewLine, "");
+                                }
                                 // convType is empty when the last part read was plain text. Line
                                 // breaks then become <br>, and URLs become links.
                                 if (convType == "")
@@ -1352,7 +1368,7 @@ namespace VelleRen
                     }
                 }
                 // Decodes the remaining "=XX=XX" pairs as UTF-8 and drops any single codes left.
-                mailMessage.HtmlBody = ReplaceCharCodes(body, "UTF-8");
+                mailMessage.HtmlBody = decodedMime ? body : ReplaceCharCodes(body, "UTF-8");
                 // Restores the session default so later document reads get converted MIME again.
                 session.ConvertMime = true;
 

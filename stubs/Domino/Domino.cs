@@ -371,6 +371,20 @@ namespace Domino
             }
         }
 
+        /// <summary>Decodes the content from its transfer encoding; the headers then name binary.</summary>
+        public void DecodeContent()
+        {
+            if (entity is MimeKit.MimePart part)
+            {
+                using (MemoryStream decoded = new MemoryStream())
+                {
+                    part.Content.DecodeTo(decoded);
+                    reencoded = System.Text.Encoding.UTF8.GetString(decoded.ToArray());
+                }
+                part.ContentTransferEncoding = MimeKit.ContentEncoding.Binary;
+            }
+        }
+
         public NotesMIMEEntity GetFirstChildEntity()
         {
             MimeKit.Multipart multipart = entity as MimeKit.Multipart;

@@ -197,15 +197,28 @@ namespace VelleRen.Tests
                 // MIME body: the base64 HTML part is decoded; PostedDate gives the date.
                 MapiMessage mime = Convert("($Inbox)", 1);
                 Assert.Contains("<b>quarterly report</b>", mime.BodyHtml);
+                // Text that was never quoted-printable keeps "=20" and the like.
+                Assert.Contains("reports?year=2024", mime.BodyHtml);
                 Assert.Equal(new DateTime(2024, 1, 15, 9, 30, 0), mime.DeliveryTime.ToUniversalTime());
                 // MIME body with an unquoted cid image: the image is found in the raw MIME and linked by its id.
                 MapiMessage related = Convert("($Sent)", 1);
                 Assert.Contains("<img src=cid:logo@acme.example>", related.BodyHtml);
-                Assert.Equal("logo@acme.example", related.ToMailMessage(new MailConversionOptions()).LinkedResources.Single().ContentId);
-                // Rich text with a picture: the DXL path turns runs into font tags and the picture into a cid image.
+                Aspose.Email.Mail.LinkedResource logo = related.ToMailMessage(new MailConversionOptions()).LinkedResources.Single();
+                Assert.Equal("logo@acme.example", logo.ContentId);
+                // The image data has no '=' padding and is kept whole.
+                Assert.Equal(42, logo.ContentStream.Length);
+                // A multipart body with only a plain part shows that text.
+                Assert.Contains("sprint?week=2012", Convert("Projects\\Active", 1).BodyHtml);
+                // Rich text with an attachment reference's picture and a picture: the DXL path turns runs into
+                // font tags and both pictures into cid images; the text is there once, every "pt" word whole.
                 MapiMessage rich = Convert("($Inbox)", 2);
-                Assert.Contains("<font size=\"2\" face=\"Arial\"><b>Agenda", rich.BodyHtml);
+                Assert.Contains("<font size=\"2\" face=\"Arial\" ><b>Agenda", rich.BodyHtml);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(rich.BodyHtml, "Agenda"));
+                Assert.Contains("Budget review in September", rich.BodyHtml);
                 Assert.Contains("<img src=\"cid:A20000000000000000000000000000020\"", rich.BodyHtml);
+                Assert.Contains("<img src=\"cid:A20000000000000000000000000000021\"", rich.BodyHtml);
+                Assert.Equal(new[] { "A20000000000000000000000000000020", "A20000000000000000000000000000021" },
+                    rich.ToMailMessage(new MailConversionOptions()).LinkedResources.Select(r => r.ContentId));
                 Assert.Equal("fay.lin@acme.example", rich.DisplayBcc);
                 Assert.Equal(new DateTime(2024, 2, 10, 14, 15, 0), rich.DeliveryTime.ToUniversalTime());
                 // Canonical names without internet forms: CN=gus/O=acme.example becomes gus@acme.example.

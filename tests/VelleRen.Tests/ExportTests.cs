@@ -145,7 +145,9 @@ namespace VelleRen.Tests
             string folder = Run("mhtml", "all", null, "mail.nsf");
             MimeKit.MimeMessage page = MimeKit.MimeMessage.Load(Path.Combine(folder, "mail.nsf", "Inbox", "Team meeting notes.mhtml"));
             Assert.Contains("Agenda", page.HtmlBody);
-            Assert.Equal("A20000000000000000000000000000020", page.BodyParts.Single(p => p.ContentId != null).ContentId);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(page.HtmlBody, "Agenda"));
+            Assert.Equal(new[] { "A20000000000000000000000000000020", "A20000000000000000000000000000021" },
+                page.BodyParts.Where(p => p.ContentId != null).Select(p => p.ContentId));
         }
 
         [Fact]

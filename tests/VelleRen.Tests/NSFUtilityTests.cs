@@ -60,15 +60,16 @@ namespace VelleRen.Tests
             Assert.Contains("<table", mail.BodyHtml);
             Assert.Contains("background-color:yellow", mail.BodyHtml);
             Assert.Contains("src=\"cid:A2000000000000000000000000000002" + "0\"", mail.BodyHtml);
+            Assert.Contains("src=\"cid:A2000000000000000000000000000002" + "1\"", mail.BodyHtml);
             Assert.Equal("bob.stone@acme.example; eve.park@acme.example", mail.DisplayTo);
             Assert.Equal("fay.lin@acme.example", mail.DisplayBcc);
             // No PostedDate: the delivery time falls back to DeliveredDate.
             Assert.Equal(new DateTime(2024, 2, 10, 14, 15, 0, DateTimeKind.Utc), mail.DeliveryTime.ToUniversalTime());
             using (OutlookMsg msg = Reopen(mail))
             {
-                var picture = msg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().Single();
-                Assert.Equal("A20000000000000000000000000000020", picture.ContentId);
-                Assert.Equal("GIF89a", Encoding.ASCII.GetString(picture.Data, 0, 6));
+                var pictures = msg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().ToList();
+                Assert.Equal(new[] { "A20000000000000000000000000000020", "A20000000000000000000000000000021" }, pictures.Select(p => p.ContentId));
+                Assert.All(pictures, picture => Assert.Equal("GIF89a", Encoding.ASCII.GetString(picture.Data, 0, 6)));
             }
         }
 

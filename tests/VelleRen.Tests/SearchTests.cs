@@ -81,6 +81,32 @@ namespace VelleRen.Tests
         }
 
         [Fact]
+        public void ResultsKeepTheMailBodies()
+        {
+            List<MapiMessage> results = null;
+            Ui.Run(() =>
+            {
+                SearchMails search = Open("mail.nsf");
+                Folder(search, "Inbox (2)").Checked = true;
+                Folder(search, "Archive (2)").Checked = true;
+                Ui.Get<TextBox>(search, "From").Text = "acme";
+                Search(search);
+                results = Ui.Get<List<MapiMessage>>(search, "searchResultList");
+                search.Dispose();
+            });
+            // A quoted-printable HTML part is decoded: attributes keep their "=", and UTF-8 letters stay.
+            string news = results.Single(m => m.Subject == "Newsletter March").BodyHtml;
+            Assert.Contains("<p style=\"color:navy\">", news);
+            Assert.Contains("the caf\u00e9 opens, don\u2019t miss it.", news);
+            // Rich text with two pictures: the text once, every "pt" word whole, each picture its own id.
+            MapiMessage rich = results.Single(m => m.Subject == "Team meeting notes");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(rich.BodyHtml, "Agenda"));
+            Assert.Contains("Budget review in September", rich.BodyHtml);
+            Assert.Equal(new[] { "A20000000000000000000000000000020", "A20000000000000000000000000000021" },
+                rich.ToMailMessage(new MailConversionOptions()).LinkedResources.Select(r => r.ContentId));
+        }
+
+        [Fact]
         public void TreeSortsViewsIntoDefaultUserAndToDoFolders()
         {
             Ui.Run(() =>
