@@ -244,9 +244,7 @@ namespace VelleRen
 
             try
             {
-                // Surname is set again from LastName further down, and that later value wins when
-                // LastName exists.
-                contact.NameInfo.Surname = ((NotesItem)Mail.GetFirstItem("Suffix")).Text;
+                contact.NameInfo.Generation = ((NotesItem)Mail.GetFirstItem("Suffix")).Text;
             }
             catch (Exception)
             {
@@ -326,7 +324,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = ((NotesItem)Mail.GetFirstItem("miscPhone1")).Text;
+                contact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = ((NotesItem)Mail.GetFirstItem("MailAddress")).Text;
             }
             catch (Exception)
             {
@@ -334,7 +332,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.Email1.EmailAddress = ((NotesItem)Mail.GetFirstItem("miscPhone1")).Text;
+                contact.ElectronicAddresses.Email1.EmailAddress = ((NotesItem)Mail.GetFirstItem("MailAddress")).Text;
             }
             catch (Exception)
             {

@@ -3449,7 +3449,7 @@ namespace VelleRen
             catch (System.Exception ex) { }
             try
             {
-                msg.NameInfo.Surname = (Mail.GetFirstItem("Suffix").Text);
+                msg.NameInfo.Generation = (Mail.GetFirstItem("Suffix").Text);
             }
             catch (System.Exception ex) { }
             try
@@ -3499,12 +3499,12 @@ namespace VelleRen
             catch (System.Exception ex) { }
             try
             {
-                msg.ElectronicAddresses.DefaultEmailAddress.EmailAddress = (Mail.GetFirstItem("miscPhone1").Text);
+                msg.ElectronicAddresses.DefaultEmailAddress.EmailAddress = (Mail.GetFirstItem("MailAddress").Text);
             }
             catch (System.Exception ex) { }
             try
             {
-                msg.ElectronicAddresses.Email1.EmailAddress = (Mail.GetFirstItem("miscPhone1").Text);
+                msg.ElectronicAddresses.Email1.EmailAddress = (Mail.GetFirstItem("MailAddress").Text);
             }
             catch (System.Exception ex) { }
             try

@@ -1929,7 +1929,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.NameInfo.Surname = (Mail.GetFirstItem("Suffix") as NotesItem).Text;
+                cItem.NameInfo.Generation = (Mail.GetFirstItem("Suffix") as NotesItem).Text;
             }
             catch (Exception eSuffix)
             {
@@ -1999,7 +1999,6 @@ namespace VelleRen
             }
             try
             {
-                // Assigned after Suffix, so LastName wins whenever both items exist.
                 cItem.NameInfo.Surname = (Mail.GetFirstItem("LastName") as NotesItem).Text;
             }
             catch (Exception eSurname)
@@ -2007,7 +2006,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.DefaultEmailAddress.EmailAddress = (Mail.GetFirstItem("miscPhone1") as NotesItem).Text;
+                cItem.ElectronicAddresses.DefaultEmailAddress.EmailAddress = (Mail.GetFirstItem("MailAddress") as NotesItem).Text;
             }
             catch (Exception eMail)
             {
@@ -2015,7 +2014,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.Email1.EmailAddress = (Mail.GetFirstItem("miscPhone1") as NotesItem).Text;
+                cItem.ElectronicAddresses.Email1.EmailAddress = (Mail.GetFirstItem("MailAddress") as NotesItem).Text;
             }
             catch (Exception eMail1)
             {

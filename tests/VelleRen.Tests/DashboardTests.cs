@@ -112,6 +112,7 @@ namespace VelleRen.Tests
                 Assert.Equal(" NAME : Ann Lee", Text(dashboard, "labelName"));
                 Assert.Equal("MOBILE PHONE : +1 555 0101", Text(dashboard, "labelMobilePhone"));
                 Assert.Equal("HOME ADDRESS : 1 Main St, Springfield, IL-62701, USA", Text(dashboard, "labelHomeAddress"));
+                Assert.Equal("E-Mails : ann.lee@acme.example;ann.lee@acme.example;ann.lee@acme.example;", Text(dashboard, "labelEmails"));
                 Assert.Equal("Met at the 2023 trade fair.", Text(dashboard, "EMails"));
 
                 Preview("Tasks", 1, 3);

@@ -170,6 +170,7 @@ namespace VelleRen.Tests
             Assert.Contains("BEGIN:VCARD", ann);
             Assert.Contains("FN:Ann Lee", ann);
             Assert.Contains("TEL;TYPE=CELL:+1 555 0101", ann);
+            Assert.Equal(new[] { "EMAIL;TYPE=INTERNET:ann.lee@acme.example" }, ann.Split('\n').Where(l => l.StartsWith("EMAIL")).Select(l => l.TrimEnd('\r')));
         }
 
         [Fact]
