@@ -261,6 +261,7 @@ namespace VelleRen
             {
                 mailList.Items.Clear();
                 mails.Clear();
+                LoadProgress.Value = 0;
                 LoadProgress.Visible = true;
                 btnStop.Visible = true;
             });
@@ -479,7 +480,15 @@ namespace VelleRen
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                // An item that cannot be shown leaves nothing of the item shown before.
+                labelDate.Text = "";
+                labelSubject.Text = "";
+                panelHeader.Visible = false;
+                MailViewer.DocumentText = "";
+                tabControlNSF.SelectedTab = tabControlNSF.TabPages[0];
+            }
         }
 
         #endregion
@@ -490,13 +499,13 @@ namespace VelleRen
         {
             // A running load is aborted before the search dialog opens, so background Invoke calls
             // cannot touch the list while the dialog is modal.
-            if (LoadingThread != null && LoadingThread.ThreadState == ThreadState.Running)
+            if (LoadingThread != null && LoadingThread.IsAlive)
             {
                 LoadingThread.Abort();
                 LoadProgress.Visible = false;
                 btnStop.Visible = false;
             }
-            if (MailsThread != null && MailsThread.ThreadState == ThreadState.Running)
+            if (MailsThread != null && MailsThread.IsAlive)
             {
                 MailsThread.Abort();
                 LoadProgress.Visible = false;
@@ -517,15 +526,15 @@ namespace VelleRen
                 contentCount = 0;
                 mailCount = 0;
                 treeViewMail.Nodes.Clear();
-                if (LoadingThread != null && LoadingThread.ThreadState == ThreadState.Running)
+                if (LoadingThread != null && LoadingThread.IsAlive)
                 {
                     LoadingThread.Abort();
                 }
-                if (MailsThread != null && MailsThread.ThreadState == ThreadState.Running)
+                if (MailsThread != null && MailsThread.IsAlive)
                 {
                     MailsThread.Abort();
                 }
-                if (LoadItemsThread != null && LoadItemsThread.ThreadState == ThreadState.Running)
+                if (LoadItemsThread != null && LoadItemsThread.IsAlive)
                 {
                     LoadItemsThread.Abort();
                 }
@@ -564,10 +573,12 @@ namespace VelleRen
                 act.ShowDialog();
                 act.Dispose();
             }
+            else if (mailList.SelectedItems.Count == 0)
+            {
+                MessageBox.Show("Please Select A File To Save!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
             else
             {
-                // This assumes a row is selected. An empty selection throws here, because this
-                // handler has no catch.
                 MapiMessage mail = mails[mailList.Items.IndexOf(mailList.SelectedItems[0])];
                 saveFileDialog.Filter = ".msg|*.msg";
                 saveFileDialog.FileName = mail.Subject;
@@ -592,13 +603,13 @@ namespace VelleRen
 
         private void toolStripSave_Click(object sender, EventArgs e)
         {
-            if (LoadingThread != null && LoadingThread.ThreadState == ThreadState.Running)
+            if (LoadingThread != null && LoadingThread.IsAlive)
             {
                 LoadingThread.Abort();
                 LoadProgress.Visible = false;
                 btnStop.Visible = false;
             }
-            if (MailsThread != null && MailsThread.ThreadState == ThreadState.Running)
+            if (MailsThread != null && MailsThread.IsAlive)
             {
                 MailsThread.Abort();
                 LoadProgress.Visible = false;
@@ -612,15 +623,15 @@ namespace VelleRen
                 contentCount = 0;
                 mailCount = 0;
                 treeViewMail.Nodes.Clear();
-                if (LoadingThread != null && LoadingThread.ThreadState == ThreadState.Running)
+                if (LoadingThread != null && LoadingThread.IsAlive)
                 {
                     LoadingThread.Abort();
                 }
-                if (MailsThread != null && MailsThread.ThreadState == ThreadState.Running)
+                if (MailsThread != null && MailsThread.IsAlive)
                 {
                     MailsThread.Abort();
                 }
-                if (LoadItemsThread != null && LoadItemsThread.ThreadState == ThreadState.Running)
+                if (LoadItemsThread != null && LoadItemsThread.IsAlive)
                 {
                     LoadItemsThread.Abort();
                 }
@@ -756,6 +767,10 @@ namespace VelleRen
                 act.ShowDialog();
                 act.Dispose();
             }
+            else if (mailList.SelectedItems.Count == 0 || ItemType != "Calendar")
+            {
+                MessageBox.Show("Please Select A File To Save!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
             else
             {
                 MapiCalendar mybusinessAppointment = (MapiCalendar)mails[mailList.Items.IndexOf(mailList.SelectedItems[0])].ToMapiMessageItem();
@@ -763,9 +778,8 @@ namespace VelleRen
                 saveFileDialog.FileName = mybusinessAppointment.Subject;
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // The extension is appended after the dialog, so a name that already ends in
-                    // .ics is saved as name.ics.ics.
-                    mybusinessAppointment.Save(saveFileDialog.FileName + ".ics", AppointmentSaveFormat.Ics);
+                    // The dialog has already given the name the filter's extension.
+                    mybusinessAppointment.Save(saveFileDialog.FileName, AppointmentSaveFormat.Ics);
                 }
             }
         }
@@ -778,6 +792,10 @@ namespace VelleRen
                 act.ShowDialog();
                 act.Dispose();
             }
+            else if (mailList.SelectedItems.Count == 0 || ItemType != "Contacts")
+            {
+                MessageBox.Show("Please Select A File To Save!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
             else
             {
                 MapiContact mybusinessContact = (MapiContact)mails[mailList.Items.IndexOf(mailList.SelectedItems[0])].ToMapiMessageItem();
@@ -785,8 +803,8 @@ namespace VelleRen
                 saveFileDialog.FileName = mybusinessContact.NameInfo.DisplayName;
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // The extension is appended here in the same way as for calendar saves.
-                    mybusinessContact.Save(saveFileDialog.FileName + ".vcf", ContactSaveFormat.VCard);
+                    // The dialog has already given the name the filter's extension.
+                    mybusinessContact.Save(saveFileDialog.FileName, ContactSaveFormat.VCard);
                 }
             }
         }
@@ -810,11 +828,11 @@ namespace VelleRen
         {
             // Loader threads are aborted before the lists are cleared, so no pending Invoke adds
             // rows after the clear.
-            if (LoadingThread != null && LoadingThread.ThreadState == ThreadState.Running)
+            if (LoadingThread != null && LoadingThread.IsAlive)
             {
                 LoadingThread.Abort();
             }
-            if (MailsThread != null && MailsThread.ThreadState == ThreadState.Running)
+            if (MailsThread != null && MailsThread.IsAlive)
             {
                 MailsThread.Abort();
             }

@@ -129,6 +129,25 @@ namespace VelleRen.Tests
         }
 
         [Fact]
+        public void SearchStopsALoaderThatWaitsOnTheWindow()
+        {
+            Ui.Run(() =>
+            {
+                Dashboard dashboard = Open("mail.nsf");
+                // The loader of "All" starts and waits in Invoke, since this thread handles no messages meanwhile.
+                Ui.Get<TreeView>(dashboard, "treeViewMail").SelectedNode = Node(dashboard, "All");
+                System.Threading.Thread loader = Ui.Get<System.Threading.Thread>(dashboard, "LoadingThread");
+                System.Threading.Thread.Sleep(500);
+                Ui.Click(dashboard, "toolStripSearch_Click");
+                // The loader was stopped before the dialog opened: it ends and lists nothing of "All".
+                Assert.True(loader.Join(5000));
+                Assert.DoesNotContain("Project kickoff", Subjects(Ui.Get<ListView>(dashboard, "mailList")));
+                dashboard.Dispose();
+            });
+            Assert.Contains(Ui.Seen, s => s.StartsWith("SearchMails"));
+        }
+
+        [Fact]
         public void DoubleClickOpensTheViewer()
         {
             Mail viewer = null;
