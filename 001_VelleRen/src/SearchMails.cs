@@ -90,8 +90,8 @@ namespace VelleRen
                 }
                 catch (Exception loadnsf)
                 {
-                    GenerateTree();
-                    MessageBox.Show("NSF File Loaded Successfully!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    // A file that does not open adds no root to the tree.
+                    MessageBox.Show(loadnsf.Message);
                 }
             }
         }
@@ -121,7 +121,7 @@ namespace VelleRen
             {
                 // The item's list position is also its index in searchResultList.
                 var mailIndex = mailList.Items.IndexOf(mailList.SelectedItems[0]);
-                if(mailIndex <= searchResultList.Count)
+                if(mailIndex < searchResultList.Count)
                 {
                     Mail m = new Mail(searchResultList[mailIndex]);
                     m.ShowDialog();
@@ -399,16 +399,16 @@ namespace VelleRen
             }
         }
         /// <summary>
-        /// Returns the first node whose Text contains Name as a case-sensitive substring, so "Work"
-        /// also matches "Homework (2)". Every node in Nodes must be an NSFTreeNode, because the
-        /// foreach casts each one and throws otherwise.
+        /// Returns the first node whose Title is Name, so "Work" does not match "Homework". Every
+        /// node in Nodes must be an NSFTreeNode, because the foreach casts each one and throws
+        /// otherwise.
         /// </summary>
         private NSFTreeNode Find(TreeNodeCollection Nodes, string Name)
         {
             NSFTreeNode matchNode = null;
             foreach (NSFTreeNode n in Nodes)
             {
-                if (n.Text.Contains(Name))
+                if (n.Title == Name)
                 {
                     matchNode = n;
                     break;
@@ -420,8 +420,10 @@ namespace VelleRen
         private void buttonSearch_Click(object sender, EventArgs e)
         {
             buttonSearch.Enabled = false;
-            // A new Thread is created on every click. searchThread keeps only the latest one, and
-            // Stop and New Search abort only that one.
+            // A search still running is stopped, as Stop does, before a new Thread is created.
+            // searchThread keeps only the latest one, and Stop and New Search abort only that one.
+            if (searchThread != null && searchThread.IsAlive)
+                searchThread.Abort();
             searchThread = new Thread(Search);
             // Selected is set by every check or uncheck in the tree and never cleared. This test
             // therefore passes once any node has been toggled, even if none is checked now.
@@ -1659,6 +1661,7 @@ namespace VelleRen
                                     path = TempAttachmentPath(Mail.GetAttachment(nf.ToString()).Name);
                                     Mail.GetAttachment(nf.ToString()).ExtractFile(path);
                                     mailMessage.AddAttachment(new Aspose.Email.Mail.Attachment(path));
+                                    File.Delete(path);
                                 }
                             }
                         }

@@ -42,7 +42,10 @@ namespace VelleRen.Tests
                 SearchMails search = Open("mail.nsf");
                 Folder(search, "Inbox (2)").Checked = true;
                 Ui.Get<TextBox>(search, "TO").Text = "eve";
+                // A second click while the first search runs replaces that search.
+                Ui.Click(search, "buttonSearch_Click");
                 Assert.Equal(new[] { "Team meeting notes" }, Search(search));
+                Assert.Single(Ui.Get<List<MapiMessage>>(search, "searchResultList"));
                 search.Dispose();
             });
             Assert.Contains("MessageBoxForm: 1 Messages Found!", Ui.Seen);
@@ -115,6 +118,20 @@ namespace VelleRen.Tests
             Assert.Contains("Budget review in September", rich.BodyHtml);
             Assert.Equal(new[] { "A20000000000000000000000000000020", "A20000000000000000000000000000021" },
                 rich.ToMailMessage(new MailConversionOptions()).LinkedResources.Select(r => r.ContentId));
+        }
+
+        [Fact]
+        public void AFileThatDoesNotOpenAddsNoRoot()
+        {
+            string broken = Path.Combine(Samples.NewFolder(), "broken.nsf");
+            File.WriteAllText(broken, "not a database");
+            Ui.Run(() =>
+            {
+                SearchMails search = new SearchMails(new List<string> { Samples.PathOf("mail.nsf"), broken });
+                Assert.Equal(new[] { "mail.nsf" }, Ui.Get<TreeView>(search, "treeViewSearch").Nodes.Cast<TreeNode>().Select(n => n.Text));
+                search.Dispose();
+            });
+            Assert.DoesNotContain("MessageBoxForm: NSF File Loaded Successfully!", Ui.Seen);
         }
 
         [Fact]
