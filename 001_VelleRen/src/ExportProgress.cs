@@ -131,6 +131,24 @@ namespace VelleRen
             Thread.CurrentThread.Abort();
         }
 
+        /// <summary>A failed export: the error is logged and shown, and the export ends here without success, as Abort ends it.</summary>
+        private void ExportFailed(System.Exception error)
+        {
+            if (this.CreateLogs)
+            {
+                using (StreamWriter sw = new StreamWriter(this.LogFilePath, true))
+                {
+                    sw.WriteLine(DateTime.Now + "::Error: " + error.Message);
+                }
+            }
+            this.Invoke(new MethodInvoker(delegate()
+            {
+                MessageBox.Show(error.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Close();
+            }));
+            Thread.CurrentThread.Abort();
+        }
+
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private void StartExportingThread()
         {
@@ -237,9 +255,9 @@ namespace VelleRen
                             }                           
                             
                             this.ExportCalendar(childnode, calendarFolder);
+                            calendarNsfs++;
                         }
                     }
-                    calendarNsfs++;
                 }
                 if (calendarNsfs <= 0)
                 {
@@ -254,6 +272,7 @@ namespace VelleRen
                     {
                         MessageBox.Show("No NSF with Calendar added to the application!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         this.DialogResult = DialogResult.None;
+                        this.Close();
                     }));
                 }
                 else
@@ -361,6 +380,7 @@ namespace VelleRen
                                     Directory.CreateDirectory(DestinationPath + "/NordeLix");
                                 }
                                 string name = Path.GetTempPath() + "/Selected Folders (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
+                                System.Exception splitError = null;
 
                                 using (PersonalStorage pst = PersonalStorage.Create(name, FileFormatVersion.Unicode))
                                 {
@@ -375,6 +395,7 @@ namespace VelleRen
 
                                     foreach (NSFTreeNode Node in this.PstTree.Nodes)
                                     {
+                                        this.IsNodesSelected = false;
                                         IsNodeSelected(Node);
                                         if (this.IsNodesSelected)
                                         {
@@ -407,6 +428,7 @@ namespace VelleRen
                                         }
                                         else
                                         {
+                                            this.FileSize = new FileInfo(name).Length;
                                             this.SplitCount = Convert.ToInt32((decimal)this.FileSize / (this.SplitSize * 1024 * 1024 * 1024));
                                             pst.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                             pst.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -415,7 +437,7 @@ namespace VelleRen
                                     }
                                     catch (System.Exception ec)
                                     {
-
+                                        splitError = ec;
                                     }
                                     this.Invoke(new MethodInvoker(delegate()
                                     {
@@ -423,6 +445,8 @@ namespace VelleRen
                                     }));
                                 }
                                 File.Delete(name);
+                                if (splitError != null)
+                                    ExportFailed(splitError);
                                 
                             }
                         }
@@ -437,6 +461,7 @@ namespace VelleRen
                                 pst.Store.ChangeDisplayName("Selected Folders");
                                 foreach (NSFTreeNode Node in this.PstTree.Nodes)
                                 {
+                                    this.IsNodesSelected = false;
                                     IsNodeSelected(Node);
                                     if (this.IsNodesSelected)
                                     {
@@ -457,6 +482,7 @@ namespace VelleRen
                             else
                             {
                                 string name = "";
+                                System.Exception splitError = null;
                                 if (!Directory.Exists(DestinationPath + "/NordeLix"))
                                 {
                                     Directory.CreateDirectory(DestinationPath + "/NordeLix");
@@ -465,6 +491,7 @@ namespace VelleRen
                                 {
                                     if (Node.Text.EndsWith(".nsf"))
                                     {
+                                        this.IsNodesSelected = false;
                                         IsNodeSelected(Node);
                                         if (this.IsNodesSelected)
                                         {
@@ -504,6 +531,7 @@ namespace VelleRen
                                                     }
                                                     else
                                                     {
+                                                        this.FileSize = new FileInfo(name).Length;
                                                         this.SplitCount = Convert.ToInt32((decimal)this.FileSize / (this.SplitSize * 1024 * 1024 * 1024));
                                                         pst.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                                         pst.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -512,7 +540,7 @@ namespace VelleRen
                                                 }
                                                 catch (System.Exception ec)
                                                 {
-
+                                                    splitError = ec;
                                                 }
                                                 this.Invoke(new MethodInvoker(delegate()
                                                 {
@@ -526,6 +554,8 @@ namespace VelleRen
                                     {
                                         File.Delete(name);
                                     }
+                                    if (splitError != null)
+                                        ExportFailed(splitError);
                                 }
                             }
                         }
@@ -539,6 +569,7 @@ namespace VelleRen
                             {
                                 if (Node.Text.EndsWith(".nsf"))
                                 {
+                                    this.IsNodesSelected = false;
                                     IsNodeSelected(Node);
                                     if (this.IsNodesSelected)
                                     {
@@ -572,6 +603,7 @@ namespace VelleRen
                     }));
                     foreach (NSFTreeNode Node in this.PstTree.Nodes)
                     {
+                        this.IsNodesSelected = false;
                         IsNodeSelected(Node);
                         if (this.IsNodesSelected)
                         {
@@ -587,6 +619,7 @@ namespace VelleRen
                     }));
                     foreach (NSFTreeNode Node in this.PstTree.Nodes)
                     {
+                        this.IsNodesSelected = false;
                         IsNodeSelected(Node);
                         if (this.IsNodesSelected)
                         {
@@ -632,6 +665,7 @@ namespace VelleRen
                                 Directory.CreateDirectory(DestinationPath + "/NordeLix");
                             }
                             string name = Path.GetTempPath() + "/Converted PST (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
+                            System.Exception splitError = null;
                             using (PersonalStorage pst = PersonalStorage.Create(name, FileFormatVersion.Unicode))
                             {
                                 if (this.CreateLogs)
@@ -673,6 +707,7 @@ namespace VelleRen
                                     }
                                     else
                                     {
+                                        this.FileSize = new FileInfo(name).Length;
                                         this.SplitCount = Convert.ToInt32((decimal)this.FileSize / (this.SplitSize * 1024 * 1024 * 1024));
                                         pst.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                         pst.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -681,7 +716,7 @@ namespace VelleRen
                                 }
                                 catch (System.Exception ec)
                                 {
-
+                                    splitError = ec;
                                 }
                                 this.Invoke(new MethodInvoker(delegate()
                                 {
@@ -689,6 +724,8 @@ namespace VelleRen
                                 }));
                             }
                             File.Delete(name);
+                            if (splitError != null)
+                                ExportFailed(splitError);
                         }
                     }
                     else
@@ -700,6 +737,7 @@ namespace VelleRen
                         else
                         {
                             string patg = "";
+                            System.Exception splitError = null;
                             if (!Directory.Exists(DestinationPath + "/NordeLix"))
                             {
                                 Directory.CreateDirectory(DestinationPath + "/NordeLix");
@@ -708,6 +746,7 @@ namespace VelleRen
                             {
                                 if (Node.Text.EndsWith(".nsf"))
                                 {
+                                    this.IsNodesSelected = false;
                                     IsNodeSelected(Node);
                                     if (this.IsNodesSelected)
                                     {
@@ -752,6 +791,7 @@ namespace VelleRen
                                                 }
                                                 else
                                                 {
+                                                    this.FileSize = new FileInfo(patg).Length;
                                                     this.SplitCount = Convert.ToInt32((decimal)this.FileSize / (this.SplitSize * 1024 * 1024 * 1024));
                                                     pst.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                                     pst.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -760,13 +800,7 @@ namespace VelleRen
                                             }
                                             catch (System.Exception ec)
                                             {
-                                                if (this.CreateLogs)
-                                                {
-                                                    using (StreamWriter sw = new StreamWriter(this.LogFilePath, true))
-                                                    {
-                                                        sw.WriteLine(DateTime.Now + "::Error: " + ec.Message);
-                                                    }
-                                                }
+                                                splitError = ec;
                                             }
                                             this.Invoke(new MethodInvoker(delegate()
                                             {
@@ -780,6 +814,8 @@ namespace VelleRen
                                 {
                                     File.Delete(patg);
                                 }
+                                if (splitError != null)
+                                    ExportFailed(splitError);
                             }
                         }
                     }
@@ -909,9 +945,9 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Exporting : " + System.IO.Path.GetFileNameWithoutExtension(this.NSFFilePath) + ".nsf into " + System.IO.Path.GetFileNameWithoutExtension(this.NSFFilePath) + ".mbox ]";
                 }));
+                string tempPst = System.IO.Path.GetTempPath() + "/Converted PST (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
                 try
                 {
-                    string tempPst = System.IO.Path.GetTempPath() + "/Converted PST (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
                     using (PersonalStorage pst = PersonalStorage.Create(tempPst, FileFormatVersion.Unicode))
                     {
                         pst.Store.ChangeDisplayName("NordeLix");
@@ -920,8 +956,10 @@ namespace VelleRen
                             this.ExportAllPst(pst, Node, pst.RootFolder);
 
                         }
-                        Aspose.Email.Formats.Mbox.MboxStorageWriter writer = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(this.DestinationPath + "/Mailbox.mbox", false);
-                        Aspose.Email.Mail.MailboxConverter.ConvertPersonalStorageToMbox(pst, writer, null);
+                        using (Aspose.Email.Formats.Mbox.MboxStorageWriter writer = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(this.DestinationPath + "/Mailbox.mbox", false))
+                        {
+                            Aspose.Email.Mail.MailboxConverter.ConvertPersonalStorageToMbox(pst, writer, null);
+                        }
                     }
                     System.IO.File.Delete(tempPst);
                     this.Invoke(new MethodInvoker(delegate()
@@ -931,6 +969,8 @@ namespace VelleRen
                 }
                 catch (System.Exception ex)
                 {
+                    System.IO.File.Delete(tempPst);
+                    ExportFailed(ex);
                 }
             }
             else if (Format == "mhtml")
@@ -1034,17 +1074,7 @@ namespace VelleRen
                     mailCounter = 0;                   
                 }
             }
-            else
-            {
-                if (Node.Nodes.Count > 0)
-                {
-                    foreach (NSFTreeNode ChildNode in Node.Nodes)
-                    {
-                        this.ExportContacts(ChildNode, FPath);
-
-                    }
-                }
-            }
+            // Every child is exported once, whether this node is a view or a container.
             if (Node.Nodes.Count > 0)
             {
                 foreach (NSFTreeNode ChildNode in Node.Nodes)
@@ -1128,17 +1158,7 @@ namespace VelleRen
                     CalendarIdTable.Clear();
                 }
             }
-            else
-            {
-                if (Node.Nodes.Count > 0)
-                {
-                    foreach (NSFTreeNode ChildNode in Node.Nodes)
-                    {
-                        this.ExportCalendar(ChildNode, FPath);
-
-                    }
-                }
-            }
+            // Every child is exported once, whether this node is a view or a container.
             if (Node.Nodes.Count > 0)
             {
                 foreach (NSFTreeNode ChildNode in Node.Nodes)
@@ -1366,10 +1386,12 @@ namespace VelleRen
                     Msg.Save(AppendFileNumberIfExists(path + ".mhtml", ".mhtml"), Aspose.Email.Mail.SaveOptions.DefaultMhtml);
                     break;
                 case "rtf":
-                    FileStream fs = new FileStream(AppendFileNumberIfExists(path + ".rtf", ".rtf"), FileMode.Create);
-                    TextWriter w = new StreamWriter(fs);
-                    w.Write(Msg.Body);
-                    w.Flush();
+                    using (FileStream fs = new FileStream(AppendFileNumberIfExists(path + ".rtf", ".rtf"), FileMode.Create))
+                    using (TextWriter w = new StreamWriter(fs))
+                    {
+                        w.Write(Msg.Body);
+                        w.Flush();
+                    }
                     break;
                 default:
                     Msg.Save(AppendFileNumberIfExists(path + ".msg", ".msg"), Aspose.Email.Mail.SaveOptions.DefaultMsg);
@@ -1565,7 +1587,13 @@ namespace VelleRen
                                 }
                                 catch (System.Exception ex)
                                 {
-
+                                    if (this.CreateLogs)
+                                    {
+                                        using (StreamWriter sw = new StreamWriter(this.LogFilePath, true))
+                                        {
+                                            sw.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : " + folderName + ", Message Index : " + mailCounter + ", Error : " + ex.Message);
+                                        }
+                                    }
                                 }
                             }
                             this.CalendarIdTable.Clear();
@@ -2408,6 +2436,7 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private Aspose.Email.Outlook.MapiMessage ToMapiMessage(Domino.NotesDocument Mail)
         {
+            pauseGate.WaitOne();
             Aspose.Email.Outlook.MapiMessage outMailMessage = new Aspose.Email.Outlook.MapiMessage();
 
             
@@ -3311,6 +3340,7 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private Aspose.Email.Outlook.MapiMessage ToMapiContact(Domino.NotesDocument Mail)
         {
+            pauseGate.WaitOne();
             Aspose.Email.Outlook.MapiContact msg = new Aspose.Email.Outlook.MapiContact();
             try
             {
@@ -3616,6 +3646,7 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private Aspose.Email.Outlook.MapiMessage ToMapiCalendar(Domino.NotesDocument Mail)
         {
+            pauseGate.WaitOne();
             Aspose.Email.Outlook.MapiRecipientCollection recp = new Aspose.Email.Outlook.MapiRecipientCollection();
 
             try
@@ -3735,6 +3766,7 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private Aspose.Email.Outlook.MapiCalendar ToCalendar(Domino.NotesDocument Mail)
         {
+            pauseGate.WaitOne();
             Aspose.Email.Outlook.MapiRecipientCollection recp = new Aspose.Email.Outlook.MapiRecipientCollection();
 
             try
@@ -3850,6 +3882,7 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private Aspose.Email.Outlook.MapiMessage ToMapiNote(Domino.NotesDocument Mail)
         {
+            pauseGate.WaitOne();
             Aspose.Email.Outlook.MapiNote note = new Aspose.Email.Outlook.MapiNote();
 
             object items = Mail.Items;
@@ -3907,6 +3940,7 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private Aspose.Email.Outlook.MapiMessage ToMapiTask(Domino.NotesDocument Mail)
         {
+            pauseGate.WaitOne();
             Aspose.Email.Outlook.MapiTask task = new Aspose.Email.Outlook.MapiTask();
 
             object items = Mail.Items;
@@ -4149,17 +4183,20 @@ namespace VelleRen
             btnAbort.ForeColor = System.Drawing.Color.FromArgb(67, 130, 197);
         }
 
+        /// <summary>Open unless paused; the export waits at it before each item, never inside a call to the window, so Abort still stops it.</summary>
+        private readonly ManualResetEvent pauseGate = new ManualResetEvent(true);
+
         private void btnPause_Click(object sender, EventArgs e)
         {
             if (btnPause.Text == "Pause")
             {
                 btnPause.Text = "Resume";
-                ExportingThread.Suspend();
+                pauseGate.Reset();
             }
             else
             {
                 btnPause.Text = "Pause";
-                ExportingThread.Resume();
+                pauseGate.Set();
             }
         }
 

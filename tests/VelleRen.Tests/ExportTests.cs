@@ -18,6 +18,15 @@ namespace VelleRen.Tests
         /// <summary>Chooses in the dialog, clicks Export and lets ExportProgress run; returns the destination's NordeLix folder.</summary>
         private static string Run(string format, string option, Action<Export> choose = null, params string[] files)
         {
+            string folder = Start(format, option, choose, files);
+            // The export says it finished unless the demo refused it.
+            Assert.NotEqual(Ui.Seen.Contains(Refusal), Ui.Seen.Contains("MessageBoxForm: Export Finished!"));
+            return folder;
+        }
+
+        /// <summary>Run, for an export that may end without finishing: what it said is in Ui.Seen.</summary>
+        private static string Start(string format, string option, Action<Export> choose = null, params string[] files)
+        {
             string folder = Samples.NewFolder();
             Ui.Run(() =>
             {
@@ -30,8 +39,6 @@ namespace VelleRen.Tests
                 Ui.Click(export, "btnExport_Click");
                 export.Dispose();
             }, form => form is ExportProgress);
-            // The export says it finished unless the demo refused it.
-            Assert.NotEqual(Ui.Seen.Contains(Refusal), Ui.Seen.Contains("MessageBoxForm: Export Finished!"));
             return Path.Combine(folder, "NordeLix");
         }
 
@@ -140,6 +147,17 @@ namespace VelleRen.Tests
         }
 
         [Fact]
+        public void AnMboxThatCannotBeWrittenSaysWhy()
+        {
+            int temporary = Directory.GetFiles(Path.GetTempPath(), "Converted PST (*").Length;
+            // A folder stands where the mbox file would go.
+            Start("mbox", "all", export => Directory.CreateDirectory(Path.Combine(Ui.Get<TextBox>(export, "textBoxPath").Text, "Mailbox.mbox")), "mail.nsf");
+            Assert.Contains(Ui.Seen, s => s.StartsWith("MessageBoxForm: ") && s.Contains("Mailbox.mbox"));
+            Assert.DoesNotContain("MessageBoxForm: Export Finished!", Ui.Seen);
+            Assert.Equal(temporary, Directory.GetFiles(Path.GetTempPath(), "Converted PST (*").Length);
+        }
+
+        [Fact]
         public void MhtmlIsARelatedHtmlDocument()
         {
             string folder = Run("mhtml", "all", null, "mail.nsf");
@@ -157,6 +175,9 @@ namespace VelleRen.Tests
             // A checked folder under an unchecked database lands directly in the destination's NordeLix folder.
             Assert.Equal(new[] { "Sent" }, Directory.GetDirectories(folder).Select(Path.GetFileName));
             Assert.Equal(new[] { "Logo proposal.msg" }, Files(Path.Combine(folder, "Sent")));
+            // One PST a database holds only the databases with checked folders.
+            string pst = Run("pst", "selected", export => ((TreeView)export.Controls["treeViewExport"]).Nodes[0].Nodes[1].Checked = true);
+            Assert.Single(Directory.GetFiles(pst, "*.pst"));
         }
 
         [Fact]
@@ -217,6 +238,12 @@ namespace VelleRen.Tests
                     false, 1, "MB", false, true, false, DateTime.Now, DateTime.Now, false, true);
                 progress.Show();
                 System.Threading.Thread export = Ui.Get<System.Threading.Thread>(progress, "ExportingThread");
+                // Pause holds the export before its next item, Resume lets it go on, and Abort stops a paused export.
+                Ui.Click(progress, "btnPause_Click");
+                Ui.Click(progress, "btnPause_Click");
+                Ui.Click(progress, "btnPause_Click");
+                Ui.WaitFor(() => (export.ThreadState & System.Threading.ThreadState.WaitSleepJoin) != 0);
+                Assert.True(export.IsAlive);
                 Ui.Click(progress, "btnAbort_Click");
                 Ui.WaitFor(() => !export.IsAlive);
                 Assert.True(progress.IsDisposed);

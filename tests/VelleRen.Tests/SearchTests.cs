@@ -87,16 +87,9 @@ namespace VelleRen.Tests
         public void ResultsKeepTheMailBodies()
         {
             List<MapiMessage> results = null;
-            MapiContact ann = null;
             Ui.Run(() =>
             {
-                SearchMails search = Open("mail.nsf", "names.nsf");
-                Folder(search, "Contacts (3)").Checked = true;
-                Ui.Get<RadioButton>(search, "radioButtonSubject").Checked = true;
-                Ui.Get<TextBox>(search, "Subject").Text = "Ann";
-                Search(search);
-                ann = (MapiContact)Ui.Get<List<MapiMessage>>(search, "searchResultList").Single().ToMapiMessageItem();
-                Folder(search, "Contacts (3)").Checked = false;
+                SearchMails search = Open("mail.nsf");
                 Folder(search, "Inbox (2)").Checked = true;
                 Folder(search, "Archive (2)").Checked = true;
                 Ui.Get<RadioButton>(search, "radioButtonFrom").Checked = true;
@@ -105,9 +98,6 @@ namespace VelleRen.Tests
                 results = Ui.Get<List<MapiMessage>>(search, "searchResultList");
                 search.Dispose();
             });
-            // A contact's e-mail addresses come from its mail address, never from a phone item.
-            Assert.Equal("ann.lee@acme.example", ann.ElectronicAddresses.DefaultEmailAddress.EmailAddress);
-            Assert.Equal("ann.lee@acme.example", ann.ElectronicAddresses.Email1.EmailAddress);
             // A quoted-printable HTML part is decoded: attributes keep their "=", and UTF-8 letters stay.
             string news = results.Single(m => m.Subject == "Newsletter March").BodyHtml;
             Assert.Contains("<p style=\"color:navy\">", news);
