@@ -89,7 +89,14 @@ namespace VelleRen.Tests
             List<MapiMessage> results = null;
             Ui.Run(() =>
             {
-                SearchMails search = Open("mail.nsf");
+                SearchMails search = Open("mail.nsf", "notebook.nsf");
+                // A note with a category is found.
+                Folder(search, "Notes (2)").Checked = true;
+                Ui.Get<RadioButton>(search, "radioButtonSubject").Checked = true;
+                Ui.Get<TextBox>(search, "Subject").Text = "wifi";
+                Assert.Equal(new[] { "Wifi codes" }, Search(search));
+                Folder(search, "Notes (2)").Checked = false;
+                Ui.Get<TextBox>(search, "Subject").Text = "";
                 Folder(search, "Inbox (2)").Checked = true;
                 Folder(search, "Archive (2)").Checked = true;
                 Ui.Get<RadioButton>(search, "radioButtonFrom").Checked = true;
