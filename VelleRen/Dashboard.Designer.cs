@@ -75,7 +75,7 @@ namespace VelleRen
         private System.Windows.Forms.WebBrowser NotesViewer;
         private System.Windows.Forms.TabPage tabPageNote;
         private System.Windows.Forms.Label labelEntryType;
-        private System.Windows.Forms.Label labelSartJournal;
+        private System.Windows.Forms.Label labelStartJournal;
         private System.Windows.Forms.Label labelEndJournal;
         private System.Windows.Forms.Label labelDuration;
         private System.Windows.Forms.TabPage tabPageJournal;
@@ -168,7 +168,7 @@ namespace VelleRen
             this.NotesViewer = new System.Windows.Forms.WebBrowser();
             this.tabPageNote = new System.Windows.Forms.TabPage();
             this.labelEntryType = new System.Windows.Forms.Label();
-            this.labelSartJournal = new System.Windows.Forms.Label();
+            this.labelStartJournal = new System.Windows.Forms.Label();
             this.labelEndJournal = new System.Windows.Forms.Label();
             this.labelDuration = new System.Windows.Forms.Label();
             this.tabPageJournal = new System.Windows.Forms.TabPage();
@@ -821,13 +821,13 @@ namespace VelleRen
             this.labelEntryType.Name = "labelEntryType";
             this.labelEntryType.Text = "ENTRY TYPE : ";
             // 
-            // labelSartJournal
+            // labelStartJournal
             // 
-            this.labelSartJournal.AutoSize = true;
-            this.labelSartJournal.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.labelSartJournal.Location = new System.Drawing.Point(10, 38);
-            this.labelSartJournal.Name = "labelSartJournal";
-            this.labelSartJournal.Text = "START : ";
+            this.labelStartJournal.AutoSize = true;
+            this.labelStartJournal.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.labelStartJournal.Location = new System.Drawing.Point(10, 38);
+            this.labelStartJournal.Name = "labelStartJournal";
+            this.labelStartJournal.Text = "START : ";
             // 
             // labelEndJournal
             // 
@@ -849,7 +849,7 @@ namespace VelleRen
             // 
             this.tabPageJournal.BackColor = System.Drawing.Color.White;
             this.tabPageJournal.Controls.Add(this.labelEntryType);
-            this.tabPageJournal.Controls.Add(this.labelSartJournal);
+            this.tabPageJournal.Controls.Add(this.labelStartJournal);
             this.tabPageJournal.Controls.Add(this.labelEndJournal);
             this.tabPageJournal.Controls.Add(this.labelDuration);
             this.tabPageJournal.Location = new System.Drawing.Point(4, 22);

@@ -351,18 +351,18 @@ namespace VelleRen
                     }
                     else if (ItemType == "Calendar")
                     {
-                        MapiCalendar addCalender = (MapiCalendar)mails[Index].ToMapiMessageItem();
-                        labelDate.Text = addCalender.StartDate.ToLongDateString() + " " + addCalender.StartDate.ToLongTimeString();
-                        labelSubject.Text = "SUBJECT : " + addCalender.Subject;
-                        labelLocation.Text = "LOCATION : " + addCalender.Location;
-                        labelStartDate.Text = "START DATE : " + addCalender.StartDate.ToLongDateString() + " " + addCalender.StartDate.ToLongTimeString();
-                        labelEndDate.Text = "END DATE : " + addCalender.EndDate.ToLongDateString() + " " + addCalender.EndDate.ToLongTimeString();
+                        MapiCalendar addCalendar = (MapiCalendar)mails[Index].ToMapiMessageItem();
+                        labelDate.Text = addCalendar.StartDate.ToLongDateString() + " " + addCalendar.StartDate.ToLongTimeString();
+                        labelSubject.Text = "SUBJECT : " + addCalendar.Subject;
+                        labelLocation.Text = "LOCATION : " + addCalendar.Location;
+                        labelStartDate.Text = "START DATE : " + addCalendar.StartDate.ToLongDateString() + " " + addCalendar.StartDate.ToLongTimeString();
+                        labelEndDate.Text = "END DATE : " + addCalendar.EndDate.ToLongDateString() + " " + addCalendar.EndDate.ToLongTimeString();
                         tabControlNSF.SelectedTab = tabControlNSF.TabPages[1];
-                        if (addCalender.Attachments.Count > 0)
+                        if (addCalendar.Attachments.Count > 0)
                         {
                             labelAttachments.Visible = true;
                             attachmentList.Clear();
-                            ShowAttachments(addCalender.Attachments);
+                            ShowAttachments(addCalendar.Attachments);
                         }
                     }
                     else if (ItemType == "Note")
@@ -403,7 +403,7 @@ namespace VelleRen
                         labelDate.Text = addJournal.StartTime.ToLongDateString() + " " + addJournal.StartTime.ToLongTimeString();
                         labelSubject.Text = "SUBJECT : " + addJournal.Subject;
                         labelEntryType.Text = "ENTRY TYPE : " + addJournal;
-                        labelSartJournal.Text = "START : " + addJournal.StartTime.ToLongDateString() + " " + addJournal.StartTime.ToLongTimeString();
+                        labelStartJournal.Text = "START : " + addJournal.StartTime.ToLongDateString() + " " + addJournal.StartTime.ToLongTimeString();
                         labelEndJournal.Text = "END : " + addJournal.EndTime.ToLongDateString() + " " + addJournal.EndTime.ToLongTimeString();
                         labelDuration.Text = "DURATION : " + addJournal.Duration + " min.";
                         tabControlNSF.SelectedTab = tabControlNSF.TabPages[5];

@@ -32,7 +32,7 @@ namespace VelleRen
 				List<NotesCIDImage> cid_images = new List<NotesCIDImage>();
 				XmlNodeList images = dom.GetElementsByTagName("picture");
 				XmlNodeList attachments_ref = dom.GetElementsByTagName("attachmentref");
-				bool emded_imgs = false;
+				bool embedded_imgs = false;
 				if (attachments_ref.Count > 0)
 				{
 					int i = 0;
@@ -61,14 +61,14 @@ namespace VelleRen
 								// before it is stored for decoding later.
 								image.FirstChild.NextSibling.InnerText = image.FirstChild.NextSibling.InnerText.Trim('\n');
 								cid_images.Add(new NotesCIDImage(image.FirstChild.NextSibling.Name, CID, image.FirstChild.NextSibling.InnerText, attachment_ref, attributes));
-								emded_imgs = true;
+								embedded_imgs = true;
 							}
 						}
 						catch (Exception ex)
 						{
 						}
 					}
-					if (emded_imgs)
+					if (embedded_imgs)
 					{
 						foreach (NotesCIDImage cid_image in cid_images)
 						{
@@ -154,7 +154,7 @@ namespace VelleRen
 				// The second operand adds nothing, because images.Count > 0 alone decides the
 				// branch. Any DXL picture therefore sends the body through the DXL path and skips
 				// the MIME parsing in the else branch.
-				if (images.Count > 0 || images.Count > 0 && emded_imgs)
+				if (images.Count > 0 || images.Count > 0 && embedded_imgs)
 				{
 					try
 					{
@@ -485,8 +485,8 @@ namespace VelleRen
 						{
 							string resourceName = ci.CID + "." + ci.Type;
 							byte[] image_byte_buffer = Convert.FromBase64String(ci.Image);
-							MemoryStream image_memeory_stream = new MemoryStream(image_byte_buffer);
-							Aspose.Email.Mail.LinkedResource attachment = new Aspose.Email.Mail.LinkedResource(image_memeory_stream, "image/" + ci.Type);
+							MemoryStream image_memory_stream = new MemoryStream(image_byte_buffer);
+							Aspose.Email.Mail.LinkedResource attachment = new Aspose.Email.Mail.LinkedResource(image_memory_stream, "image/" + ci.Type);
 							attachment.ContentId = ci.CID;
 							message.LinkedResources.Add(attachment);
 						}
@@ -517,8 +517,8 @@ namespace VelleRen
 						{
 							string resourceName = ci.CID + "." + ci.Type;
 							byte[] image_byte_buffer = Convert.FromBase64String(ci.Image);
-							MemoryStream image_memeory_stream = new MemoryStream(image_byte_buffer);
-							Aspose.Email.Mail.LinkedResource attachment = new Aspose.Email.Mail.LinkedResource(image_memeory_stream, "image/" + ci.Type);
+							MemoryStream image_memory_stream = new MemoryStream(image_byte_buffer);
+							Aspose.Email.Mail.LinkedResource attachment = new Aspose.Email.Mail.LinkedResource(image_memory_stream, "image/" + ci.Type);
 							attachment.ContentId = ci.CID;
 							message.LinkedResources.Add(attachment);
 						}
@@ -692,28 +692,28 @@ namespace VelleRen
 				}
 				try
 				{
-					string FormattedEmailAdress = "";
+					string FormattedEmailAddress = "";
 					if (Mail.GetItemValue("From") != null)
 					{
-						FormattedEmailAdress = DisplayString(Mail.GetItemValue("From"));
+						FormattedEmailAddress = DisplayString(Mail.GetItemValue("From"));
 						// A canonical Notes name is no Internet address, so iNetFrom is tried
 						// instead.
-						if (FormattedEmailAdress.StartsWith("CN="))
+						if (FormattedEmailAddress.StartsWith("CN="))
 						{
-							FormattedEmailAdress = DisplayString(Mail.GetItemValue("iNetFrom"));
+							FormattedEmailAddress = DisplayString(Mail.GetItemValue("iNetFrom"));
 						}
 					}
-					if (FormattedEmailAdress == "")
+					if (FormattedEmailAddress == "")
 					{
-						FormattedEmailAdress = Mail.GetFirstItem("From").Text;
-						if (FormattedEmailAdress.StartsWith("CN="))
+						FormattedEmailAddress = Mail.GetFirstItem("From").Text;
+						if (FormattedEmailAddress.StartsWith("CN="))
 						{
 							// Here "/O=" maps straight to "@", unlike the recipient lists, which
 							// go through "/" first.
-							FormattedEmailAdress = FormattedEmailAdress.Replace("CN=", "").Replace("/O=", "@");
+							FormattedEmailAddress = FormattedEmailAddress.Replace("CN=", "").Replace("/O=", "@");
 						}
 					}
-					message.From = FormattedEmailAdress;
+					message.From = FormattedEmailAddress;
 				}
 				catch (Exception ex)
 				{

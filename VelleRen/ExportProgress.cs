@@ -27,7 +27,7 @@ namespace VelleRen
             session.Initialize("");
             PstTree = tree;
             NSFFilePaths = nsffilepaths;
-            this.NammingConvention = nameconvention;
+            this.NamingConvention = nameconvention;
             this.DestinationPath = path;
             this.Option = option;
             this.Format = format;
@@ -82,7 +82,7 @@ namespace VelleRen
         DateTime DateTo;
         bool ExcludeAll;
         bool CreateLogs;
-        string NammingConvention;
+        string NamingConvention;
         Hashtable CalendarIdTable = new Hashtable();
         internal static char[] ic = new char[16] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~', '?', '#' };
         char[] c = new char[13] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
@@ -736,7 +736,7 @@ namespace VelleRen
                         }
                         else
                         {
-                            string patg = "";
+                            string tempPst = "";
                             System.Exception splitError = null;
                             if (!Directory.Exists(DestinationPath + "/NordeLix"))
                             {
@@ -750,8 +750,8 @@ namespace VelleRen
                                     IsNodeSelected(Node);
                                     if (this.IsNodesSelected)
                                     {
-                                        patg = Path.GetTempPath() + "/" + Node.Title.TrimEnd(nsf) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
-                                        using (PersonalStorage pst = PersonalStorage.Create(patg, FileFormatVersion.Unicode))
+                                        tempPst = Path.GetTempPath() + "/" + Node.Title.TrimEnd(nsf) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
+                                        using (PersonalStorage pst = PersonalStorage.Create(tempPst, FileFormatVersion.Unicode))
                                         {
                                             if (this.CreateLogs)
                                             {
@@ -782,7 +782,7 @@ namespace VelleRen
                                             {
                                                 if (SizeUnit == "MB")
                                                 {
-                                                    this.FileSize = new FileInfo(patg).Length;
+                                                    this.FileSize = new FileInfo(tempPst).Length;
                                                    
                                                     this.SplitCount = Convert.ToInt32((decimal)this.FileSize / (this.SplitSize * 1024 * 1024));
                                                     pst.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
@@ -791,7 +791,7 @@ namespace VelleRen
                                                 }
                                                 else
                                                 {
-                                                    this.FileSize = new FileInfo(patg).Length;
+                                                    this.FileSize = new FileInfo(tempPst).Length;
                                                     this.SplitCount = Convert.ToInt32((decimal)this.FileSize / (this.SplitSize * 1024 * 1024 * 1024));
                                                     pst.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                                     pst.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -810,9 +810,9 @@ namespace VelleRen
                                         }
                                     }
                                 }
-                                if (patg != "")
+                                if (tempPst != "")
                                 {
-                                    File.Delete(patg);
+                                    File.Delete(tempPst);
                                 }
                                 if (splitError != null)
                                     ExportFailed(splitError);
@@ -874,14 +874,14 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to MSG ....]";
                 }));
-                string patg = this.DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
-                if (!Directory.Exists(patg))
+                string path = this.DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                if (!Directory.Exists(path))
                 {
-                    Directory.CreateDirectory(patg);
+                    Directory.CreateDirectory(path);
                 }
                 foreach (NSFTreeNode Node in this.PstTree.Nodes)
                 {
-                    this.ExportMsg(Node, patg);
+                    this.ExportMsg(Node, path);
                 }                
                 this.Invoke(new MethodInvoker(delegate()
                     {
@@ -897,15 +897,15 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to EML ....]";
                 }));
-                string patg = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
-                if (!Directory.Exists(patg))
+                string path = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                if (!Directory.Exists(path))
                 {
-                    Directory.CreateDirectory(patg);
+                    Directory.CreateDirectory(path);
                 }
 
                 foreach (NSFTreeNode Node in this.PstTree.Nodes)
                 {
-                    this.ExportEml(Node, patg);
+                    this.ExportEml(Node, path);
                 }
                 this.Invoke(new MethodInvoker(delegate()
                 {
@@ -921,14 +921,14 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to RTF ....]";
                 }));
-                string patg = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
-                if (!Directory.Exists(patg))
+                string path = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                if (!Directory.Exists(path))
                 {
-                    Directory.CreateDirectory(patg);
+                    Directory.CreateDirectory(path);
                 }
                 foreach (NSFTreeNode Node in this.PstTree.Nodes)
                 {
-                    this.ExportRtf(Node, patg);
+                    this.ExportRtf(Node, path);
                 }
                 this.Invoke(new MethodInvoker(delegate()
                 {
@@ -980,14 +980,14 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to MHTML ....]";
                 }));
-                string patg = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
-                if (!Directory.Exists(patg))
+                string path = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                if (!Directory.Exists(path))
                 {
-                    Directory.CreateDirectory(patg);
+                    Directory.CreateDirectory(path);
                 }
                 foreach (NSFTreeNode Node in this.PstTree.Nodes)
                 {
-                    this.ExportMhtml(Node, patg);
+                    this.ExportMhtml(Node, path);
                 }
                 this.Invoke(new MethodInvoker(delegate()
                 {
@@ -1269,7 +1269,7 @@ namespace VelleRen
                                         if (mapimsg.DeliveryTime.Date >= DateFrom.Date && mapimsg.DeliveryTime.Date <= DateTo.Date)
                                         {
 
-                                            switch (NammingConvention)
+                                            switch (NamingConvention)
                                             {
                                                 case "Subject":
                                                     SaveAs(msg, path + "/" + subject, format);
@@ -1303,7 +1303,7 @@ namespace VelleRen
                                     }
                                     else
                                     {
-                                        switch (NammingConvention)
+                                        switch (NamingConvention)
                                         {
                                             case "Subject":
                                                 SaveAs(msg, path + "/" + subject, format);
@@ -3651,9 +3651,9 @@ namespace VelleRen
 
             try
             {
-                Object[] required_attendes = (Object[])Mail.GetItemValue("RequiredAttendees");
+                Object[] required_attendees = (Object[])Mail.GetItemValue("RequiredAttendees");
 
-                foreach (Object attendee in required_attendes)
+                foreach (Object attendee in required_attendees)
                 {
 
                     try
@@ -3771,9 +3771,9 @@ namespace VelleRen
 
             try
             {
-                Object[] required_attendes = (Object[])Mail.GetItemValue("RequiredAttendees");
+                Object[] required_attendees = (Object[])Mail.GetItemValue("RequiredAttendees");
 
-                foreach (Object attendee in required_attendes)
+                foreach (Object attendee in required_attendees)
                 {
 
                     try
