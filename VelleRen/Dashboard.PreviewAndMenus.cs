@@ -773,13 +773,13 @@ namespace VelleRen
             }
             else
             {
-                MapiCalendar mybusinessAppointment = (MapiCalendar)mails[mailList.Items.IndexOf(mailList.SelectedItems[0])].ToMapiMessageItem();
+                MapiCalendar appointment = (MapiCalendar)mails[mailList.Items.IndexOf(mailList.SelectedItems[0])].ToMapiMessageItem();
                 saveFileDialog.Filter = ".ics|*.ics";
-                saveFileDialog.FileName = mybusinessAppointment.Subject;
+                saveFileDialog.FileName = appointment.Subject;
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // The dialog has already given the name the filter's extension.
-                    mybusinessAppointment.Save(saveFileDialog.FileName, AppointmentSaveFormat.Ics);
+                    appointment.Save(saveFileDialog.FileName, AppointmentSaveFormat.Ics);
                 }
             }
         }
@@ -798,13 +798,13 @@ namespace VelleRen
             }
             else
             {
-                MapiContact mybusinessContact = (MapiContact)mails[mailList.Items.IndexOf(mailList.SelectedItems[0])].ToMapiMessageItem();
+                MapiContact contact = (MapiContact)mails[mailList.Items.IndexOf(mailList.SelectedItems[0])].ToMapiMessageItem();
                 saveFileDialog.Filter = ".vcf|*.vcf";
-                saveFileDialog.FileName = mybusinessContact.NameInfo.DisplayName;
+                saveFileDialog.FileName = contact.NameInfo.DisplayName;
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // The dialog has already given the name the filter's extension.
-                    mybusinessContact.Save(saveFileDialog.FileName, ContactSaveFormat.VCard);
+                    contact.Save(saveFileDialog.FileName, ContactSaveFormat.VCard);
                 }
             }
         }

@@ -722,11 +722,11 @@ namespace VelleRen
 				{
 					string Result = "";
 					string FormattedEmailAddress = "";
-					object[] payload = null;
+					object[] toObj = null;
 					if (Mail.GetItemValue("Sendto") != null)
 					{
-						payload = (object[])Mail.GetItemValue("iNetSendto");
-						foreach (string str in payload)
+						toObj = (object[])Mail.GetItemValue("iNetSendto");
+						foreach (string str in toObj)
 						{
 							if (str.StartsWith("CN="))
 							{
@@ -746,13 +746,13 @@ namespace VelleRen
 						Result = Result.TrimStart('.', ',', ';');
 					}
 					string[] names = Result.Split(',');
-					// The names array is counted before the fallback; a payload more than one
+					// The names array is counted before the fallback; a toObj more than one
 					// longer than it makes the Notes Sendto list replace the iNet list.
-					if ((Result == "") || payload.Length > (names.Length + 1))
+					if ((Result == "") || toObj.Length > (names.Length + 1))
 					{
 						Result = "";
-						payload = (object[])Mail.GetItemValue("Sendto");
-						foreach (string str in payload)
+						toObj = (object[])Mail.GetItemValue("Sendto");
+						foreach (string str in toObj)
 						{
 							if (str.StartsWith("CN="))
 							{
@@ -812,35 +812,35 @@ namespace VelleRen
 				{
 						if (Mail.HasEmbedded)
 						{
-							object[] innerrtf_arry = Mail.Items;
-							string path_innerf = "";
-							for (int z = 0; z < innerrtf_arry.Length; z++)
+							object[] items = Mail.Items;
+							string attachmentPath = "";
+							for (int z = 0; z < items.Length; z++)
 							{
-								Domino.NotesItem obj_innerrtf = (Domino.NotesItem)innerrtf_arry[z];
-								if ((obj_innerrtf.Name.Equals("$FILE")))
+								Domino.NotesItem notesItem = (Domino.NotesItem)items[z];
+								if ((notesItem.Name.Equals("$FILE")))
 								{
-									object[] arry_attach = obj_innerrtf.Values;
-									for (int j = 0; j < arry_attach.Length; j++)
+									object[] fileNames = notesItem.Values;
+									for (int j = 0; j < fileNames.Length; j++)
 									{
 										// Each attachment is written to the temp folder under its
 										// own file name, so two attachments with the same name
 										// overwrite each other before being added.
 										string tempFolder = Path.GetFullPath(Path.GetTempPath());
-										path_innerf = Path.GetFullPath(Path.Combine(tempFolder, Path.GetFileName(Mail.GetAttachment(arry_attach[j].ToString()).Name)));
+										attachmentPath = Path.GetFullPath(Path.Combine(tempFolder, Path.GetFileName(Mail.GetAttachment(fileNames[j].ToString()).Name)));
 										// Skips any attachment whose resolved path is not directly
 										// inside the temp folder, so a stored name cannot place
 										// the extracted file elsewhere; Path.GetFileName already
 										// strips directories, and this check catches what remains.
-										if (!string.Equals(Path.GetDirectoryName(path_innerf), tempFolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
+										if (!string.Equals(Path.GetDirectoryName(attachmentPath), tempFolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
 										{
 											continue;
 										}
 										// An attachment that fails to extract is left out alone.
 										try
 										{
-											Mail.GetAttachment(arry_attach[j].ToString()).ExtractFile(path_innerf);
-											message.AddAttachment(new Aspose.Email.Mail.Attachment(path_innerf));
-											File.Delete(path_innerf);
+											Mail.GetAttachment(fileNames[j].ToString()).ExtractFile(attachmentPath);
+											message.AddAttachment(new Aspose.Email.Mail.Attachment(attachmentPath));
+											File.Delete(attachmentPath);
 										}
 										catch (Exception ex)
 										{

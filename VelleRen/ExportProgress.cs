@@ -84,7 +84,7 @@ namespace VelleRen
         bool CreateLogs;
         string NamingConvention;
         Hashtable CalendarIdTable = new Hashtable();
-        internal static char[] ic = new char[16] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~', '?', '#' };
+        internal static char[] invalidFileNameChars = new char[16] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~', '?', '#' };
         char[] c = new char[13] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
         char[] nsf = new char[7] { '.', 'n', 's', 'f', 'N', 'S', 'F' };
         string Option;
@@ -330,8 +330,8 @@ namespace VelleRen
         private void GetFolder(string folderid)
         {
             this.Folder = null;
-            NotesView folderInfo = NSFDatabase.GetView(folderid);
-            NotesViewEntryCollection Mails = folderInfo.AllEntries;
+            NotesView view = NSFDatabase.GetView(folderid);
+            NotesViewEntryCollection Mails = view.AllEntries;
 
             for (int i = 1; i <= Mails.Count; i++)
             {
@@ -1023,8 +1023,8 @@ namespace VelleRen
 
             if ((!folderName.Equals("Folders")) && (!folderName.Equals("To do's")) && (Node.Tag != null))
             {
-                Domino.NotesDatabase con = session.GetDatabase("", Node.Tag.ToString(), false);
-                NotesView folderInfo = con.GetView(Node.Name);
+                Domino.NotesDatabase database = session.GetDatabase("", Node.Tag.ToString(), false);
+                NotesView view = database.GetView(Node.Name);
 
                 this.Invoke(new MethodInvoker(delegate()
                 {
@@ -1034,17 +1034,17 @@ namespace VelleRen
                     }
                     else
                     {
-                        this.ProgressExport.Maximum = folderInfo.EntryCount;
+                        this.ProgressExport.Maximum = view.EntryCount;
                     }
                     this.labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                 }));
-                if (folderInfo.EntryCount > 0)
+                if (view.EntryCount > 0)
                 {
                     this.Invoke(new MethodInvoker(delegate()
                     {
-                        this.ProgressExport.Maximum += folderInfo.EntryCount;
+                        this.ProgressExport.Maximum += view.EntryCount;
                     }));
-                    NotesViewEntryCollection mails = folderInfo.AllEntries;
+                    NotesViewEntryCollection mails = view.AllEntries;
 
                     for (int counter = 1; counter <= mails.Count; ++counter)
                     {
@@ -1099,9 +1099,9 @@ namespace VelleRen
 
             if ((!folderName.Equals("Folders")) && (!folderName.Equals("To do's")) && (Node.Tag != null))
             {
-                Domino.NotesDatabase con = session.GetDatabase("", Node.Tag.ToString(), false);
+                Domino.NotesDatabase database = session.GetDatabase("", Node.Tag.ToString(), false);
 
-                NotesView folderInfo = con.GetView(Node.Name);
+                NotesView view = database.GetView(Node.Name);
 
                 this.Invoke(new MethodInvoker(delegate()
                 {
@@ -1111,13 +1111,13 @@ namespace VelleRen
                     }
                     else
                     {
-                        this.ProgressExport.Maximum = folderInfo.EntryCount;
+                        this.ProgressExport.Maximum = view.EntryCount;
                     }
                     this.labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                 }));
-                if (folderInfo.EntryCount > 0)
+                if (view.EntryCount > 0)
                 {
-                    NotesViewEntryCollection mails = folderInfo.AllEntries;
+                    NotesViewEntryCollection mails = view.AllEntries;
                     Aspose.Email.Outlook.MapiCalendar msg = new Aspose.Email.Outlook.MapiCalendar();
                     for (int counter = 1; counter <= mails.Count; ++counter)
                     {
@@ -1170,9 +1170,9 @@ namespace VelleRen
         }
 
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
-        private void ExtractFolder(NotesView folderInfo, NSFTreeNode Node, string format, string path)
+        private void ExtractFolder(NotesView view, NSFTreeNode Node, string format, string path)
         {
-            if (folderInfo != null)
+            if (view != null)
             {
                 if (!ExcludeAll || folderName != "All")
                 {
@@ -1182,7 +1182,7 @@ namespace VelleRen
                     this.labelProgress.Text = "[ Creating Folder : " + this.folderName + " ]";
                 }));
                 Directory.CreateDirectory(path);
-                if (folderInfo.EntryCount > 0)
+                if (view.EntryCount > 0)
                 {
                     this.Invoke(new MethodInvoker(delegate()
                     {
@@ -1192,12 +1192,12 @@ namespace VelleRen
                         }
                         else
                         {
-                            this.ProgressExport.Maximum = folderInfo.EntryCount;
+                            this.ProgressExport.Maximum = view.EntryCount;
                         }
                         this.labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                     }));
 
-                    NotesViewEntryCollection mails = folderInfo.AllEntries;
+                    NotesViewEntryCollection mails = view.AllEntries;
                     Aspose.Email.Mail.MailMessage msg = new Aspose.Email.Mail.MailMessage();
                     Aspose.Email.Outlook.MapiCalendar cmsg = new Aspose.Email.Outlook.MapiCalendar();
 
@@ -1235,7 +1235,7 @@ namespace VelleRen
                                     mapimsg = ToMapiMessage(Mail);
                                 }
 
-                                if (!folderInfo.IsCalendar)
+                                if (!view.IsCalendar)
                                 {
                                     Aspose.Email.Outlook.MailMessageInterpretor interpretor = Aspose.Email.Outlook.MailMessageInterpretorFactory.Instance.GetIntepretor(mapimsg.MessageClass);
                                     msg = interpretor.Interpret(mapimsg);
@@ -1248,7 +1248,7 @@ namespace VelleRen
                                 }
                                 else
                                 {
-                                    foreach (char i in ic)
+                                    foreach (char i in invalidFileNameChars)
                                     {
                                         subject = subject.Replace(i, '-');
                                     }
@@ -1257,7 +1257,7 @@ namespace VelleRen
                                 {
                                     this.labelProgress.Text = "[ Exporting : " + folderName + " / " + subject + " ]";
                                 }));
-                                if (folderInfo.IsCalendar)
+                                if (view.IsCalendar)
                                 {
                                     string sub = Mail.GetFirstItem("Subject").Text;
                                     SaveCalendar(cmsg, path + "/", ".ics", sub);
@@ -1416,7 +1416,7 @@ namespace VelleRen
             }
             else
             {
-                foreach (char i in ic)
+                foreach (char i in invalidFileNameChars)
                 {
                     subject = subject.Replace(i, '-');
                 }
@@ -1499,8 +1499,8 @@ namespace VelleRen
 
 
                             this.NSFDatabase = session.GetDatabase("", Node.Tag.ToString(), false);
-                            NotesView folderInfo = NSFDatabase.GetView(folderId);
-                            NotesViewEntryCollection Mails = folderInfo.AllEntries;
+                            NotesView view = NSFDatabase.GetView(folderId);
+                            NotesViewEntryCollection Mails = view.AllEntries;
                             this.Invoke(new MethodInvoker(delegate()
                             {
                                 if (this.Demo)
@@ -1688,8 +1688,8 @@ namespace VelleRen
                         {
 
                             this.NSFDatabase = session.GetDatabase("", Node.Tag.ToString(), false);
-                            NotesView folderInfo = NSFDatabase.GetView(folderId);
-                            NotesViewEntryCollection Mails = folderInfo.AllEntries;
+                            NotesView view = NSFDatabase.GetView(folderId);
+                            NotesViewEntryCollection Mails = view.AllEntries;
                             this.Invoke(new MethodInvoker(delegate()
                             {
                                 if (this.Demo)
@@ -1847,8 +1847,8 @@ namespace VelleRen
 
 
                         this.NSFDatabase = session.GetDatabase("", Node.Tag.ToString(), false);
-                        NotesView folderInfo = NSFDatabase.GetView(folderId);
-                        NotesViewEntryCollection Mails = folderInfo.AllEntries;
+                        NotesView view = NSFDatabase.GetView(folderId);
+                        NotesViewEntryCollection Mails = view.AllEntries;
                         this.Invoke(new MethodInvoker(delegate()
                         {
                             if (this.Demo)
@@ -2009,8 +2009,8 @@ namespace VelleRen
                         {
 
 
-                            NotesView folderInfo = NSFDatabase.GetView(folderId);
-                            NotesViewEntryCollection Mails = folderInfo.AllEntries;
+                            NotesView view = NSFDatabase.GetView(folderId);
+                            NotesViewEntryCollection Mails = view.AllEntries;
                             this.Invoke(new MethodInvoker(delegate()
                             {
                                 if (this.Demo)
@@ -2364,16 +2364,16 @@ namespace VelleRen
 
             Regex rx = new Regex("=[0-9A-F][0-9A-F]=[0-9A-F][0-9A-F]");
             string[] codeList;
-            byte[] bLst = new byte[2];
+            byte[] bytes = new byte[2];
 
             Match m = rx.Match(str);
             while (m.Success)
             {
                 codeList = m.Value.Split(new char[] { '=' });
-                bLst[0] = (byte)Convert.ToInt32(codeList[1], 16);
-                bLst[1] = (byte)Convert.ToInt32(codeList[2], 16);
-                string ss = enc.GetString(bLst);
-                str = str.Replace(m.Value, ss);
+                bytes[0] = (byte)Convert.ToInt32(codeList[1], 16);
+                bytes[1] = (byte)Convert.ToInt32(codeList[2], 16);
+                string charCode = enc.GetString(bytes);
+                str = str.Replace(m.Value, charCode);
                 m = m.NextMatch();
             }
 
@@ -2447,7 +2447,7 @@ namespace VelleRen
                 session.ConvertMime = false;
 
                 Domino.NotesItem body = Mail.GetFirstItem("Body");
-                String concatenedBody = "";
+                String concatenatedBody = "";
                 String plainBody = "";
                 String flag = "";
                 bool decodedMime = false;
@@ -2466,28 +2466,28 @@ namespace VelleRen
 
                 //We create a collection where we will hold the CIDs
                 //and their respective image in base64
-                List<NotesCIDImage> bigPictures =
+                List<NotesCIDImage> cidImages =
                     new List<NotesCIDImage>();
                 //we get the pictures in the document
                 System.Xml.XmlNodeList pictures =
                     dom.GetElementsByTagName("picture");
                 //We get all the attachment references
-                System.Xml.XmlNodeList mediumSizedImages =
+                System.Xml.XmlNodeList attachmentRefs =
                     dom.GetElementsByTagName("attachmentref");
 
                 //We need a flag that determines if the document
                 //contains images in the DXL
                 bool containsImages = false;
 
-                if (mediumSizedImages.Count > 0)
+                if (attachmentRefs.Count > 0)
                 {
                     int counter = 0;
                     //We scan the images
-                    foreach (System.Xml.XmlNode n in mediumSizedImages)
+                    foreach (System.Xml.XmlNode n in attachmentRefs)
                     {
                         try
                         {
-                            String paramsValue = "";
+                            String attributes = "";
                             String cid = "";
                             //We get access to its parameters nodes
                             // as they contain its height/width
@@ -2496,11 +2496,11 @@ namespace VelleRen
                             //This allows to process the imaages config
                             // so that they do mimic the default ones
                             // when converted to HTML
-                            foreach (System.Xml.XmlNode para in node.Attributes)
+                            foreach (System.Xml.XmlNode attribute in node.Attributes)
                             {
-                                paramsValue += " " + para.Name + "=\"" + para.Value + "\"";
+                                attributes += " " + attribute.Name + "=\"" + attribute.Value + "\"";
                             }
-                            paramsValue += " alt=\"" + n.Attributes.GetNamedItem("displayname").Value + "\" style=\"margin:4px 4px 0px;\"";
+                            attributes += " alt=\"" + n.Attributes.GetNamedItem("displayname").Value + "\" style=\"margin:4px 4px 0px;\"";
 
                             if (node.FirstChild.NextSibling != null && node.FirstChild.NextSibling.Name != "caption")
                             {
@@ -2512,11 +2512,11 @@ namespace VelleRen
                                 //Save the image info so that we can edit the
                                 //HTML and add the generated CID so that it can
                                 //be built as an embbeged image
-                                bigPictures.Add(new NotesCIDImage(
+                                cidImages.Add(new NotesCIDImage(
                                     node.FirstChild.NextSibling.Name,
                                     cid,
                                     node.FirstChild.NextSibling.InnerText,
-                                    n, paramsValue));
+                                    n, attributes));
                                 //Set the flag
                                 containsImages = true;
                             }
@@ -2528,7 +2528,7 @@ namespace VelleRen
                     if (containsImages)
                     {
                         //We process the images
-                        foreach (NotesCIDImage img in bigPictures)
+                        foreach (NotesCIDImage img in cidImages)
                         {
                             //We replace the DXL code with HTML code
                             String htmlImage = "<img src=\"cid:" + img.CID + "\"" + img.Attributes + "/>";
@@ -2537,31 +2537,31 @@ namespace VelleRen
 
                         //Then we process local configuration
 
-                        System.Xml.XmlNodeList containersTextProp;
+                        System.Xml.XmlNodeList runs;
                         //All runs are represented in lotus as font configurations
-                        containersTextProp = dom.GetElementsByTagName("run");
+                        runs = dom.GetElementsByTagName("run");
                         //We process each run and make it look just like they
                         // do when converted to pure HTML
-                        foreach (System.Xml.XmlNode n in containersTextProp)
+                        foreach (System.Xml.XmlNode n in runs)
                         {
-                            String paramsValue = "";
+                            String font = "";
                             try
                             {
 
                                 n.InnerXml = n.InnerXml.Replace("/>", ">") + " </font>";
 
-                                foreach (System.Xml.XmlNode para in n.FirstChild.Attributes)
+                                foreach (System.Xml.XmlNode attribute in n.FirstChild.Attributes)
                                 {
-                                    switch (para.Name)
+                                    switch (attribute.Name)
                                     {
                                         case "name":
-                                            paramsValue += " face=\"" + para.Value + "\"";
+                                            font += " face=\"" + attribute.Value + "\"";
                                             break;
                                         case "size":
-                                            paramsValue += " size=\"" + (Convert.ToInt32(para.Value.Replace("pt", "")) / 4) + "\"";
+                                            font += " size=\"" + (Convert.ToInt32(attribute.Value.Replace("pt", "")) / 4) + "\"";
                                             break;
                                         case "color":
-                                            paramsValue += " color=\"" + (para.Value == "system" ? "#000000" : para.Value) + "\"";
+                                            font += " color=\"" + (attribute.Value == "system" ? "#000000" : attribute.Value) + "\"";
                                             break;
                                     }
                                 }
@@ -2570,19 +2570,19 @@ namespace VelleRen
                                     switch (n.FirstChild.Attributes.GetNamedItem("style").Value)
                                     {
                                         case "bold":
-                                            n.InnerXml = "<font" + paramsValue + "><b>" + n.FirstChild.InnerText + "</b></font>";
+                                            n.InnerXml = "<font" + font + "><b>" + n.FirstChild.InnerText + "</b></font>";
                                             break;
                                         case "italic":
-                                            n.InnerXml = "<font" + paramsValue + "><i>" + n.FirstChild.InnerText + "</i></font>";
+                                            n.InnerXml = "<font" + font + "><i>" + n.FirstChild.InnerText + "</i></font>";
                                             break;
                                         case "underline":
-                                            n.InnerXml = "<font" + paramsValue + "><u>" + n.FirstChild.InnerText + "</u></font>";
+                                            n.InnerXml = "<font" + font + "><u>" + n.FirstChild.InnerText + "</u></font>";
                                             break;
                                     }
                                 }
                                 else
                                 {
-                                    n.InnerXml = "<font" + paramsValue + ">" + n.FirstChild.InnerText + "</font>";
+                                    n.InnerXml = "<font" + font + ">" + n.FirstChild.InnerText + "</font>";
                                 }
 
                             }
@@ -2597,7 +2597,7 @@ namespace VelleRen
                         //And concatenate them all
                         foreach (System.Xml.XmlNode n in paragraphs)
                         {
-                            concatenedBody += n.InnerXml + "<br/>";
+                            concatenatedBody += n.InnerXml + "<br/>";
                         }
 
                         //We need to process urlLinks so that when converted to HTML
@@ -2605,11 +2605,11 @@ namespace VelleRen
                         System.Xml.XmlNodeList urlLinks = dom.GetElementsByTagName("urllink");
                         foreach (System.Xml.XmlNode n in urlLinks)
                         {
-                            concatenedBody = concatenedBody.Replace(n.OuterXml, n.OuterXml.Replace("urllink", "a"));
+                            concatenatedBody = concatenatedBody.Replace(n.OuterXml, n.OuterXml.Replace("urllink", "a"));
                         }
 
                         //And clear the XMLNS atribute of the document
-                        concatenedBody = concatenedBody.Replace("xmlns=\"http://www.lotus.com/dxl\"", "");
+                        concatenatedBody = concatenatedBody.Replace("xmlns=\"http://www.lotus.com/dxl\"", "");
                     }
                 }
                 if (pictures.Count > 0 || (pictures.Count > 0 && containsImages))
@@ -2618,32 +2618,32 @@ namespace VelleRen
                     {
 
                         //The CIDs go on after those of the attachment references
-                        int counter = bigPictures.Count;
+                        int counter = cidImages.Count;
 
                         //We scan the big pictures
                         foreach (System.Xml.XmlNode n in pictures)
                         {
-                            String paramsValue = "";
+                            String attributes = "";
                             String cid = Mail.UniversalID + (counter++);
 
                             //This allows to process the imaages config
                             // so that they do mimic the default ones
                             // when converted to HTML
-                            foreach (System.Xml.XmlNode para in n.Attributes)
+                            foreach (System.Xml.XmlNode attribute in n.Attributes)
                             {
-                                paramsValue += " " + para.Name + "=\"" + para.Value + "\"";
+                                attributes += " " + attribute.Name + "=\"" + attribute.Value + "\"";
                             }
-                            paramsValue += " style=\"margin:4px 4px 0px;\"";
+                            attributes += " style=\"margin:4px 4px 0px;\"";
 
-                            bigPictures.Add(new NotesCIDImage(
+                            cidImages.Add(new NotesCIDImage(
                                 n.FirstChild.Name,
                                 cid,
                                 n.FirstChild.InnerText.Trim(new char[] { '\n' }),
-                                n.ParentNode, paramsValue));
+                                n.ParentNode, attributes));
                         }
 
                         //We process the images
-                        foreach (NotesCIDImage img in bigPictures)
+                        foreach (NotesCIDImage img in cidImages)
                         {
                             //We replace the DXL code with HTML code
                             String htmlImage = "<img src=\"cid:" + img.CID + "\"" + img.Attributes + "/>";
@@ -2652,31 +2652,31 @@ namespace VelleRen
 
                         //Then we process local configuration
 
-                        System.Xml.XmlNodeList containersTextProp;
+                        System.Xml.XmlNodeList runs;
                         //All runs are represented in lotus as font configurations
-                        containersTextProp = dom.GetElementsByTagName("run");
+                        runs = dom.GetElementsByTagName("run");
                         //We process each run and make it look just like they
                         // do when converted to pure HTML
-                        foreach (System.Xml.XmlNode n in containersTextProp)
+                        foreach (System.Xml.XmlNode n in runs)
                         {
-                            String paramsValue = "";
+                            String font = "";
                             try
                             {
 
                                 n.InnerXml = n.InnerXml.Replace("/>", ">") + " </font>";
 
-                                foreach (System.Xml.XmlNode para in n.FirstChild.Attributes)
+                                foreach (System.Xml.XmlNode attribute in n.FirstChild.Attributes)
                                 {
-                                    switch (para.Name)
+                                    switch (attribute.Name)
                                     {
                                         case "name":
-                                            paramsValue += " face=\"" + para.Value + "\"";
+                                            font += " face=\"" + attribute.Value + "\"";
                                             break;
                                         case "size":
-                                            paramsValue += " size=\"" + (Convert.ToInt32(para.Value.Replace("pt", "")) / 4) + "\"";
+                                            font += " size=\"" + (Convert.ToInt32(attribute.Value.Replace("pt", "")) / 4) + "\"";
                                             break;
                                         case "color":
-                                            paramsValue += " color=\"" + (para.Value == "system" ? "#000000" : para.Value) + "\"";
+                                            font += " color=\"" + (attribute.Value == "system" ? "#000000" : attribute.Value) + "\"";
                                             break;
                                     }
                                 }
@@ -2685,19 +2685,19 @@ namespace VelleRen
                                     switch (n.FirstChild.Attributes.GetNamedItem("style").Value)
                                     {
                                         case "bold":
-                                            n.InnerXml = "<font" + paramsValue + "><b>" + n.FirstChild.InnerText + "</b></font>";
+                                            n.InnerXml = "<font" + font + "><b>" + n.FirstChild.InnerText + "</b></font>";
                                             break;
                                         case "italic":
-                                            n.InnerXml = "<font" + paramsValue + "><i>" + n.FirstChild.InnerText + "</i></font>";
+                                            n.InnerXml = "<font" + font + "><i>" + n.FirstChild.InnerText + "</i></font>";
                                             break;
                                         case "underline":
-                                            n.InnerXml = "<font" + paramsValue + "><u>" + n.FirstChild.InnerText + "</u></font>";
+                                            n.InnerXml = "<font" + font + "><u>" + n.FirstChild.InnerText + "</u></font>";
                                             break;
                                     }
                                 }
                                 else
                                 {
-                                    n.InnerXml = "<font" + paramsValue + ">" + n.FirstChild.InnerText + "</font>";
+                                    n.InnerXml = "<font" + font + ">" + n.FirstChild.InnerText + "</font>";
                                 }
 
                             }
@@ -2708,10 +2708,10 @@ namespace VelleRen
                         paragraphs = dom.GetElementsByTagName("par");
 
                         //And concatenate them all, in place of the body built before
-                        concatenedBody = "";
+                        concatenatedBody = "";
                         foreach (System.Xml.XmlNode n in paragraphs)
                         {
-                            concatenedBody += n.InnerXml + "<br/>";
+                            concatenatedBody += n.InnerXml + "<br/>";
                         }
 
                         //We need to process urlLinks so that when converted to HTML
@@ -2719,11 +2719,11 @@ namespace VelleRen
                         System.Xml.XmlNodeList urlLinks = dom.GetElementsByTagName("urllink");
                         foreach (System.Xml.XmlNode n in urlLinks)
                         {
-                            concatenedBody = concatenedBody.Replace(n.OuterXml, n.OuterXml.Replace("urllink", "a"));
+                            concatenatedBody = concatenatedBody.Replace(n.OuterXml, n.OuterXml.Replace("urllink", "a"));
                         }
 
                         //And clear the XMLNS atribute of the document
-                        concatenedBody = concatenedBody.Replace("xmlns=\"http://www.lotus.com/dxl\"", "");
+                        concatenatedBody = concatenatedBody.Replace("xmlns=\"http://www.lotus.com/dxl\"", "");
                     }
                     catch (System.Exception ex) { }
                 }
@@ -2752,7 +2752,7 @@ namespace VelleRen
                                             txt = txt.Replace("=3D", "=");
                                             txt = txt.Replace("=" + Environment.NewLine, "");
 
-                                            concatenedBody += txt;
+                                            concatenatedBody += txt;
 
                                             flag = "html";
                                         }
@@ -2772,7 +2772,7 @@ namespace VelleRen
                                         txt = txt.Replace("=3D", "=");
                                         txt = txt.Replace("=" + Environment.NewLine, "");
 
-                                        concatenedBody += txt;
+                                        concatenatedBody += txt;
 
                                         flag = "html";
                                     }
@@ -2797,9 +2797,9 @@ namespace VelleRen
                                     eChild = nextChild;
                                 }
                                 //With no html part the plain text is the body
-                                if (concatenedBody == "")
+                                if (concatenatedBody == "")
                                 {
-                                    concatenedBody = plainBody;
+                                    concatenatedBody = plainBody;
                                 }
                             }
                             else
@@ -2816,7 +2816,7 @@ namespace VelleRen
                                             txt = txt.Replace("=3D", "=");
                                             txt = txt.Replace("=\n", "");
 
-                                            concatenedBody += txt;
+                                            concatenatedBody += txt;
 
                                             flag = "html";
                                         }
@@ -2840,7 +2840,7 @@ namespace VelleRen
                                         entity.DecodeContent();
                                         if (entity.ContentSubType.Equals("html"))
                                         {
-                                            concatenedBody = entity.ContentAsText;
+                                            concatenatedBody = entity.ContentAsText;
 
                                             flag = "html";
                                         }
@@ -2855,55 +2855,55 @@ namespace VelleRen
                                 }
                                 try
                                 {
-                                    if (concatenedBody == null || concatenedBody == "")
+                                    if (concatenatedBody == null || concatenatedBody == "")
                                     {
-                                        concatenedBody = plainBody;
+                                        concatenatedBody = plainBody;
                                     }
                                 }
                                 catch (System.Exception ex)
                                 {
-                                    concatenedBody = DisplayString(Mail.GetItemValue("Body"));
+                                    concatenatedBody = DisplayString(Mail.GetItemValue("Body"));
 
                                 }
                             }
                         }
                         try
                         {
-                            if (concatenedBody != null && concatenedBody != "")
+                            if (concatenatedBody != null && concatenatedBody != "")
                             {
                                 //Escapes left by a quoted-printable part are removed
                                 if (!decodedMime)
                                 {
-                                    concatenedBody = concatenedBody.Replace("=A0", "");
-                                    concatenedBody = concatenedBody.Replace("=09", "");
-                                    concatenedBody = concatenedBody.Replace("=3D", "");
-                                    concatenedBody = concatenedBody.Replace("=0D", "");
-                                    concatenedBody = concatenedBody.Replace("=0A", "");
-                                    concatenedBody = concatenedBody.Replace("=2E", ".");
-                                    concatenedBody = concatenedBody.Replace("=C2", "");
-                                    concatenedBody = concatenedBody.Replace("=E2", "");
-                                    concatenedBody = concatenedBody.Replace("=80", "");
-                                    concatenedBody = concatenedBody.Replace("=99", "");
-                                    concatenedBody = concatenedBody.Replace("=20", "");
-                                    concatenedBody = concatenedBody.Replace("=5F", "");
-                                    concatenedBody = concatenedBody.Replace("=3F", "");
-                                    concatenedBody = concatenedBody.Replace("=E8", "");
-                                    concatenedBody = concatenedBody.Replace("=3F", "");
-                                    concatenedBody = concatenedBody.Replace("=E8", "");
-                                    concatenedBody = concatenedBody.Replace("=E9", "");
-                                    concatenedBody = concatenedBody.Replace("=EA", "");
-                                    concatenedBody = concatenedBody.Replace("=EB", "");
-                                    concatenedBody = concatenedBody.Replace("=EC", "");
-                                    concatenedBody = concatenedBody.Replace("=F0", "");
-                                    concatenedBody = concatenedBody.Replace("=9C", "");
-                                    concatenedBody = concatenedBody.Replace("=9D", "");
-                                    concatenedBody = concatenedBody.Replace("=\r\n", " ");
-                                    concatenedBody = concatenedBody.Replace("=" + Environment.NewLine, "");
+                                    concatenatedBody = concatenatedBody.Replace("=A0", "");
+                                    concatenatedBody = concatenatedBody.Replace("=09", "");
+                                    concatenatedBody = concatenatedBody.Replace("=3D", "");
+                                    concatenatedBody = concatenatedBody.Replace("=0D", "");
+                                    concatenatedBody = concatenatedBody.Replace("=0A", "");
+                                    concatenatedBody = concatenatedBody.Replace("=2E", ".");
+                                    concatenatedBody = concatenatedBody.Replace("=C2", "");
+                                    concatenatedBody = concatenatedBody.Replace("=E2", "");
+                                    concatenatedBody = concatenatedBody.Replace("=80", "");
+                                    concatenatedBody = concatenatedBody.Replace("=99", "");
+                                    concatenatedBody = concatenatedBody.Replace("=20", "");
+                                    concatenatedBody = concatenatedBody.Replace("=5F", "");
+                                    concatenatedBody = concatenatedBody.Replace("=3F", "");
+                                    concatenatedBody = concatenatedBody.Replace("=E8", "");
+                                    concatenatedBody = concatenatedBody.Replace("=3F", "");
+                                    concatenatedBody = concatenatedBody.Replace("=E8", "");
+                                    concatenatedBody = concatenatedBody.Replace("=E9", "");
+                                    concatenatedBody = concatenatedBody.Replace("=EA", "");
+                                    concatenatedBody = concatenatedBody.Replace("=EB", "");
+                                    concatenatedBody = concatenatedBody.Replace("=EC", "");
+                                    concatenatedBody = concatenatedBody.Replace("=F0", "");
+                                    concatenatedBody = concatenatedBody.Replace("=9C", "");
+                                    concatenatedBody = concatenatedBody.Replace("=9D", "");
+                                    concatenatedBody = concatenatedBody.Replace("=\r\n", " ");
+                                    concatenatedBody = concatenatedBody.Replace("=" + Environment.NewLine, "");
                                 }
 
                                 if (flag == "")
                                 {
-                                    concatenedBody = ConvertUrlsToLinks(concatenedBody.Replace("\r\n", "<br>"));
+                                    concatenatedBody = ConvertUrlsToLinks(concatenatedBody.Replace("\r\n", "<br>"));
                                 }
                             }
                             else
@@ -2941,7 +2941,7 @@ namespace VelleRen
                                         plainBody = plainBody.Replace("=\r\n", " ");
                                         plainBody = plainBody.Replace("=" + Environment.NewLine, "");
 
-                                        concatenedBody = ConvertUrlsToLinks(plainBody.Replace("\r\n", "<br>"));
+                                        concatenatedBody = ConvertUrlsToLinks(plainBody.Replace("\r\n", "<br>"));
                                     }
                                 }
                             }
@@ -2949,16 +2949,16 @@ namespace VelleRen
                         catch (System.Exception ex) { }
                     }
                 }
-                if (concatenedBody.Contains("<img src=\"cid:"))
+                if (concatenatedBody.Contains("<img src=\"cid:"))
                 {
-                    foreach (NotesCIDImage img in bigPictures)
+                    foreach (NotesCIDImage img in cidImages)
                     {
                         try
                         {
                             //Create a mime type an type param for the image
                             string name = img.CID + "." + img.Type;
-                            byte[] resStream1 = Convert.FromBase64String(img.Image);
-                            System.IO.MemoryStream ms = new System.IO.MemoryStream(resStream1);
+                            byte[] imageBytes = Convert.FromBase64String(img.Image);
+                            System.IO.MemoryStream ms = new System.IO.MemoryStream(imageBytes);
                             Aspose.Email.Mail.LinkedResource res =
                                 new Aspose.Email.Mail.LinkedResource(ms, "image/" + img.Type);
                             //Set Content-ID
@@ -2969,9 +2969,9 @@ namespace VelleRen
                     }
                 }
 
-                if (concatenedBody.Contains("<img src=cid:"))
+                if (concatenatedBody.Contains("<img src=cid:"))
                 {
-                    string body_ = "";
+                    string decodedBody = "";
                     //we get the notes body node
                     System.Xml.XmlNodeList nodes = dom.GetElementsByTagName("item");
                     foreach (System.Xml.XmlNode n in nodes)
@@ -2979,21 +2979,21 @@ namespace VelleRen
                         if (n.Attributes.GetNamedItem("name").InnerText == "Body")
                         {
                             //we decode and concatenate the base64 code
-                            body_ += Base64Decode(n.FirstChild.InnerXml + "\n");
+                            decodedBody += Base64Decode(n.FirstChild.InnerXml + "\n");
                         }
                     }
                     //we scan the base64 code looking for the
                     //images and their CIDS
-                    bigPictures = GetCIDImages(body_);
+                    cidImages = GetCIDImages(decodedBody);
                     //then we add them as attachments
-                    foreach (NotesCIDImage img in bigPictures)
+                    foreach (NotesCIDImage img in cidImages)
                     {
                         try
                         {
                             //Create a mime type an type param for the image
                             string name = img.CID + "." + img.Type;
-                            byte[] resStream1 = Convert.FromBase64String(img.Image);
-                            System.IO.MemoryStream ms = new System.IO.MemoryStream(resStream1);
+                            byte[] imageBytes = Convert.FromBase64String(img.Image);
+                            System.IO.MemoryStream ms = new System.IO.MemoryStream(imageBytes);
                             Aspose.Email.Mail.LinkedResource res =
                                 new Aspose.Email.Mail.LinkedResource(ms, "image/" + img.Type);
                             //Set Content-ID
@@ -3003,7 +3003,7 @@ namespace VelleRen
                         catch (System.Exception ex) { }
                     }
                 }
-                m.HtmlBody = decodedMime ? concatenedBody : ReplaceCharCodes(concatenedBody, "UTF-8");
+                m.HtmlBody = decodedMime ? concatenatedBody : ReplaceCharCodes(concatenatedBody, "UTF-8");
                 session.ConvertMime = true;
 
 
@@ -4085,11 +4085,11 @@ namespace VelleRen
         }
 
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
-        private void SearchFolder(Aspose.Email.Outlook.Pst.FolderInfo folderInfo)
+        private void SearchFolder(Aspose.Email.Outlook.Pst.FolderInfo view)
         {
-            if (folderInfo.HasSubFolders)
+            if (view.HasSubFolders)
             {
-                foreach (Aspose.Email.Outlook.Pst.FolderInfo info in folderInfo.GetSubFolders())
+                foreach (Aspose.Email.Outlook.Pst.FolderInfo info in view.GetSubFolders())
                 {
                     if (info.DisplayName == folderName)
                     {

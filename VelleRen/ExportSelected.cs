@@ -107,7 +107,7 @@ namespace VelleRen
             {
                 return "(no subject)";
             }
-            foreach (char i in ExportProgress.ic)
+            foreach (char i in ExportProgress.invalidFileNameChars)
             {
                 subject = subject.Replace(i, '-');
             }

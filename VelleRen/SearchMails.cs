@@ -56,7 +56,7 @@ namespace VelleRen
         /// so "Inbox (12)" becomes "Inbox". A name that itself ends in digits or a space loses
         /// those too: "Q3 (4)" becomes "Q".
         /// </summary>
-        private char[] c = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' '};
+        private char[] entryCountChars = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' '};
         private List<string> NSFFilePaths;
         /// <summary>
         /// Opens each path in turn with one shared Notes session and adds a root for it to the
@@ -268,10 +268,10 @@ namespace VelleRen
                     }
                     node.Nodes.Add(tn);
                 }
-                NSFTreeNode buildUserTree = new NSFTreeNode("Folders");
-                buildUserTree.ImageIndex = 2;
-                buildUserTree.SelectedImageIndex = 1;
-                buildUserTree.Title = "Folders";
+                NSFTreeNode foldersNode = new NSFTreeNode("Folders");
+                foldersNode.ImageIndex = 2;
+                foldersNode.SelectedImageIndex = 1;
+                foldersNode.Title = "Folders";
                 string tempCount = "";
                 UserFolders.Sort(new NotesViewComparer());
                 foreach (var uf in UserFolders)
@@ -321,51 +321,51 @@ namespace VelleRen
                     var tNames = tn.Name.Split(new char[] { '\\' });
                     if (tNames.Length > 1)
                     {
-                        var x = Find(buildUserTree.Nodes, tNames[0]);
+                        var topFolder = Find(foldersNode.Nodes, tNames[0]);
 
-                        if (x == null)
+                        if (topFolder == null)
                         {
                             // The placeholder parent has no Name and no Tag. It is not searched
                             // itself and shows no count.
-                            x = new NSFTreeNode();
-                            x.Text = tNames[0];
-                            x.ImageIndex = 2;
-                            x.SelectedImageIndex = 1;
-                            x.Title = tNames[0];
-                            buildUserTree.Nodes.Add(x);
+                            topFolder = new NSFTreeNode();
+                            topFolder.Text = tNames[0];
+                            topFolder.ImageIndex = 2;
+                            topFolder.SelectedImageIndex = 1;
+                            topFolder.Title = tNames[0];
+                            foldersNode.Nodes.Add(topFolder);
                         }
                     }
 
                     if (tNames.Length > 1)
                     {
-                        NSFTreeNode xo = null;
-                        NSFTreeNode x = buildUserTree;
+                        NSFTreeNode child = null;
+                        NSFTreeNode parent = foldersNode;
                         // Walks down existing nodes along the path. A part that is not found is
                         // skipped, and the next part is looked up at the same level. The last part
                         // is the node itself and is not looked up.
                         for (int i = 0; i < tNames.Length - 1; i++)
                         {
-                            xo = Find(x.Nodes, tNames[i]);
-                            if (xo != null)
-                                x = xo;
+                            child = Find(parent.Nodes, tNames[i]);
+                            if (child != null)
+                                parent = child;
 
                         }
                         // Text and Title keep only the last part plus the count, so
                         // "Projects\Active" with 7 entries shows "Active (7)".
                         tn.Text = tNames[tNames.Length - 1] + tempCount;
                         tn.Title = tNames[tNames.Length - 1];
-                        x.Nodes.Add(tn);
+                        parent.Nodes.Add(tn);
                     }
                     else
                     {
-                        buildUserTree.Nodes.Add(tn);
+                        foldersNode.Nodes.Add(tn);
                     }
                 }
 
-                NSFTreeNode buildTemplateTree = new NSFTreeNode("To do's");
-                buildTemplateTree.ImageIndex = 2;
-                buildTemplateTree.SelectedImageIndex = 1;
-                buildTemplateTree.Title = "To do's";
+                NSFTreeNode toDosNode = new NSFTreeNode("To do's");
+                toDosNode.ImageIndex = 2;
+                toDosNode.SelectedImageIndex = 1;
+                toDosNode.Title = "To do's";
                 foreach (var sf in SystemFolders)
                 {
                     if (sf.Name.Contains("To do's"))
@@ -380,12 +380,12 @@ namespace VelleRen
                         tn.Name = sf.Name;
                         tn.ToolTipText = "Task";
                         tn.Tag = NSFFilePath;
-                        buildTemplateTree.Nodes.Add(tn);
+                        toDosNode.Nodes.Add(tn);
                     }
                 }
 
-                node.Nodes.Add(buildUserTree);
-                node.Nodes.Add(buildTemplateTree);
+                node.Nodes.Add(foldersNode);
+                node.Nodes.Add(toDosNode);
 
             }
             else
@@ -510,7 +510,7 @@ namespace VelleRen
                 // own.
                 if (Node.Checked)
                 {
-                    folderName = Node.Text.TrimEnd(c);
+                    folderName = Node.Text.TrimEnd(entryCountChars);
                     if (Node.Tag != null)
                         folderId = Node.Name;
                     else
@@ -859,11 +859,11 @@ namespace VelleRen
                 XmlDocument document = new XmlDocument();
                 document.InnerXml = strDxl;
 
-                List<NotesCIDImage> carr = new List<NotesCIDImage>();
+                List<NotesCIDImage> cidImages = new List<NotesCIDImage>();
 
                 XmlNodeList pictures = document.GetElementsByTagName("picture");
                 XmlNodeList AttachmentRef = document.GetElementsByTagName("attachmentref");
-                bool bDxl = false;
+                bool embeddedImages = false;
 
                 if (AttachmentRef.Count > 0)
                 {
@@ -874,8 +874,8 @@ namespace VelleRen
                         {
                         string attributes = "";
                         string cid = "";
-                        XmlNode Cidb = node.FirstChild;
-                        foreach (XmlNode tempNode in Cidb.Attributes)
+                        XmlNode image = node.FirstChild;
+                        foreach (XmlNode tempNode in image.Attributes)
                         {
                             attributes += " " + tempNode.Name + "=\"" + tempNode.Value + "\"";
                         }
@@ -883,14 +883,14 @@ namespace VelleRen
                         
                         // Only a reference whose first child has a following sibling that is not a
                         // caption gets an inline image. That sibling holds the image data.
-                        if (Cidb.FirstChild.NextSibling !=null && Cidb.FirstChild.NextSibling.Name != "caption")
+                        if (image.FirstChild.NextSibling !=null && image.FirstChild.NextSibling.Name != "caption")
                         {
                             // Content IDs are the document's UniversalID plus a running number:
                             // UNID + "0" for the first image, UNID + "1" for the second.
                             cid = Mail.UniversalID + j++;
-                            Cidb.FirstChild.NextSibling.InnerText = Cidb.FirstChild.NextSibling.InnerText.Trim(new char[] { '\n' });
-                            carr.Add(new NotesCIDImage(Cidb.FirstChild.NextSibling.Name, cid, Cidb.FirstChild.NextSibling.InnerText, node, attributes));
-                            bDxl = true;
+                            image.FirstChild.NextSibling.InnerText = image.FirstChild.NextSibling.InnerText.Trim(new char[] { '\n' });
+                            cidImages.Add(new NotesCIDImage(image.FirstChild.NextSibling.Name, cid, image.FirstChild.NextSibling.InnerText, node, attributes));
+                            embeddedImages = true;
                         }
                         }
                         catch(Exception e)
@@ -898,9 +898,9 @@ namespace VelleRen
 
                         }
                     }
-                    if (bDxl == true)
+                    if (embeddedImages == true)
                     {
-                        foreach (NotesCIDImage tempCid in carr)
+                        foreach (NotesCIDImage tempCid in cidImages)
                         {
                             string replaceText = "<img src=\"cid:" + tempCid.CID + "\"" + tempCid.Attributes + "/>";
                             // The reference's content becomes the <img> tag before the paragraphs
@@ -908,8 +908,8 @@ namespace VelleRen
                             tempCid.XmlNode.InnerXml = replaceText;
                         }
 
-                        XmlNodeList cellItem = document.GetElementsByTagName("run");
-                        foreach (XmlNode node in cellItem)
+                        XmlNodeList runs = document.GetElementsByTagName("run");
+                        foreach (XmlNode node in runs)
                         {
                             string font = "";
                             try
@@ -992,12 +992,12 @@ namespace VelleRen
 
                 // Runs whenever the export contains picture elements, whether or not the branch
                 // above produced a body. The body is built again from every paragraph.
-                if (pictures.Count > 0 || (pictures.Count>0 & bDxl==true))
+                if (pictures.Count > 0 || (pictures.Count>0 & embeddedImages==true))
                 {
                     try
                     {
                         // Picture IDs go on after those of the attachment references.
-                        int tempCounter = carr.Count;
+                        int tempCounter = cidImages.Count;
                         foreach (XmlNode picXml in pictures)
                         {
                             string attributes = "";
@@ -1010,16 +1010,16 @@ namespace VelleRen
                             attributes += " style=\"margin:4px 4px 0px;\"";
                             // The picture's parent is the node given the <img> tag, so the whole
                             // picture element is swapped out.
-                            carr.Add(new NotesCIDImage(picXml.FirstChild.Name, cid, picXml.FirstChild.InnerText.Trim(new char[] { '\n' }), picXml.ParentNode, attributes));
+                            cidImages.Add(new NotesCIDImage(picXml.FirstChild.Name, cid, picXml.FirstChild.InnerText.Trim(new char[] { '\n' }), picXml.ParentNode, attributes));
                         }
-                        foreach (NotesCIDImage tempCid in carr)
+                        foreach (NotesCIDImage tempCid in cidImages)
                         {
                             string replaceText = "<img src=\"cid:" + tempCid.CID + "\"" + tempCid.Attributes + "/>";
                             tempCid.XmlNode.InnerXml = replaceText;
                         }
 
-                        XmlNodeList cellItem = document.GetElementsByTagName("run");
-                        foreach (XmlNode node in cellItem)
+                        XmlNodeList runs = document.GetElementsByTagName("run");
+                        foreach (XmlNode node in runs)
                         {
                             string font = "";
                             try
@@ -1323,7 +1323,7 @@ namespace VelleRen
                 // name, such as gif.
                 if (body.Contains("<img src=\"cid:"))
                 {
-                    foreach (NotesCIDImage temp in carr)
+                    foreach (NotesCIDImage temp in cidImages)
                     {
                         try
                         {
@@ -1351,9 +1351,9 @@ namespace VelleRen
                         if (node.Attributes.GetNamedItem("name").InnerText == "Body")
                             b += Base64Decode(node.FirstChild.InnerXml + "\n");
                     }
-                    carr = GetCIDImages(b);
+                    cidImages = GetCIDImages(b);
 
-                    foreach (NotesCIDImage temp in carr)
+                    foreach (NotesCIDImage temp in cidImages)
                     {
                         try
                         {
@@ -2652,9 +2652,9 @@ namespace VelleRen
             SearchImage.Visible = false;
             Selected = true;
 
-            if(e.Node != treeViewSearch.TopNode&&!CheckedNodeList.Contains(e.Node.Text.TrimEnd(c)))
+            if(e.Node != treeViewSearch.TopNode&&!CheckedNodeList.Contains(e.Node.Text.TrimEnd(entryCountChars)))
             {
-                CheckedNodeList.Add(e.Node.Text.TrimEnd(c));
+                CheckedNodeList.Add(e.Node.Text.TrimEnd(entryCountChars));
             }
 
             foreach (TreeNode node in e.Node.Nodes)
