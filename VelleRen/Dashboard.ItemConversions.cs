@@ -31,7 +31,7 @@ namespace VelleRen
 
             try
             {
-                contact.NameInfo.Nickname = ((NotesItem)Mail.GetFirstItem("ShortName")).Text;
+                contact.NameInfo.Nickname = Mail.GetFirstItem("ShortName").Text;
             }
             catch (Exception)
             {
@@ -39,7 +39,7 @@ namespace VelleRen
 
             try
             {
-                contact.ProfessionalInfo.CompanyName = ((NotesItem)Mail.GetFirstItem("CompanyName")).Text;
+                contact.ProfessionalInfo.CompanyName = Mail.GetFirstItem("CompanyName").Text;
             }
             catch (Exception)
             {
@@ -47,7 +47,7 @@ namespace VelleRen
 
             try
             {
-                contact.ProfessionalInfo.Title = ((NotesItem)Mail.GetFirstItem("JobTitle")).Text;
+                contact.ProfessionalInfo.Title = Mail.GetFirstItem("JobTitle").Text;
             }
             catch (Exception)
             {
@@ -55,7 +55,7 @@ namespace VelleRen
 
             try
             {
-                contact.ProfessionalInfo.DepartmentName = ((NotesItem)Mail.GetFirstItem("Department")).Text;
+                contact.ProfessionalInfo.DepartmentName = Mail.GetFirstItem("Department").Text;
             }
             catch (Exception)
             {
@@ -63,7 +63,7 @@ namespace VelleRen
 
             try
             {
-                contact.PersonalInfo.Location = ((NotesItem)Mail.GetFirstItem("Location")).Text;
+                contact.PersonalInfo.Location = Mail.GetFirstItem("Location").Text;
             }
             catch (Exception)
             {
@@ -71,7 +71,7 @@ namespace VelleRen
 
             try
             {
-                contact.PersonalInfo.Notes = ((NotesItem)Mail.GetFirstItem("Comment")).Text;
+                contact.PersonalInfo.Notes = Mail.GetFirstItem("Comment").Text;
             }
             catch (Exception)
             {
@@ -79,7 +79,7 @@ namespace VelleRen
 
             try
             {
-                contact.ProfessionalInfo.Assistant = ((NotesItem)Mail.GetFirstItem("Assistant")).Text;
+                contact.ProfessionalInfo.Assistant = Mail.GetFirstItem("Assistant").Text;
             }
             catch (Exception)
             {
@@ -87,7 +87,7 @@ namespace VelleRen
 
             try
             {
-                contact.ProfessionalInfo.ManagerName = ((NotesItem)Mail.GetFirstItem("Manager")).Text;
+                contact.ProfessionalInfo.ManagerName = Mail.GetFirstItem("Manager").Text;
             }
             catch (Exception)
             {
@@ -95,7 +95,7 @@ namespace VelleRen
 
             try
             {
-                contact.PersonalInfo.SpouseName = ((NotesItem)Mail.GetFirstItem("Spouse")).Text;
+                contact.PersonalInfo.SpouseName = Mail.GetFirstItem("Spouse").Text;
             }
             catch (Exception)
             {
@@ -103,7 +103,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.BusinessTelephoneNumber = ((NotesItem)Mail.GetFirstItem("OfficePhoneNumber")).Text;
+                contact.Telephones.BusinessTelephoneNumber = Mail.GetFirstItem("OfficePhoneNumber").Text;
             }
             catch (Exception)
             {
@@ -112,7 +112,7 @@ namespace VelleRen
             try
             {
                 // The same OfficePhoneNumber item feeds both the business and the primary number.
-                contact.Telephones.PrimaryTelephoneNumber = ((NotesItem)Mail.GetFirstItem("OfficePhoneNumber")).Text;
+                contact.Telephones.PrimaryTelephoneNumber = Mail.GetFirstItem("OfficePhoneNumber").Text;
             }
             catch (Exception)
             {
@@ -120,7 +120,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.BusinessFax.FaxNumber = ((NotesItem)Mail.GetFirstItem("OfficeFAXPhoneNumber")).Text;
+                contact.ElectronicAddresses.BusinessFax.FaxNumber = Mail.GetFirstItem("OfficeFAXPhoneNumber").Text;
             }
             catch (Exception)
             {
@@ -128,7 +128,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.MobileTelephoneNumber = ((NotesItem)Mail.GetFirstItem("CellPhoneNumber")).Text;
+                contact.Telephones.MobileTelephoneNumber = Mail.GetFirstItem("CellPhoneNumber").Text;
             }
             catch (Exception)
             {
@@ -136,7 +136,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.HomeTelephoneNumber = ((NotesItem)Mail.GetFirstItem("PhoneNumber")).Text;
+                contact.Telephones.HomeTelephoneNumber = Mail.GetFirstItem("PhoneNumber").Text;
             }
             catch (Exception)
             {
@@ -144,7 +144,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.HomeFax.FaxNumber = ((NotesItem)Mail.GetFirstItem("HomeFAXPhoneNumber")).Text;
+                contact.ElectronicAddresses.HomeFax.FaxNumber = Mail.GetFirstItem("HomeFAXPhoneNumber").Text;
             }
             catch (Exception)
             {
@@ -152,7 +152,7 @@ namespace VelleRen
 
             try
             {
-                contact.PersonalInfo.PersonalHomePage = ((NotesItem)Mail.GetFirstItem("WebSite")).Text;
+                contact.PersonalInfo.PersonalHomePage = Mail.GetFirstItem("WebSite").Text;
             }
             catch (Exception)
             {
@@ -160,7 +160,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.WorkAddress.PostalCode = ((NotesItem)Mail.GetFirstItem("OfficeZIP")).Text;
+                contact.PhysicalAddresses.WorkAddress.PostalCode = Mail.GetFirstItem("OfficeZIP").Text;
             }
             catch (Exception)
             {
@@ -168,7 +168,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.WorkAddress.Country = ((NotesItem)Mail.GetFirstItem("OfficeCountry")).Text;
+                contact.PhysicalAddresses.WorkAddress.Country = Mail.GetFirstItem("OfficeCountry").Text;
             }
             catch (Exception)
             {
@@ -176,7 +176,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.HomeAddress.PostalCode = ((NotesItem)Mail.GetFirstItem("Zip")).Text;
+                contact.PhysicalAddresses.HomeAddress.PostalCode = Mail.GetFirstItem("Zip").Text;
             }
             catch (Exception)
             {
@@ -184,7 +184,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.HomeAddress.Country = ((NotesItem)Mail.GetFirstItem("country")).Text;
+                contact.PhysicalAddresses.HomeAddress.Country = Mail.GetFirstItem("country").Text;
             }
             catch (Exception)
             {
@@ -194,7 +194,7 @@ namespace VelleRen
             {
                 // Convert.ToDateTime parses with the current culture, so the date text must match
                 // the machine's date format or the birthday stays unset.
-                contact.Events.Birthday = Convert.ToDateTime(((NotesItem)Mail.GetFirstItem("Birthday")).Text);
+                contact.Events.Birthday = Convert.ToDateTime(Mail.GetFirstItem("Birthday").Text);
             }
             catch (Exception)
             {
@@ -202,7 +202,7 @@ namespace VelleRen
 
             try
             {
-                contact.NameInfo.DisplayName = ((NotesItem)Mail.GetFirstItem("FullName")).Text;
+                contact.NameInfo.DisplayName = Mail.GetFirstItem("FullName").Text;
             }
             catch (Exception)
             {
@@ -210,7 +210,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.OtherTelephoneNumber = ((NotesItem)Mail.GetFirstItem("MiscPhone1")).Text;
+                contact.Telephones.OtherTelephoneNumber = Mail.GetFirstItem("MiscPhone1").Text;
             }
             catch (Exception)
             {
@@ -218,7 +218,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.PagerTelephoneNumber = ((NotesItem)Mail.GetFirstItem("PersPager")).Text;
+                contact.Telephones.PagerTelephoneNumber = Mail.GetFirstItem("PersPager").Text;
             }
             catch (Exception)
             {
@@ -226,7 +226,7 @@ namespace VelleRen
 
             try
             {
-                contact.Events.WeddingAnniversary = Convert.ToDateTime(((NotesItem)Mail.GetFirstItem("Anniversary")).Text);
+                contact.Events.WeddingAnniversary = Convert.ToDateTime(Mail.GetFirstItem("Anniversary").Text);
             }
             catch (Exception)
             {
@@ -236,7 +236,7 @@ namespace VelleRen
             {
                 // This runs after ShortName, so when AltFullNameSort exists it replaces the
                 // nickname set earlier.
-                contact.NameInfo.Nickname = ((NotesItem)Mail.GetFirstItem("AltFullNameSort")).Text;
+                contact.NameInfo.Nickname = Mail.GetFirstItem("AltFullNameSort").Text;
             }
             catch (Exception)
             {
@@ -244,7 +244,7 @@ namespace VelleRen
 
             try
             {
-                contact.NameInfo.Generation = ((NotesItem)Mail.GetFirstItem("Suffix")).Text;
+                contact.NameInfo.Generation = Mail.GetFirstItem("Suffix").Text;
             }
             catch (Exception)
             {
@@ -252,7 +252,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.WorkAddress.Street = ((NotesItem)Mail.GetFirstItem("OfficeStreetAddress")).Text;
+                contact.PhysicalAddresses.WorkAddress.Street = Mail.GetFirstItem("OfficeStreetAddress").Text;
             }
             catch (Exception)
             {
@@ -260,7 +260,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.WorkAddress.City = ((NotesItem)Mail.GetFirstItem("OfficeCity")).Text;
+                contact.PhysicalAddresses.WorkAddress.City = Mail.GetFirstItem("OfficeCity").Text;
             }
             catch (Exception)
             {
@@ -268,7 +268,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.WorkAddress.StateOrProvince = ((NotesItem)Mail.GetFirstItem("OfficeState")).Text;
+                contact.PhysicalAddresses.WorkAddress.StateOrProvince = Mail.GetFirstItem("OfficeState").Text;
             }
             catch (Exception)
             {
@@ -276,7 +276,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.HomeAddress.Street = ((NotesItem)Mail.GetFirstItem("StreetAddress")).Text;
+                contact.PhysicalAddresses.HomeAddress.Street = Mail.GetFirstItem("StreetAddress").Text;
             }
             catch (Exception)
             {
@@ -284,7 +284,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.HomeAddress.City = ((NotesItem)Mail.GetFirstItem("City")).Text;
+                contact.PhysicalAddresses.HomeAddress.City = Mail.GetFirstItem("City").Text;
             }
             catch (Exception)
             {
@@ -292,7 +292,7 @@ namespace VelleRen
 
             try
             {
-                contact.PhysicalAddresses.HomeAddress.StateOrProvince = ((NotesItem)Mail.GetFirstItem("State")).Text;
+                contact.PhysicalAddresses.HomeAddress.StateOrProvince = Mail.GetFirstItem("State").Text;
             }
             catch (Exception)
             {
@@ -300,7 +300,7 @@ namespace VelleRen
 
             try
             {
-                contact.NameInfo.GivenName = ((NotesItem)Mail.GetFirstItem("FirstName")).Text;
+                contact.NameInfo.GivenName = Mail.GetFirstItem("FirstName").Text;
             }
             catch (Exception)
             {
@@ -308,7 +308,7 @@ namespace VelleRen
 
             try
             {
-                contact.NameInfo.Initials = ((NotesItem)Mail.GetFirstItem("MiddleInitial")).Text;
+                contact.NameInfo.Initials = Mail.GetFirstItem("MiddleInitial").Text;
             }
             catch (Exception)
             {
@@ -316,7 +316,7 @@ namespace VelleRen
 
             try
             {
-                contact.NameInfo.Surname = ((NotesItem)Mail.GetFirstItem("LastName")).Text;
+                contact.NameInfo.Surname = Mail.GetFirstItem("LastName").Text;
             }
             catch (Exception)
             {
@@ -324,7 +324,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = ((NotesItem)Mail.GetFirstItem("MailAddress")).Text;
+                contact.ElectronicAddresses.DefaultEmailAddress.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch (Exception)
             {
@@ -332,7 +332,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.Email1.EmailAddress = ((NotesItem)Mail.GetFirstItem("MailAddress")).Text;
+                contact.ElectronicAddresses.Email1.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch (Exception)
             {
@@ -340,7 +340,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.Email2.EmailAddress = ((NotesItem)Mail.GetFirstItem("MailAddress")).Text;
+                contact.ElectronicAddresses.Email2.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch (Exception)
             {
@@ -348,7 +348,7 @@ namespace VelleRen
 
             try
             {
-                contact.ElectronicAddresses.Email3.EmailAddress = ((NotesItem)Mail.GetFirstItem("miscPhone2")).Text;
+                contact.ElectronicAddresses.Email3.EmailAddress = Mail.GetFirstItem("miscPhone2").Text;
             }
             catch (Exception)
             {
@@ -356,7 +356,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.AssistantTelephoneNumber = ((NotesItem)Mail.GetFirstItem("PhoneNumber_8")).Text;
+                contact.Telephones.AssistantTelephoneNumber = Mail.GetFirstItem("PhoneNumber_8").Text;
             }
             catch (Exception)
             {
@@ -364,7 +364,7 @@ namespace VelleRen
 
             try
             {
-                contact.Telephones.Home2TelephoneNumber = ((NotesItem)Mail.GetFirstItem("PhoneNumber_10")).Text;
+                contact.Telephones.Home2TelephoneNumber = Mail.GetFirstItem("PhoneNumber_10").Text;
             }
             catch (Exception)
             {
@@ -476,14 +476,14 @@ namespace VelleRen
                         var vals = (Array)(notesItem.Values);
                         for (var valIndex = 0; valIndex < vals.Length; valIndex++)
                         {
-                            ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).ExtractFile(
-                                GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                            Mail.GetAttachment(vals.GetValue(valIndex).ToString()).ExtractFile(
+                                GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
 
                             contact.Attachments.Add(
-                                ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name,
-                                File.ReadAllBytes(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name)));
+                                Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name,
+                                File.ReadAllBytes(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name)));
 
-                            File.Delete(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                            File.Delete(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
                         }
                     }
                 }
@@ -493,8 +493,7 @@ namespace VelleRen
             // plain MapiMessage for the PST.
             var cstream = new MemoryStream();
             contact.Save(cstream, ContactSaveFormat.Msg);
-            var mapiMessageContact = MapiMessage.FromStream(cstream);
-            return mapiMessageContact;
+            return MapiMessage.FromStream(cstream);
         }
 
         /// <summary>
@@ -509,7 +508,7 @@ namespace VelleRen
             {
                 try
                 {
-                    mapiCalendar.Body = ((NotesItem)Mail.GetFirstItem("Body")).Text;
+                    mapiCalendar.Body = Mail.GetFirstItem("Body").Text;
                 }
                 catch (Exception)
                 {
@@ -525,7 +524,7 @@ namespace VelleRen
 
                 try
                 {
-                    mapiCalendar.Subject = ((NotesItem)Mail.GetFirstItem("Subject")).Text;
+                    mapiCalendar.Subject = Mail.GetFirstItem("Subject").Text;
                 }
                 catch (Exception)
                 {
@@ -533,7 +532,7 @@ namespace VelleRen
 
                 try
                 {
-                    mapiCalendar.StartDate = Convert.ToDateTime(((NotesItem)Mail.GetFirstItem("StartDateTime")).Text);
+                    mapiCalendar.StartDate = Convert.ToDateTime(Mail.GetFirstItem("StartDateTime").Text);
                 }
                 catch (Exception)
                 {
@@ -541,7 +540,7 @@ namespace VelleRen
 
                 try
                 {
-                    mapiCalendar.EndDate = Convert.ToDateTime(((NotesItem)Mail.GetFirstItem("EndDateTime")).Text);
+                    mapiCalendar.EndDate = Convert.ToDateTime(Mail.GetFirstItem("EndDateTime").Text);
                     // The submit flag is set only when the end date parsed, because an exception
                     // on the line above skips it.
                     mapiCalendar.SetMessageFlags(MapiMessageFlags.MSGFLAG_SUBMIT);
@@ -657,17 +656,17 @@ namespace VelleRen
                             var vals = (Array)(notesItem.Values);
                             for (var valIndex = 0; valIndex < vals.Length; valIndex++)
                             {
-                                ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).ExtractFile(
-                                    GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                                Mail.GetAttachment(vals.GetValue(valIndex).ToString()).ExtractFile(
+                                    GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
 
                                 mapiCalendar.Attachments.Add(
-                                    ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name,
-                                    File.ReadAllBytes(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name)));
+                                    Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name,
+                                    File.ReadAllBytes(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name)));
 
                                 // The temp file is removed right after it is read, so two
                                 // attachments with the same file name do not reuse each other's
                                 // bytes.
-                                File.Delete(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                                File.Delete(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
                             }
                         }
                     }
@@ -691,8 +690,7 @@ namespace VelleRen
         {
             var mapiNote = new MapiNote();
 
-            var values = Mail.Items;
-            var array = (Array)values;
+            var array = (Array)Mail.Items;
 
             for (var valueIndex = 0; valueIndex < array.Length; valueIndex++)
             {
@@ -733,14 +731,14 @@ namespace VelleRen
                         var vals = (Array)(notesItem.Values);
                         for (var valIndex = 0; valIndex < vals.Length; valIndex++)
                         {
-                            ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).ExtractFile(
-                                GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                            Mail.GetAttachment(vals.GetValue(valIndex).ToString()).ExtractFile(
+                                GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
 
                             mapiNote.Attachments.Add(
-                                ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name,
-                                File.ReadAllBytes(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name)));
+                                Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name,
+                                File.ReadAllBytes(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name)));
 
-                            File.Delete(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                            File.Delete(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
                         }
                     }
                 }
@@ -748,8 +746,7 @@ namespace VelleRen
 
             var cstream = new MemoryStream();
             mapiNote.Save(cstream, NoteSaveFormat.Msg);
-            var noteMapiMessage = MapiMessage.FromStream(cstream);
-            return noteMapiMessage;
+            return MapiMessage.FromStream(cstream);
         }
 
         /// <summary>
@@ -759,8 +756,7 @@ namespace VelleRen
         private MapiMessage ToMapiTask(NotesDocument Mail)
         {
             var mapiTask = new MapiTask();
-            var values = Mail.Items;
-            var array = (Array)values;
+            var array = (Array)Mail.Items;
 
             for (var k = 0; k < array.Length; k++)
             {
@@ -816,14 +812,14 @@ namespace VelleRen
                         var vals = (Array)(notesItem.Values);
                         for (var valIndex = 0; valIndex < vals.Length; valIndex++)
                         {
-                            ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).ExtractFile(
-                                GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                            Mail.GetAttachment(vals.GetValue(valIndex).ToString()).ExtractFile(
+                                GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
 
                             mapiTask.Attachments.Add(
-                                ((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name,
-                                File.ReadAllBytes(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name)));
+                                Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name,
+                                File.ReadAllBytes(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name)));
 
-                            File.Delete(GetTempFilePath(((NotesEmbeddedObject)(Mail.GetAttachment(vals.GetValue(valIndex).ToString()))).Name));
+                            File.Delete(GetTempFilePath(Mail.GetAttachment(vals.GetValue(valIndex).ToString()).Name));
                         }
                     }
                 }
@@ -831,8 +827,7 @@ namespace VelleRen
 
             var cstream = new MemoryStream();
             mapiTask.Save(cstream, TaskSaveFormat.Msg);
-            var taskMapiMessage = MapiMessage.FromStream(cstream);
-            return taskMapiMessage;
+            return MapiMessage.FromStream(cstream);
         }
 
         /// <summary>

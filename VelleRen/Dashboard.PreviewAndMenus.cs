@@ -245,7 +245,6 @@ namespace VelleRen
             ShowMails(PST.RootFolder);
             this.Invoke((MethodInvoker)delegate
             {
-                LoadProgress.Maximum = LoadProgress.Maximum;
                 LoadProgress.Visible = false;
                 btnStop.Visible = false;
             });
@@ -268,7 +267,6 @@ namespace VelleRen
             LoadItems(PST.RootFolder);
             this.Invoke((MethodInvoker)delegate
             {
-                LoadProgress.Maximum = LoadProgress.Maximum;
                 LoadProgress.Visible = false;
                 btnStop.Visible = false;
                 // The first row is selected only when something loaded. This raises
@@ -867,9 +865,7 @@ namespace VelleRen
         private void aboutUsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             About_NordeLix aboutDialog = new About_NordeLix();
-            if (aboutDialog.ShowDialog() == DialogResult.OK)
-            {
-            }
+            aboutDialog.ShowDialog();
             aboutDialog.Dispose();
         }
 
@@ -893,10 +889,6 @@ namespace VelleRen
             if (MailsThread != null)
             {
                 MailsThread.Abort();
-            }
-            if (LoadItemsThread != null)
-            {
-                LoadItemsThread.Abort();
             }
             LoadProgress.Visible = false;
             btnStop.Visible = false;

@@ -89,7 +89,6 @@ namespace VelleRen
         public string DisplayString(object obj)
         {
             if (obj == null) { return "null"; }
-            Type objType = obj.GetType();
             // Throws if obj is not an object array or the array is empty. A null input gives the
             // text "null", not an empty string.
             object[] arr = (object[])obj;
@@ -99,7 +98,6 @@ namespace VelleRen
         public string DisplayStringByIndex(object o, int i)
         {
             if (o == null) { return "null"; }
-            Type objType = o.GetType();
             object[] arr = (object[])o;
             // i must be within the array's bounds, or this throws.
             return arr[i].ToString();

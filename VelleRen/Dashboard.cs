@@ -151,10 +151,9 @@ namespace VelleRen
 						htmlBody = htmlBody.Replace("xmlns=\"http://www.lotus.com/dxl\"", "");
 					}
 				}
-				// The second operand adds nothing, because images.Count > 0 alone decides the
-				// branch. Any DXL picture therefore sends the body through the DXL path and skips
-				// the MIME parsing in the else branch.
-				if (images.Count > 0 || images.Count > 0 && embedded_imgs)
+				// Any DXL picture sends the body through the DXL path and skips the MIME parsing in
+				// the else branch.
+				if (images.Count > 0)
 				{
 					try
 					{
@@ -483,7 +482,6 @@ namespace VelleRen
 					{
 						try
 						{
-							string resourceName = ci.CID + "." + ci.Type;
 							byte[] image_byte_buffer = Convert.FromBase64String(ci.Image);
 							MemoryStream image_memory_stream = new MemoryStream(image_byte_buffer);
 							Aspose.Email.Mail.LinkedResource attachment = new Aspose.Email.Mail.LinkedResource(image_memory_stream, "image/" + ci.Type);
@@ -515,7 +513,6 @@ namespace VelleRen
 					{
 						try
 						{
-							string resourceName = ci.CID + "." + ci.Type;
 							byte[] image_byte_buffer = Convert.FromBase64String(ci.Image);
 							MemoryStream image_memory_stream = new MemoryStream(image_byte_buffer);
 							Aspose.Email.Mail.LinkedResource attachment = new Aspose.Email.Mail.LinkedResource(image_memory_stream, "image/" + ci.Type);

@@ -85,7 +85,6 @@ namespace VelleRen
         string NamingConvention;
         Hashtable CalendarIdTable = new Hashtable();
         internal static char[] invalidFileNameChars = new char[16] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~', '?', '#' };
-        char[] c = new char[13] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
         char[] nsf = new char[7] { '.', 'n', 's', 'f', 'N', 'S', 'F' };
         string Option;
         bool SplitOption;
@@ -874,7 +873,7 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to MSG ....]";
                 }));
-                string path = this.DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                string path = this.DestinationPath + "/NordeLix";
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -897,7 +896,7 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to EML ....]";
                 }));
-                string path = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                string path = DestinationPath + "/NordeLix";
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -921,7 +920,7 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to RTF ....]";
                 }));
-                string path = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                string path = DestinationPath + "/NordeLix";
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -980,7 +979,7 @@ namespace VelleRen
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to MHTML ....]";
                 }));
-                string path = DestinationPath + "/" + System.IO.Path.GetFileNameWithoutExtension("NordeLix");
+                string path = DestinationPath + "/NordeLix";
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -2612,7 +2611,7 @@ namespace VelleRen
                         concatenatedBody = concatenatedBody.Replace("xmlns=\"http://www.lotus.com/dxl\"", "");
                     }
                 }
-                if (pictures.Count > 0 || (pictures.Count > 0 && containsImages))
+                if (pictures.Count > 0)
                 {
                     try
                     {
@@ -2955,8 +2954,6 @@ namespace VelleRen
                     {
                         try
                         {
-                            //Create a mime type an type param for the image
-                            string name = img.CID + "." + img.Type;
                             byte[] imageBytes = Convert.FromBase64String(img.Image);
                             System.IO.MemoryStream ms = new System.IO.MemoryStream(imageBytes);
                             Aspose.Email.Mail.LinkedResource res =
@@ -2990,8 +2987,6 @@ namespace VelleRen
                     {
                         try
                         {
-                            //Create a mime type an type param for the image
-                            string name = img.CID + "." + img.Type;
                             byte[] imageBytes = Convert.FromBase64String(img.Image);
                             System.IO.MemoryStream ms = new System.IO.MemoryStream(imageBytes);
                             Aspose.Email.Mail.LinkedResource res =
@@ -4126,7 +4121,6 @@ namespace VelleRen
         public string DisplayString(object o)
         {
             if (o == null) return "null";
-            Type t = o.GetType();
             return ((object[])o)[0].ToString();
         }
 
@@ -4134,7 +4128,6 @@ namespace VelleRen
         public string DisplayStringByIndex(object o, int i)
         {
             if (o == null) return "null";
-            Type t = o.GetType();
             return ((object[])o)[i].ToString();
         }
 

@@ -44,7 +44,6 @@ namespace VelleRen
         /// </summary>
         private Thread searchThread;
         private List<string> CheckedNodeList = new List<string>();
-        public object RegexOptions { get; private set; }
         /// <summary>
         /// Results are kept in the order their list items are added. An item's position in mailList
         /// equals the index of its message here. Double-click, Save As MSG and Export all rely on
@@ -843,7 +842,7 @@ namespace VelleRen
                 // set.
                 session.ConvertMime = false;
 
-                var NotesBody = Mail.GetFirstItem("Body") as NotesItem;
+                var NotesBody = Mail.GetFirstItem("Body");
                 string body = "";
                 string body2 = "";
                 string convType = "";
@@ -992,7 +991,7 @@ namespace VelleRen
 
                 // Runs whenever the export contains picture elements, whether or not the branch
                 // above produced a body. The body is built again from every paragraph.
-                if (pictures.Count > 0 || (pictures.Count>0 & embeddedImages==true))
+                if (pictures.Count > 0)
                 {
                     try
                     {
@@ -1437,7 +1436,7 @@ namespace VelleRen
                         // As a last resort the item's Text is used, which joins multiple values
                         // with semicolons. Only a value starting with "CN=" is converted, and the
                         // replacements then apply to every name in it.
-                        x = (Mail.GetFirstItem("BlindCopyTo") as NotesItem).Text;
+                        x = Mail.GetFirstItem("BlindCopyTo").Text;
                         if (x.StartsWith("CN="))
                         {
                             x = x.Replace("CN=", "").Replace("/O=", "/");
@@ -1501,7 +1500,7 @@ namespace VelleRen
 
                     if (x == "")
                     {
-                        x = (Mail.GetFirstItem("CopyTo") as NotesItem).Text;
+                        x = Mail.GetFirstItem("CopyTo").Text;
                         if (x.StartsWith("CN="))
                         {
                             x = x.Replace("CN=", "").Replace("/O=", "/");
@@ -1542,7 +1541,7 @@ namespace VelleRen
                     }
                     if (x == "")
                     {
-                        x = (Mail.GetFirstItem("From") as NotesItem).Text;
+                        x = Mail.GetFirstItem("From").Text;
                         if (x.StartsWith("CN="))
                         {
                             // Here "/O=" becomes "@" directly, so "CN=User/O=Org" gives
@@ -1607,7 +1606,7 @@ namespace VelleRen
                     }
                     if (x == "")
                     {
-                        x = (Mail.GetFirstItem("Sendto") as NotesItem).Text;
+                        x = Mail.GetFirstItem("Sendto").Text;
                         if (x.StartsWith("CN="))
                         {
                             x = x.Replace("CN=", "").Replace("/O=", "/");
@@ -1724,7 +1723,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.NameInfo.Nickname = (Mail.GetFirstItem("ShortName") as NotesItem).Text;
+                cItem.NameInfo.Nickname = Mail.GetFirstItem("ShortName").Text;
             }
             catch (Exception e)
             {
@@ -1732,7 +1731,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ProfessionalInfo.CompanyName = (Mail.GetFirstItem("CompanyName") as NotesItem).Text;
+                cItem.ProfessionalInfo.CompanyName = Mail.GetFirstItem("CompanyName").Text;
             }
             catch (Exception eCompany)
             {
@@ -1740,7 +1739,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ProfessionalInfo.Title = (Mail.GetFirstItem("JobTitle") as NotesItem).Text;
+                cItem.ProfessionalInfo.Title = Mail.GetFirstItem("JobTitle").Text;
             }
             catch (Exception ejob)
             {
@@ -1748,7 +1747,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ProfessionalInfo.DepartmentName = (Mail.GetFirstItem("Department") as NotesItem).Text;
+                cItem.ProfessionalInfo.DepartmentName = Mail.GetFirstItem("Department").Text;
             }
             catch (Exception Dep)
             {
@@ -1756,7 +1755,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PersonalInfo.Location = (Mail.GetFirstItem("Location") as NotesItem).Text;
+                cItem.PersonalInfo.Location = Mail.GetFirstItem("Location").Text;
             }
             catch (Exception eLocation)
             {
@@ -1764,21 +1763,21 @@ namespace VelleRen
             }
             try
             {
-                cItem.PersonalInfo.Notes = (Mail.GetFirstItem("Comment") as NotesItem).Text;
+                cItem.PersonalInfo.Notes = Mail.GetFirstItem("Comment").Text;
             }
             catch (Exception eNotes)
             {
             }
             try
             {
-                cItem.ProfessionalInfo.Assistant = (Mail.GetFirstItem("Assistant") as NotesItem).Text;
+                cItem.ProfessionalInfo.Assistant = Mail.GetFirstItem("Assistant").Text;
             }
             catch (Exception eAssistant)
             {
             }
             try
             {
-                cItem.ProfessionalInfo.ManagerName = (Mail.GetFirstItem("Manager") as NotesItem).Text;
+                cItem.ProfessionalInfo.ManagerName = Mail.GetFirstItem("Manager").Text;
             }
             catch (Exception eManager)
             {
@@ -1786,7 +1785,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PersonalInfo.SpouseName = (Mail.GetFirstItem("Spouse") as NotesItem).Text;
+                cItem.PersonalInfo.SpouseName = Mail.GetFirstItem("Spouse").Text;
             }
             catch (Exception eSpouse)
             {
@@ -1794,7 +1793,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.BusinessTelephoneNumber = (Mail.GetFirstItem("OfficePhoneNumber") as NotesItem).Text;
+                cItem.Telephones.BusinessTelephoneNumber = Mail.GetFirstItem("OfficePhoneNumber").Text;
             }
             catch (Exception eOPhoneNumber)
             {
@@ -1803,7 +1802,7 @@ namespace VelleRen
             try
             {
                 // The office number fills both the business and the primary telephone.
-                cItem.Telephones.PrimaryTelephoneNumber = (Mail.GetFirstItem("OfficePhoneNumber") as NotesItem).Text;
+                cItem.Telephones.PrimaryTelephoneNumber = Mail.GetFirstItem("OfficePhoneNumber").Text;
             }
             catch (Exception ePrimaryPhone)
             {
@@ -1811,7 +1810,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.BusinessFax.FaxNumber = (Mail.GetFirstItem("OfficeFAXPhoneNumber") as NotesItem).Text;
+                cItem.ElectronicAddresses.BusinessFax.FaxNumber = Mail.GetFirstItem("OfficeFAXPhoneNumber").Text;
             }
             catch (Exception eOFaxNumber)
             {
@@ -1819,7 +1818,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.MobileTelephoneNumber = (Mail.GetFirstItem("CellPhoneNumber") as NotesItem).Text;
+                cItem.Telephones.MobileTelephoneNumber = Mail.GetFirstItem("CellPhoneNumber").Text;
             }
             catch (Exception eCellNumber)
             {
@@ -1827,7 +1826,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.HomeTelephoneNumber = (Mail.GetFirstItem("PhoneNumber") as NotesItem).Text;
+                cItem.Telephones.HomeTelephoneNumber = Mail.GetFirstItem("PhoneNumber").Text;
             }
             catch (Exception ePhoneNumber)
             {
@@ -1835,7 +1834,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.HomeFax.FaxNumber = (Mail.GetFirstItem("HomeFAXPhoneNumber") as NotesItem).Text;
+                cItem.ElectronicAddresses.HomeFax.FaxNumber = Mail.GetFirstItem("HomeFAXPhoneNumber").Text;
             }
             catch (Exception eHFaxNumber)
             {
@@ -1843,7 +1842,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PersonalInfo.PersonalHomePage = (Mail.GetFirstItem("WebSite") as NotesItem).Text;
+                cItem.PersonalInfo.PersonalHomePage = Mail.GetFirstItem("WebSite").Text;
             }
             catch (Exception eHPage)
             {
@@ -1851,7 +1850,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.WorkAddress.PostalCode = (Mail.GetFirstItem("OfficeZIP") as NotesItem).Text;
+                cItem.PhysicalAddresses.WorkAddress.PostalCode = Mail.GetFirstItem("OfficeZIP").Text;
             }
             catch (Exception eOZip)
             {
@@ -1859,7 +1858,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.WorkAddress.Country = (Mail.GetFirstItem("OfficeCountry") as NotesItem).Text;
+                cItem.PhysicalAddresses.WorkAddress.Country = Mail.GetFirstItem("OfficeCountry").Text;
             }
             catch (Exception eOCountry)
             {
@@ -1867,7 +1866,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.HomeAddress.PostalCode = (Mail.GetFirstItem("Zip") as NotesItem).Text;
+                cItem.PhysicalAddresses.HomeAddress.PostalCode = Mail.GetFirstItem("Zip").Text;
             }
             catch (Exception eHZip)
             {
@@ -1875,7 +1874,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.HomeAddress.Country = (Mail.GetFirstItem("country") as NotesItem).Text;
+                cItem.PhysicalAddresses.HomeAddress.Country = Mail.GetFirstItem("country").Text;
             }
             catch (Exception eHCountry)
             {
@@ -1883,7 +1882,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Events.Birthday = Convert.ToDateTime((Mail.GetFirstItem("Birthday") as NotesItem).Text);
+                cItem.Events.Birthday = Convert.ToDateTime(Mail.GetFirstItem("Birthday").Text);
             }
             catch (Exception eBday)
             {
@@ -1891,7 +1890,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.NameInfo.DisplayName = (Mail.GetFirstItem("FullName") as NotesItem).Text;
+                cItem.NameInfo.DisplayName = Mail.GetFirstItem("FullName").Text;
             }
             catch (Exception eDisplay)
             {
@@ -1899,7 +1898,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.OtherTelephoneNumber = (Mail.GetFirstItem("MiscPhone1") as NotesItem).Text;
+                cItem.Telephones.OtherTelephoneNumber = Mail.GetFirstItem("MiscPhone1").Text;
             }
             catch (Exception eOther)
             {
@@ -1907,7 +1906,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.PagerTelephoneNumber = (Mail.GetFirstItem("PersPager") as NotesItem).Text;
+                cItem.Telephones.PagerTelephoneNumber = Mail.GetFirstItem("PersPager").Text;
             }
             catch (Exception ePager)
             {
@@ -1915,7 +1914,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Events.WeddingAnniversary = Convert.ToDateTime((Mail.GetFirstItem("Anniversary") as NotesItem).Text);
+                cItem.Events.WeddingAnniversary = Convert.ToDateTime(Mail.GetFirstItem("Anniversary").Text);
             }
             catch (Exception eAnniv)
             {
@@ -1924,7 +1923,7 @@ namespace VelleRen
             try
             {
                 // Assigned after ShortName, so AltFullNameSort wins whenever both items exist.
-                cItem.NameInfo.Nickname = (Mail.GetFirstItem("AltFullNameSort") as NotesItem).Text;
+                cItem.NameInfo.Nickname = Mail.GetFirstItem("AltFullNameSort").Text;
             }
             catch (Exception eNickName)
             {
@@ -1932,7 +1931,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.NameInfo.Generation = (Mail.GetFirstItem("Suffix") as NotesItem).Text;
+                cItem.NameInfo.Generation = Mail.GetFirstItem("Suffix").Text;
             }
             catch (Exception eSuffix)
             {
@@ -1940,7 +1939,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.WorkAddress.Street = (Mail.GetFirstItem("OfficeStreetAddress") as NotesItem).Text;
+                cItem.PhysicalAddresses.WorkAddress.Street = Mail.GetFirstItem("OfficeStreetAddress").Text;
             }
             catch (Exception eOStreet)
             {
@@ -1948,7 +1947,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.WorkAddress.City = (Mail.GetFirstItem("OfficeCity") as NotesItem).Text;
+                cItem.PhysicalAddresses.WorkAddress.City = Mail.GetFirstItem("OfficeCity").Text;
             }
             catch (Exception eOCity)
             {
@@ -1956,7 +1955,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.WorkAddress.StateOrProvince = (Mail.GetFirstItem("OfficeState") as NotesItem).Text;
+                cItem.PhysicalAddresses.WorkAddress.StateOrProvince = Mail.GetFirstItem("OfficeState").Text;
             }
             catch (Exception eOSoP)
             {
@@ -1964,7 +1963,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.HomeAddress.Street = (Mail.GetFirstItem("StreetAddress") as NotesItem).Text;
+                cItem.PhysicalAddresses.HomeAddress.Street = Mail.GetFirstItem("StreetAddress").Text;
             }
             catch (Exception eHStreet)
             {
@@ -1972,7 +1971,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.HomeAddress.City = (Mail.GetFirstItem("City") as NotesItem).Text;
+                cItem.PhysicalAddresses.HomeAddress.City = Mail.GetFirstItem("City").Text;
             }
             catch (Exception eHCity)
             {
@@ -1980,7 +1979,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.PhysicalAddresses.HomeAddress.StateOrProvince = (Mail.GetFirstItem("State") as NotesItem).Text;
+                cItem.PhysicalAddresses.HomeAddress.StateOrProvince = Mail.GetFirstItem("State").Text;
             }
             catch (Exception eHSoP)
             {
@@ -1988,28 +1987,28 @@ namespace VelleRen
             }
             try
             {
-                cItem.NameInfo.GivenName = (Mail.GetFirstItem("FirstName") as NotesItem).Text;
+                cItem.NameInfo.GivenName = Mail.GetFirstItem("FirstName").Text;
             }
             catch (Exception firstName)
             {
             }
             try
             {
-                cItem.NameInfo.Initials = (Mail.GetFirstItem("MiddleInitial") as NotesItem).Text;
+                cItem.NameInfo.Initials = Mail.GetFirstItem("MiddleInitial").Text;
             }
             catch (Exception eInitials)
             {
             }
             try
             {
-                cItem.NameInfo.Surname = (Mail.GetFirstItem("LastName") as NotesItem).Text;
+                cItem.NameInfo.Surname = Mail.GetFirstItem("LastName").Text;
             }
             catch (Exception eSurname)
             {
             }
             try
             {
-                cItem.ElectronicAddresses.DefaultEmailAddress.EmailAddress = (Mail.GetFirstItem("MailAddress") as NotesItem).Text;
+                cItem.ElectronicAddresses.DefaultEmailAddress.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch (Exception eMail)
             {
@@ -2017,7 +2016,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.Email1.EmailAddress = (Mail.GetFirstItem("MailAddress") as NotesItem).Text;
+                cItem.ElectronicAddresses.Email1.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch (Exception eMail1)
             {
@@ -2025,7 +2024,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.Email2.EmailAddress = (Mail.GetFirstItem("MailAddress") as NotesItem).Text;
+                cItem.ElectronicAddresses.Email2.EmailAddress = Mail.GetFirstItem("MailAddress").Text;
             }
             catch (Exception eMail2)
             {
@@ -2033,7 +2032,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.ElectronicAddresses.Email3.EmailAddress = (Mail.GetFirstItem("miscPhone2") as NotesItem).Text;
+                cItem.ElectronicAddresses.Email3.EmailAddress = Mail.GetFirstItem("miscPhone2").Text;
             }
             catch (Exception eMail3)
             {
@@ -2041,7 +2040,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.AssistantTelephoneNumber = (Mail.GetFirstItem("PhoneNumber_8") as NotesItem).Text;
+                cItem.Telephones.AssistantTelephoneNumber = Mail.GetFirstItem("PhoneNumber_8").Text;
             }
             catch (Exception eAssistNumber)
             {
@@ -2049,7 +2048,7 @@ namespace VelleRen
             }
             try
             {
-                cItem.Telephones.Home2TelephoneNumber = (Mail.GetFirstItem("PhoneNumber_10") as NotesItem).Text;
+                cItem.Telephones.Home2TelephoneNumber = Mail.GetFirstItem("PhoneNumber_10").Text;
             }
             catch (Exception eHome2Number)
             {
@@ -2183,7 +2182,7 @@ namespace VelleRen
             {
                 try
                 {
-                    cItem.Body = (Mail.GetFirstItem("Body") as NotesItem).Text;
+                    cItem.Body = Mail.GetFirstItem("Body").Text;
                 }
                 catch (Exception eBody)
                 {
@@ -2199,7 +2198,7 @@ namespace VelleRen
                 }
                 try
                 {
-                    cItem.Subject = (Mail.GetFirstItem("Subject") as NotesItem).Text;
+                    cItem.Subject = Mail.GetFirstItem("Subject").Text;
                 }
                 catch (Exception eSubject)
                 {
@@ -2209,7 +2208,7 @@ namespace VelleRen
                 {
                     // Start and end are parsed from the item text in the current culture. A
                     // failure leaves that date unset.
-                    cItem.StartDate = Convert.ToDateTime((Mail.GetFirstItem("STARTDATETIME") as NotesItem).Text);
+                    cItem.StartDate = Convert.ToDateTime(Mail.GetFirstItem("STARTDATETIME").Text);
                 }
                 catch (Exception eStart)
                 {
@@ -2217,7 +2216,7 @@ namespace VelleRen
                 }
                 try
                 {
-                    cItem.EndDate = Convert.ToDateTime((Mail.GetFirstItem("ENDDATETIME") as NotesItem).Text);
+                    cItem.EndDate = Convert.ToDateTime(Mail.GetFirstItem("ENDDATETIME").Text);
                     // The SUBMIT flag is set only when ENDDATETIME parses.
                     cItem.SetMessageFlags(MapiMessageFlags.MSGFLAG_SUBMIT);
                 }
@@ -2861,7 +2860,7 @@ namespace VelleRen
         private string ConvertUrlsToLinks(string msg)
         {
             string regex = @"((www\.|(http|https|ftp|news|file)+\:\/\/)[&#95;.a-z0-9-]+\.[a-z0-9\/&#95;:@=.+?,##%&~-]*[^.|\'|\# |!|\(|?|,| |>|<|;|\)])";
-            Regex r = new Regex(regex, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            Regex r = new Regex(regex, RegexOptions.IgnoreCase);
             return r.Replace(msg, "<a href=\"$1\" title=\"Click to open in a new window or tab\" target=\"&#95;blank\">$1</a>").Replace("href=\"www", "href=\"http://www");
         }
     }
