@@ -1375,77 +1375,77 @@ namespace VelleRen
 
                 try
                 {
-                    string x = "";                   
-                    string y = "";
-                    object[] b = null;
+                    string addresses = "";                   
+                    string address = "";
+                    object[] names = null;
                     // Recipient lists prefer the internet-address item. A canonical name
                     // "CN=User/OU=Dept/O=Org" becomes "User/OU=Dept/Org", and, having no '@',
                     // every slash then turns into '@': "User@OU=Dept@Org". Entries are joined with
                     // commas, and stray leading or trailing separators are trimmed.
                     if (Mail.GetItemValue("BlindCopyTo") != null)
                     {
-                        b = Mail.GetItemValue("iNetBlindCopyTo") as object[];
-                        foreach (string z in b)
+                        names = Mail.GetItemValue("iNetBlindCopyTo") as object[];
+                        foreach (string name in names)
                         {
-                            if (z.StartsWith("CN="))
+                            if (name.StartsWith("CN="))
                             {
-                                y = z.Replace("CN=", "").Replace("/O=", "/");
-                                if (y.IndexOf('@') < 0)
-                                    y = y.Replace("/", "@");
+                                address = name.Replace("CN=", "").Replace("/O=", "/");
+                                if (address.IndexOf('@') < 0)
+                                    address = address.Replace("/", "@");
 
-                                x = x + "," + y;
+                                addresses = addresses + "," + address;
                             }
                             else
                             {
-                                x = x + "," + z;
+                                addresses = addresses + "," + name;
                             }
                         }
-                        x = x.TrimEnd(new char[] { '.', ',' });
-                        x = x.TrimStart(new char[] { '.', ',', ';' });
+                        addresses = addresses.TrimEnd(new char[] { '.', ',' });
+                        addresses = addresses.TrimStart(new char[] { '.', ',', ';' });
                     }
 
                     // This falls back to the Notes item in two cases. One is when no internet
                     // address was found. The other is when the internet item has more entries than
-                    // the addresses produced plus one: 4 entries giving 2 addresses means 4 > 3. x
-                    // is tested first, so b, still null when the item was absent, is not read
-                    // while x is empty.
-                    if (x == "" || b.Length > x.Split(new char[] { ',' }).Length + 1)
+                    // the addresses produced plus one: 4 entries giving 2 addresses means 4 > 3.
+                    // addresses is tested first, so names, still null when the item was absent, is
+                    // not read while addresses is empty.
+                    if (addresses == "" || names.Length > addresses.Split(new char[] { ',' }).Length + 1)
                     {
-                        x = "";
-                        b = Mail.GetItemValue("BlindCopyTo") as object[];
-                        foreach (string z in b)
+                        addresses = "";
+                        names = Mail.GetItemValue("BlindCopyTo") as object[];
+                        foreach (string name in names)
                         {
-                            if (z.StartsWith("CN="))
+                            if (name.StartsWith("CN="))
                             {
-                                y = z.Replace("CN=", "").Replace("/O=", "/");
-                                if (y.IndexOf('@') < 0)
-                                    y = y.Replace("/", "@");
+                                address = name.Replace("CN=", "").Replace("/O=", "/");
+                                if (address.IndexOf('@') < 0)
+                                    address = address.Replace("/", "@");
 
-                                x = x + "," + y;
+                                addresses = addresses + "," + address;
                             }
                             else
-                                x = x + "," + z;
+                                addresses = addresses + "," + name;
                         }
-                        x = x.TrimEnd(new char[] { '.', ',' });
-                        x = x.TrimStart(new char[] { '.', ',', ';' });
+                        addresses = addresses.TrimEnd(new char[] { '.', ',' });
+                        addresses = addresses.TrimStart(new char[] { '.', ',', ';' });
 
                     }
 
-                    if (x == "")
+                    if (addresses == "")
                     {
                         // As a last resort the item's Text is used, which joins multiple values
                         // with semicolons. Only a value starting with "CN=" is converted, and the
                         // replacements then apply to every name in it.
-                        x = Mail.GetFirstItem("BlindCopyTo").Text;
-                        if (x.StartsWith("CN="))
+                        addresses = Mail.GetFirstItem("BlindCopyTo").Text;
+                        if (addresses.StartsWith("CN="))
                         {
-                            x = x.Replace("CN=", "").Replace("/O=", "/");
-                            if (x.IndexOf('@') < 0)
-                                x = x.Replace("/", "@");
+                            addresses = addresses.Replace("CN=", "").Replace("/O=", "/");
+                            if (addresses.IndexOf('@') < 0)
+                                addresses = addresses.Replace("/", "@");
                         }
                     }
                     // An exception anywhere above leaves Bcc unset.
-                    mailMessage.Bcc = x;
+                    mailMessage.Bcc = addresses;
                 }
                 catch (Exception eBCC)
                 {
@@ -1453,62 +1453,62 @@ namespace VelleRen
 
                 try
                 {
-                    string x = "";                   
-                    string y = "";
-                    object[] b = null;
+                    string addresses = "";                   
+                    string address = "";
+                    object[] names = null;
                     // Copy recipients are resolved the same way as blind copies.
                     if (Mail.GetItemValue("CopyTo") != null)
                     {
-                        b = Mail.GetItemValue("iNetCopyTo") as object[];
-                        foreach (string z in b)
+                        names = Mail.GetItemValue("iNetCopyTo") as object[];
+                        foreach (string name in names)
                         {
-                            if (z.StartsWith("CN="))
+                            if (name.StartsWith("CN="))
                             {
-                                y = z.Replace("CN=", "").Replace("/O=", "/");
-                                if (y.IndexOf('@') < 0)
-                                    y = y.Replace("/", "@");
+                                address = name.Replace("CN=", "").Replace("/O=", "/");
+                                if (address.IndexOf('@') < 0)
+                                    address = address.Replace("/", "@");
 
-                                x = x + "," + y;
+                                addresses = addresses + "," + address;
                             }
                             else
-                                x = x + "," + z;
+                                addresses = addresses + "," + name;
                         }
-                        x = x.TrimEnd(new char[] { '.', ',' });
-                        x = x.TrimStart(new char[] { '.', ',', ';' });
+                        addresses = addresses.TrimEnd(new char[] { '.', ',' });
+                        addresses = addresses.TrimStart(new char[] { '.', ',', ';' });
                     }
 
-                    if (x == "" || b.Length > x.Split(new char[] { ',' }).Length + 1)
+                    if (addresses == "" || names.Length > addresses.Split(new char[] { ',' }).Length + 1)
                     {
-                        x = "";
-                        b = Mail.GetItemValue("CopyTo") as object[];
-                        foreach (string z in b)
+                        addresses = "";
+                        names = Mail.GetItemValue("CopyTo") as object[];
+                        foreach (string name in names)
                         {
-                            if (z.StartsWith("CN="))
+                            if (name.StartsWith("CN="))
                             {
-                                y = z.Replace("CN=", "").Replace("/O=", "/");
-                                if (y.IndexOf('@') < 0)
-                                    y = y.Replace("/", "@");
+                                address = name.Replace("CN=", "").Replace("/O=", "/");
+                                if (address.IndexOf('@') < 0)
+                                    address = address.Replace("/", "@");
 
-                                x = x + "," + y;
+                                addresses = addresses + "," + address;
                             }
                             else
-                                x = x + "," + z;
+                                addresses = addresses + "," + name;
                         }
-                        x = x.TrimEnd(new char[] { '.', ',' });
-                        x = x.TrimStart(new char[] { '.', ',', ';' });
+                        addresses = addresses.TrimEnd(new char[] { '.', ',' });
+                        addresses = addresses.TrimStart(new char[] { '.', ',', ';' });
                     }
 
-                    if (x == "")
+                    if (addresses == "")
                     {
-                        x = Mail.GetFirstItem("CopyTo").Text;
-                        if (x.StartsWith("CN="))
+                        addresses = Mail.GetFirstItem("CopyTo").Text;
+                        if (addresses.StartsWith("CN="))
                         {
-                            x = x.Replace("CN=", "").Replace("/O=", "/");
-                            if (x.IndexOf('@') < 0)
-                                x = x.Replace("/", "@");
+                            addresses = addresses.Replace("CN=", "").Replace("/O=", "/");
+                            if (addresses.IndexOf('@') < 0)
+                                addresses = addresses.Replace("/", "@");
                         }
                     }
-                    mailMessage.CC = x;
+                    mailMessage.CC = addresses;
                 }
                 catch (Exception eCC)
                 {
@@ -1528,28 +1528,28 @@ namespace VelleRen
 
                 try
                 {
-                    string x = "";
+                    string addresses = "";
                     if (Mail.GetItemValue("From") != null)
                     {
                         // A From value in canonical form is replaced by the iNetFrom value.
-                        x = DisplayString(Mail.GetItemValue("From"));
+                        addresses = DisplayString(Mail.GetItemValue("From"));
 
-                        if (x.StartsWith("CN="))
+                        if (addresses.StartsWith("CN="))
                         {
-                            x = DisplayString(Mail.GetItemValue("iNetFrom"));
+                            addresses = DisplayString(Mail.GetItemValue("iNetFrom"));
                         }
                     }
-                    if (x == "")
+                    if (addresses == "")
                     {
-                        x = Mail.GetFirstItem("From").Text;
-                        if (x.StartsWith("CN="))
+                        addresses = Mail.GetFirstItem("From").Text;
+                        if (addresses.StartsWith("CN="))
                         {
                             // Here "/O=" becomes "@" directly, so "CN=User/O=Org" gives
                             // "User@Org".
-                            x = x.Replace("CN=", "").Replace("/O=", "@");
+                            addresses = addresses.Replace("CN=", "").Replace("/O=", "@");
                         }
                     }
-                    mailMessage.From = x;
+                    mailMessage.From = addresses;
                 }
                 catch (Exception eFrom)
                 {
@@ -1557,64 +1557,64 @@ namespace VelleRen
 
                 try
                 {
-                    string x = "", y = "";
-                    object[] b=null;
+                    string addresses = "", address = "";
+                    object[] names=null;
                     string[] s;
                     if (Mail.GetItemValue("Sendto") != null)
                     {
                         // The direct cast throws if the value is not an array. That ends the whole
                         // block before To and Date are set.
-                        b = (object[])Mail.GetItemValue("iNetSendto");
+                        names = (object[])Mail.GetItemValue("iNetSendto");
 
-                        foreach (string z in b)
+                        foreach (string name in names)
                         {
-                            if (z.StartsWith("CN="))
+                            if (name.StartsWith("CN="))
                             {
-                                y = z.Replace("CN=", "").Replace("/O=", "/");
-                                if (y.IndexOf('@') < 0)
-                                    y = y.Replace("/", "@");
+                                address = name.Replace("CN=", "").Replace("/O=", "/");
+                                if (address.IndexOf('@') < 0)
+                                    address = address.Replace("/", "@");
 
-                                x = x + "," + y;
+                                addresses = addresses + "," + address;
                             }
                             else
-                                x =x + "," + z;
+                                addresses =addresses + "," + name;
                         }
-                        x = x.TrimEnd(new char[] { '.', ',' });
-                        x = x.TrimStart(new char[] { '.', ',', ';' });
+                        addresses = addresses.TrimEnd(new char[] { '.', ',' });
+                        addresses = addresses.TrimStart(new char[] { '.', ',', ';' });
                     }
-                    s = x.Split(new char[] { ',' });
-                    if (x == "" || b.Length > s.Length + 1)
+                    s = addresses.Split(new char[] { ',' });
+                    if (addresses == "" || names.Length > s.Length + 1)
                     {
-                        x = ""; 
-                        b = (object[])Mail.GetItemValue("Sendto");
-                        foreach (string z in b)
+                        addresses = ""; 
+                        names = (object[])Mail.GetItemValue("Sendto");
+                        foreach (string name in names)
                         {
-                            if (z.StartsWith("CN="))
+                            if (name.StartsWith("CN="))
                             {
-                                y = z.Replace("CN=", "").Replace("/O=", "/");
-                                if (y.IndexOf('@') < 0)
-                                    y = y.Replace("/", "@");
+                                address = name.Replace("CN=", "").Replace("/O=", "/");
+                                if (address.IndexOf('@') < 0)
+                                    address = address.Replace("/", "@");
 
-                                x = x + "," + y;
+                                addresses = addresses + "," + address;
                             }
                             else
-                                x = x + "," + z;
+                                addresses = addresses + "," + name;
                         }
-                        x = x.TrimEnd(new char[] { '.', ',' });
-                        x = x.TrimStart(new char[] { '.', ',', ';' });
+                        addresses = addresses.TrimEnd(new char[] { '.', ',' });
+                        addresses = addresses.TrimStart(new char[] { '.', ',', ';' });
 
                     }
-                    if (x == "")
+                    if (addresses == "")
                     {
-                        x = Mail.GetFirstItem("Sendto").Text;
-                        if (x.StartsWith("CN="))
+                        addresses = Mail.GetFirstItem("Sendto").Text;
+                        if (addresses.StartsWith("CN="))
                         {
-                            x = x.Replace("CN=", "").Replace("/O=", "/");
-                            if (x.IndexOf('@') < 0)
-                                x = x.Replace("/", "@");
+                            addresses = addresses.Replace("CN=", "").Replace("/O=", "/");
+                            if (addresses.IndexOf('@') < 0)
+                                addresses = addresses.Replace("/", "@");
                         }
                     }
-                    mailMessage.To = x;
+                    mailMessage.To = addresses;
                     try
                     {
                         // Date comes from PostedDate, else from DeliveredDate. Both are parsed in
