@@ -1198,7 +1198,7 @@ namespace VelleRen
 
                     NotesViewEntryCollection mails = view.AllEntries;
                     Aspose.Email.Mail.MailMessage msg = new Aspose.Email.Mail.MailMessage();
-                    Aspose.Email.Outlook.MapiCalendar cmsg = new Aspose.Email.Outlook.MapiCalendar();
+                    Aspose.Email.Outlook.MapiCalendar calendar = new Aspose.Email.Outlook.MapiCalendar();
 
                     for (int counter = 1; counter <= mails.Count; ++counter)
                     {
@@ -1219,7 +1219,7 @@ namespace VelleRen
                                 }
                                 else if (Node.Text.Contains("Calendar"))
                                 {
-                                    cmsg = ToCalendar(Mail);
+                                    calendar = ToCalendar(Mail);
                                 }
                                 else if (Node.Tag.ToString().Contains("notebook"))
                                 {
@@ -1258,8 +1258,7 @@ namespace VelleRen
                                 }));
                                 if (view.IsCalendar)
                                 {
-                                    string sub = Mail.GetFirstItem("Subject").Text;
-                                    SaveCalendar(cmsg, path + "/", ".ics", sub);
+                                    SaveCalendar(calendar, path + "/", ".ics", Mail.GetFirstItem("Subject").Text);
                                 }
                                 else
                                 {
@@ -1401,14 +1400,13 @@ namespace VelleRen
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
         private void SaveContacts(Aspose.Email.Outlook.MapiMessage message, string path)
         {
-            Aspose.Email.Outlook.MapiContact Msg = (Aspose.Email.Outlook.MapiContact)message.ToMapiMessageItem();
-            Msg.Save(path + Msg.NameInfo.DisplayName.Replace("|", "") + ".vcf", Aspose.Email.Outlook.ContactSaveFormat.VCard);
+            Aspose.Email.Outlook.MapiContact contact = (Aspose.Email.Outlook.MapiContact)message.ToMapiMessageItem();
+            contact.Save(path + contact.NameInfo.DisplayName.Replace("|", "") + ".vcf", Aspose.Email.Outlook.ContactSaveFormat.VCard);
         }
 
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
-        private void SaveCalendar(Aspose.Email.Outlook.MapiCalendar calendar, string path, string format, string sub)
+        private void SaveCalendar(Aspose.Email.Outlook.MapiCalendar calendar, string path, string format, string subject)
         {
-            string subject = sub;
             if (subject == ""||subject==null)
             {
                 subject = "(no subject)";
@@ -4080,11 +4078,11 @@ namespace VelleRen
         }
 
         [global::System.Reflection.Obfuscation(Feature = "renaming")]
-        private void SearchFolder(Aspose.Email.Outlook.Pst.FolderInfo view)
+        private void SearchFolder(Aspose.Email.Outlook.Pst.FolderInfo folderInfo)
         {
-            if (view.HasSubFolders)
+            if (folderInfo.HasSubFolders)
             {
-                foreach (Aspose.Email.Outlook.Pst.FolderInfo info in view.GetSubFolders())
+                foreach (Aspose.Email.Outlook.Pst.FolderInfo info in folderInfo.GetSubFolders())
                 {
                     if (info.DisplayName == folderName)
                     {
