@@ -28,11 +28,11 @@ namespace NordeLix
                 Session.ConvertMime = false;
                 NotesItem bodyItem = Mail.GetFirstItem("Body");
                 string HTMLBody = "";
-                NotesDXLExporter setting = (NotesDXLExporter)this.Session.CreateDXLExporter();
+                NotesDXLExporter exporter = this.Session.CreateDXLExporter();
                 // Notes bitmaps come out as GIF, so every picture element below carries one of the
                 // jpeg, png or gif children.
-                setting.ConvertNotesbitmapsToGIF = true;
-                setting.OutputDOCTYPE = false;
+                exporter.ConvertNotesbitmapsToGIF = true;
+                exporter.OutputDOCTYPE = false;
 
 
                 string DXLString = "";
@@ -41,7 +41,7 @@ namespace NordeLix
                 // parse failure switches MIME conversion back on before it leaves this method.
                 try
                 {
-                    DXLString = setting.Export(Mail);
+                    DXLString = exporter.Export(Mail);
                     XMLDoc.InnerXml = DXLString;
                 }
                 catch
@@ -53,18 +53,17 @@ namespace NordeLix
                 // The GetElementsByTagName lists are live. Nodes changed below are seen by any
                 // later walk of the same list.
                 XmlNodeList Xpicturelist = XMLDoc.GetElementsByTagName("picture");
-                bool HasMialMergeFiled = false;
                 int picturecid = 0;
-                XmlNodeList Xtextboxes = XMLDoc.GetElementsByTagName("urllink");
-                foreach (XmlNode Xtextbox in Xtextboxes)
+                XmlNodeList XurlLinks = XMLDoc.GetElementsByTagName("urllink");
+                foreach (XmlNode XurlLink in XurlLinks)
                 {
-                    foreach (XmlNode Xtextboxchildnode in Xtextbox.ChildNodes.Cast<XmlNode>().ToList())
+                    foreach (XmlNode XurlLinkChildNode in XurlLink.ChildNodes.Cast<XmlNode>().ToList())
                     {
-                        if (Xtextboxchildnode.Name == "compositedata")
-                            Xtextbox.RemoveChild(Xtextboxchildnode);
+                        if (XurlLinkChildNode.Name == "compositedata")
+                            XurlLink.RemoveChild(XurlLinkChildNode);
                     }
                 }
-                if (Xpicturelist.Count > 0 || Xpicturelist.Count > 0 & HasMialMergeFiled)
+                if (Xpicturelist.Count > 0)
                 {
                     try
                     {
@@ -99,8 +98,8 @@ namespace NordeLix
                             XmlAttribute imgstyle = XMLDoc.CreateAttribute("style");
                             imgstyle.Value = "margin:4px 4px 0px;";
                             XmlAttribute imgsrc = XMLDoc.CreateAttribute("src");
-                            // The src must match FL.ContentId set further down, or the mail client
-                            // cannot link the picture to its inline resource.
+                            // The src must match linkedResource.ContentId set further down, or the
+                            // mail client cannot link the picture to its inline resource.
                             imgsrc.Value = ("cid:" + ncidimage.CID);
                             img.Attributes.Append(imgsrc);
                             img.Attributes.Append(imgstyle);
@@ -130,30 +129,30 @@ namespace NordeLix
                             fontformat = "";
                             // The first child of a run is taken as its font element. The remaining
                             // children are the text, which gets wrapped in HTML font markup.
-                            XmlNode runNode = RunNode.FirstChild;
-                            RunNode.RemoveChild(runNode);
+                            XmlNode fontNode = RunNode.FirstChild;
+                            RunNode.RemoveChild(fontNode);
 
-                            foreach (XmlNode finalFontFormat in runNode.Attributes)
+                            foreach (XmlNode fontAttribute in fontNode.Attributes)
                             {
-                                switch (finalFontFormat.Name)
+                                switch (fontAttribute.Name)
                                 {
                                     case "name":
-                                        fontformat += " face=\"" + finalFontFormat.Value + "\"";
+                                        fontformat += " face=\"" + fontAttribute.Value + "\"";
                                         break;
                                     case "color":
                                         // The Notes colour "system" has no HTML equivalent, so it
                                         // is mapped to the default black.
-                                        fontformat += " color=\"" + (finalFontFormat.Value == "system" ? "#000000" : finalFontFormat.Value) + "\"";
+                                        fontformat += " color=\"" + (fontAttribute.Value == "system" ? "#000000" : fontAttribute.Value) + "\"";
                                         break;
                                 }
                             }
 
-                            if (runNode.Attributes.GetNamedItem("style") != null)
+                            if (fontNode.Attributes.GetNamedItem("style") != null)
                             {
                                 // Only these exact style strings get b, i or u tags. Any other
                                 // style value leaves the run unwrapped and drops its font face and
                                 // colour as well.
-                                switch (runNode.Attributes.GetNamedItem("style").Value)
+                                switch (fontNode.Attributes.GetNamedItem("style").Value)
                                 {
                                     case "bold":
                                         RunNode.InnerXml = "<font" + fontformat + ">" + "<b>" + RunNode.InnerXml + "</b>" + "</font>";
@@ -227,16 +226,15 @@ namespace NordeLix
                     {
                         try
                         {
-                            string filename = ((ncidimage.CID) + "." + ncidimage.Type);
                             // A picture whose base64 is invalid throws here and is skipped alone.
                             // Its img tag stays in the body without a matching resource.
                             byte[] ByteArray = Convert.FromBase64String(ncidimage.Image);
                             Stream BufferStream = new MemoryStream(ByteArray);
-                            LinkedResource FL = new LinkedResource(BufferStream, "image/" + ncidimage.Type);
+                            LinkedResource linkedResource = new LinkedResource(BufferStream, "image/" + ncidimage.Type);
 
-                            FL.ContentId = ncidimage.CID;
+                            linkedResource.ContentId = ncidimage.CID;
 
-                            MailMessageMail.LinkedResources.Add(FL);
+                            MailMessageMail.LinkedResources.Add(linkedResource);
 
                         }
                         catch (Exception)
@@ -245,29 +243,28 @@ namespace NordeLix
                 }
                 if (HTMLBody.Contains("<img src=cid:"))
                 {
-                    string DecryptedXML = "";
+                    string decodedBody = "";
                     XmlNodeList XitemNodeList = XMLDoc.GetElementsByTagName("item");
                     foreach (XmlNode itemNode in XitemNodeList)
                     {
                         // Every item element must have a name attribute. A missing one throws and
                         // abandons the rest of this branch.
                         if (itemNode.Attributes.GetNamedItem("name").InnerText == "Body")
-                            DecryptedXML += Base64Decode(itemNode.FirstChild.InnerXml + "\n");
+                            decodedBody += Base64Decode(itemNode.FirstChild.InnerXml + "\n");
 
                     }
-                    NotesCIDImageList = GetCIDImages(DecryptedXML);
+                    NotesCIDImageList = GetCIDImages(decodedBody);
                     foreach (NotesCIDImage ncidimage in NotesCIDImageList)
                     {
                         try
                         {
-                            string filename = ((ncidimage.CID) + "." + ncidimage.Type);
                             byte[] ByteArray = Convert.FromBase64String(ncidimage.Image);
                             Stream BufferStream = new MemoryStream(ByteArray);
-                            LinkedResource FL = new LinkedResource(BufferStream, "image/" + ncidimage.Type);
+                            LinkedResource linkedResource = new LinkedResource(BufferStream, "image/" + ncidimage.Type);
 
-                            FL.ContentId = ncidimage.CID;
+                            linkedResource.ContentId = ncidimage.CID;
 
-                            MailMessageMail.LinkedResources.Add(FL);
+                            MailMessageMail.LinkedResources.Add(linkedResource);
 
                         }
                         catch (Exception)
@@ -298,20 +295,20 @@ namespace NordeLix
                     if (Mail.GetItemValue("BlindCopyTo") != null)
                     {
                         BCCCollection = (object[])Mail.GetItemValue("iNetBlindCopyTo");
-                        foreach (string bAddress in BCCCollection)
+                        foreach (string address in BCCCollection)
                         {
-                            if (bAddress.StartsWith("CN="))
+                            if (address.StartsWith("CN="))
                             {
                                 // A canonical name such as CN=Ann Lee/O=Acme becomes Ann Lee/Acme.
                                 // When it has no @, it then becomes Ann Lee@Acme.
-                                blindCopyToTemp = bAddress.Replace("CN=", "").Replace("/O=", "/");
+                                blindCopyToTemp = address.Replace("CN=", "").Replace("/O=", "/");
                                 if (blindCopyToTemp.IndexOf('@') < 0)
                                     blindCopyToTemp = blindCopyToTemp.Replace("/", "@");
                                 blindCopyTo += "," + blindCopyToTemp;
                             }
                             else
                             {
-                                blindCopyTo += "," + bAddress;
+                                blindCopyTo += "," + address;
                             }
                         }
                         // Each address was prefixed with a comma, so the leading separator is
@@ -328,18 +325,18 @@ namespace NordeLix
                     {
                         blindCopyTo = "";
                         BCCCollection = (object[])Mail.GetItemValue("BlindCopyTo");
-                        foreach (string bAddress in BCCCollection)
+                        foreach (string address in BCCCollection)
                         {
-                            if (bAddress.StartsWith("CN="))
+                            if (address.StartsWith("CN="))
                             {
-                                blindCopyToTemp = bAddress.Replace("CN=", "").Replace("/O=", "/");
+                                blindCopyToTemp = address.Replace("CN=", "").Replace("/O=", "/");
                                 if (blindCopyToTemp.IndexOf('@') < 0)
                                     blindCopyToTemp = blindCopyToTemp.Replace("/", "@");
                                 blindCopyTo += "," + blindCopyToTemp;
                             }
                             else
                             {
-                                blindCopyTo += "," + bAddress;
+                                blindCopyTo += "," + address;
                             }
                         }
                         blindCopyTo = blindCopyTo.TrimEnd(new char[] { '.', ',' });
@@ -376,18 +373,18 @@ namespace NordeLix
                     if (Mail.GetItemValue("CopyTo") != null)
                     {
                         CCCollection = (object[])Mail.GetItemValue("iNetCopyTo");
-                        foreach (string bAddress in CCCollection)
+                        foreach (string address in CCCollection)
                         {
-                            if (bAddress.StartsWith("CN="))
+                            if (address.StartsWith("CN="))
                             {
-                                CCToTemp = bAddress.Replace("CN=", "").Replace("/O=", "/");
+                                CCToTemp = address.Replace("CN=", "").Replace("/O=", "/");
                                 if (CCToTemp.IndexOf('@') < 0)
                                     CCToTemp = CCToTemp.Replace("/", "@");
                                 CCTo += "," + CCToTemp;
                             }
                             else
                             {
-                                CCTo += "," + bAddress;
+                                CCTo += "," + address;
                             }
                         }
                         CCTo = CCTo.TrimEnd(new char[] { '.', ',' });
@@ -397,18 +394,18 @@ namespace NordeLix
                     {
                         CCTo = "";
                         CCCollection = (object[])Mail.GetItemValue("CopyTo");
-                        foreach (string bAddress in CCCollection)
+                        foreach (string address in CCCollection)
                         {
-                            if (bAddress.StartsWith("CN="))
+                            if (address.StartsWith("CN="))
                             {
-                                CCToTemp = bAddress.Replace("CN=", "").Replace("/O=", "/");
+                                CCToTemp = address.Replace("CN=", "").Replace("/O=", "/");
                                 if (CCToTemp.IndexOf('@') < 0)
                                     CCToTemp = CCToTemp.Replace("/", "@");
                                 CCTo += "," + CCToTemp;
                             }
                             else
                             {
-                                CCTo += "," + bAddress;
+                                CCTo += "," + address;
                             }
                         }
                         CCTo = CCTo.TrimEnd(new char[] { '.', ',' });
@@ -475,18 +472,18 @@ namespace NordeLix
                     if (Mail.GetItemValue("Sendto") != null)
                     {
                         toCollection = (object[])Mail.GetItemValue("iNetSendto");
-                        foreach (string bAddress in toCollection)
+                        foreach (string address in toCollection)
                         {
-                            if (bAddress.StartsWith("CN="))
+                            if (address.StartsWith("CN="))
                             {
-                                sendtoTemp = bAddress.Replace("CN=", "").Replace("/O=", "/");
+                                sendtoTemp = address.Replace("CN=", "").Replace("/O=", "/");
                                 if (sendtoTemp.IndexOf('@') < 0)
                                     sendtoTemp = sendtoTemp.Replace("/", "@");
                                 sendTo += "," + sendtoTemp;
                             }
                             else
                             {
-                                sendTo += "," + bAddress;
+                                sendTo += "," + address;
                             }
                         }
                         sendTo = sendTo.TrimEnd(new char[] { '.', ',' });
@@ -498,18 +495,18 @@ namespace NordeLix
                     {
                         sendTo = "";
                         toCollection = (object[])Mail.GetItemValue("Sendto");
-                        foreach (string bAddress in toCollection)
+                        foreach (string address in toCollection)
                         {
-                            if (bAddress.StartsWith("CN="))
+                            if (address.StartsWith("CN="))
                             {
-                                sendtoTemp = bAddress.Replace("CN=", "").Replace("/O=", "/");
+                                sendtoTemp = address.Replace("CN=", "").Replace("/O=", "/");
                                 if (sendtoTemp.IndexOf('@') < 0)
                                     sendtoTemp = sendtoTemp.Replace("/", "@");
                                 sendTo += "," + sendtoTemp;
                             }
                             else
                             {
-                                sendTo += "," + bAddress;
+                                sendTo += "," + address;
                             }
                         }
                         sendTo = sendTo.TrimEnd(new char[] { '.', ',' });
@@ -556,23 +553,23 @@ namespace NordeLix
                     {
                         object[] items = (object[])Mail.Items;
                         string path = "";
-                        for (int Ct = 0; Ct < items.Length; Ct++)
+                        for (int itemIndex = 0; itemIndex < items.Length; itemIndex++)
                         {
-                            NotesItem Item = (NotesItem)items[Ct];
+                            NotesItem Item = (NotesItem)items[itemIndex];
                             // Only items named $FILE list attachment names. Each value is looked
                             // up with GetAttachment.
                             if (Item.Name.Equals("$FILE"))
                             {
-                                object[] AAttachment = (object[])Item.Values;
-                                for (int F = 0; F < AAttachment.Length; F++)
+                                object[] fileNames = (object[])Item.Values;
+                                for (int fileIndex = 0; fileIndex < fileNames.Length; fileIndex++)
                                 {
                                     try
                                     {
-                                        NotesEmbeddedObject Attachment = Mail.GetAttachment(AAttachment[F].ToString());
+                                        NotesEmbeddedObject embeddedObject = Mail.GetAttachment(fileNames[fileIndex].ToString());
                                         string tempFolder = Path.GetFullPath(Path.GetTempPath());
                                         // Path.GetFileName strips any directory parts from the
                                         // stored name before it is joined to the temp folder.
-                                        string attachmentName = Path.GetFileName(ConvertToUnicode(Attachment.Name, "UTF-8"));
+                                        string attachmentName = Path.GetFileName(ConvertToUnicode(embeddedObject.Name, "UTF-8"));
                                         path = Path.GetFullPath(Path.Combine(tempFolder, attachmentName));
                                         // The file is extracted only when the full path stays
                                         // inside the temp folder and names an actual file beneath
@@ -582,7 +579,7 @@ namespace NordeLix
                                         // ExtractFile writes to disk under the attachment's own
                                         // name. Two attachments with the same name write to the
                                         // same path.
-                                        Attachment.ExtractFile(path);
+                                        embeddedObject.ExtractFile(path);
                                         MailMessageMail.AddAttachment(new Attachment(path));
                                         File.Delete(path);
                                     }

@@ -301,14 +301,14 @@ namespace NordeLix
                                 // GetAttachment looks each one up by that name.
                                 if (item.Name.Equals("$FILE"))
                                 {
-                                    object[] fileobject = (object[])item.Values;
-                                    for (int j = 0; j < fileobject.Length; j++)
+                                    object[] fileNames = (object[])item.Values;
+                                    for (int j = 0; j < fileNames.Length; j++)
                                     {
                                         try
                                         {
-                                            Domino.NotesEmbeddedObject obj = Mail.GetAttachment(fileobject[j].ToString());
+                                            Domino.NotesEmbeddedObject embeddedObject = Mail.GetAttachment(fileNames[j].ToString());
                                             string tempDir = Path.GetFullPath(Path.GetTempPath());
-                                            string fileName = Path.GetFileName(ConvertToUnicode(obj.Name, "UTF-8"));
+                                            string fileName = Path.GetFileName(ConvertToUnicode(embeddedObject.Name, "UTF-8"));
                                             // A name that is empty after conversion and path
                                             // stripping is skipped rather than extracted.
                                             if (string.IsNullOrEmpty(fileName))
@@ -319,7 +319,7 @@ namespace NordeLix
                                             // to another folder is skipped.
                                             if (!string.Equals(Path.GetDirectoryName(file_path).TrimEnd(Path.DirectorySeparatorChar), tempDir.TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
                                                 continue;
-                                            obj.ExtractFile(file_path);
+                                            embeddedObject.ExtractFile(file_path);
 
                                             msg.AddAttachment(new Aspose.Email.Attachment(file_path));
                                             File.Delete(file_path);
