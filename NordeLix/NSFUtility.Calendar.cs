@@ -9,10 +9,10 @@ namespace NordeLix
     {
         public MapiCalendar ToCalendar(NotesDocument Mail)
         {
-            MapiCalendar SendMailTask = new MapiCalendar();
+            MapiCalendar calendar = new MapiCalendar();
             try
             {
-                SendMailTask.Body = Mail.GetFirstItem("Body").Text;
+                calendar.Body = Mail.GetFirstItem("Body").Text;
             }
             catch (Exception)
             {
@@ -20,7 +20,7 @@ namespace NordeLix
 
             try
             {
-                SendMailTask.Location = DisplayString(Mail.GetItemValue("Location"));
+                calendar.Location = DisplayString(Mail.GetItemValue("Location"));
             }
             catch (Exception)
             {
@@ -28,7 +28,7 @@ namespace NordeLix
 
             try
             {
-                SendMailTask.Subject = ConvertToUnicode(Mail.GetFirstItem("Subject").Text, "UTF-8");
+                calendar.Subject = ConvertToUnicode(Mail.GetFirstItem("Subject").Text, "UTF-8");
             }
             catch (Exception)
             {
@@ -36,7 +36,7 @@ namespace NordeLix
 
             try
             {
-                SendMailTask.StartDate = Convert.ToDateTime(Mail.GetFirstItem("StartDateTime").Text);
+                calendar.StartDate = Convert.ToDateTime(Mail.GetFirstItem("StartDateTime").Text);
             }
             catch (Exception)
             {
@@ -44,8 +44,8 @@ namespace NordeLix
 
             try
             {
-                SendMailTask.EndDate = Convert.ToDateTime(Mail.GetFirstItem("EndDateTime").Text);
-                SendMailTask.SetMessageFlags(MapiMessageFlags.MSGFLAG_SUBMIT);
+                calendar.EndDate = Convert.ToDateTime(Mail.GetFirstItem("EndDateTime").Text);
+                calendar.SetMessageFlags(MapiMessageFlags.MSGFLAG_SUBMIT);
             }
             catch (Exception)
             {
@@ -53,7 +53,7 @@ namespace NordeLix
 
             // A StartDate still at DateTime.MinValue means the StartDateTime item failed to parse
             // as one value, so it is read again item by item below.
-            if (SendMailTask.StartDate == default(DateTime))
+            if (calendar.StartDate == default(DateTime))
             {
                 string CalendarID = "";
                 object[] dates = (object[])Mail.GetItemValue("RepeatInstanceDates");
@@ -66,40 +66,40 @@ namespace NordeLix
                     // Key is the subject joined with every repeat instance date, so each call with
                     // the same series takes the next index; the first call uses DisplayString and
                     // stores 1, and later calls use indexes 1, 2 and so on.
-                    if (CalendarIdTable.Contains(SendMailTask.Subject + CalendarID))
+                    if (CalendarIdTable.Contains(calendar.Subject + CalendarID))
                     {
-                        SendMailTask.StartDate = Convert.ToDateTime(DisplayStringByIndex(Mail.GetItemValue("StartDateTime"), (int)CalendarIdTable[SendMailTask.Subject + CalendarID]));
-                        SendMailTask.EndDate = Convert.ToDateTime(DisplayStringByIndex(Mail.GetItemValue("EndDateTime"), (int)CalendarIdTable[SendMailTask.Subject + CalendarID]));
+                        calendar.StartDate = Convert.ToDateTime(DisplayStringByIndex(Mail.GetItemValue("StartDateTime"), (int)CalendarIdTable[calendar.Subject + CalendarID]));
+                        calendar.EndDate = Convert.ToDateTime(DisplayStringByIndex(Mail.GetItemValue("EndDateTime"), (int)CalendarIdTable[calendar.Subject + CalendarID]));
                         // Advance the stored index so the next document of this series reads the
                         // next StartDateTime and EndDateTime values.
-                        CalendarIdTable[SendMailTask.Subject + CalendarID] = (int)CalendarIdTable[SendMailTask.Subject + CalendarID] + 1;
+                        CalendarIdTable[calendar.Subject + CalendarID] = (int)CalendarIdTable[calendar.Subject + CalendarID] + 1;
                     }
                     else
                     {
-                        CalendarIdTable.Add(SendMailTask.Subject + CalendarID, 1);
-                        SendMailTask.StartDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("StartDateTime")));
-                        SendMailTask.EndDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("EndDateTime")));
+                        CalendarIdTable.Add(calendar.Subject + CalendarID, 1);
+                        calendar.StartDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("StartDateTime")));
+                        calendar.EndDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("EndDateTime")));
                     }
                 }
                 else
                 {
-                    SendMailTask.StartDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("StartDateTime")));
-                    SendMailTask.EndDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("EndDateTime")));
+                    calendar.StartDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("StartDateTime")));
+                    calendar.EndDate = Convert.ToDateTime(DisplayString(Mail.GetItemValue("EndDateTime")));
                 }
             }
 
-            bool trumat = false;
+            bool reminder = false;
             // ReminderSet is true when $Alarm holds 1, as Notes stores it, or parses as a boolean
             // true; an empty or other value leaves it false.
-            SendMailTask.ReminderSet = DisplayString(Mail.GetItemValue("$Alarm")) == "1" || bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out trumat) && trumat;
-            if (SendMailTask.ReminderSet)
+            calendar.ReminderSet = DisplayString(Mail.GetItemValue("$Alarm")) == "1" || bool.TryParse(DisplayString(Mail.GetItemValue("$Alarm")), out reminder) && reminder;
+            if (calendar.ReminderSet)
             {
                 try
                 {
                     // If the offset does not parse, ReminderFileParameter is skipped too, since
                     // both sit in one try.
-                    SendMailTask.ReminderDelta = int.Parse(DisplayString(Mail.GetItemValue("$AlarmOffset")));
-                    SendMailTask.ReminderFileParameter = DisplayString(Mail.GetItemValue("$AlarmSound"));
+                    calendar.ReminderDelta = int.Parse(DisplayString(Mail.GetItemValue("$AlarmOffset")));
+                    calendar.ReminderFileParameter = DisplayString(Mail.GetItemValue("$AlarmSound"));
                 }
                 catch (Exception)
                 {
@@ -107,7 +107,7 @@ namespace NordeLix
             }
             try
             {
-                SendMailTask.Sequence = int.Parse(DisplayString(Mail.GetItemValue("SequenceNum")));
+                calendar.Sequence = int.Parse(DisplayString(Mail.GetItemValue("SequenceNum")));
             }
             catch (Exception)
             {
@@ -115,7 +115,7 @@ namespace NordeLix
 
             try
             {
-                SendMailTask.Uid = DisplayString(Mail.GetItemValue("ApptUNID"));
+                calendar.Uid = DisplayString(Mail.GetItemValue("ApptUNID"));
             }
             catch (Exception)
             {
@@ -130,11 +130,11 @@ namespace NordeLix
                 strPrincipal = strPrincipal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
             }
             // Runs even when Principal is empty, so the subject always gets the organizer suffix.
-            SendMailTask.Subject = SendMailTask.Subject + " ( Organizer :" + strPrincipal + " )";
+            calendar.Subject = calendar.Subject + " ( Organizer :" + strPrincipal + " )";
             // Dates are converted here after any fallback above, so both paths are shifted to UTC
             // once.
-            SendMailTask.StartDate = SendMailTask.StartDate.ToUniversalTime();
-            SendMailTask.EndDate = SendMailTask.EndDate.ToUniversalTime();
+            calendar.StartDate = calendar.StartDate.ToUniversalTime();
+            calendar.EndDate = calendar.EndDate.ToUniversalTime();
             try
             {
                 object[] Attendees = (object[])Mail.GetItemValue("INetRequiredNames");
@@ -154,7 +154,7 @@ namespace NordeLix
                 strAttendees = strAttendees.Replace("CN=", "").Replace("/O=", "/");
                 // Attendees are put ahead of the existing body; if INetRequiredNames is not an
                 // array the whole block is skipped and the body stays as it was.
-                SendMailTask.Body = "Attendees : " + strAttendees + "\n\n" + SendMailTask.Body;
+                calendar.Body = "Attendees : " + strAttendees + "\n\n" + calendar.Body;
             }
             catch (Exception)
             {
@@ -162,21 +162,21 @@ namespace NordeLix
 
             if (Mail.HasEmbedded)
             {
-                object[] NotesTagValues = (object[])Mail.Items;
-                for (var i = 0; i < NotesTagValues.Length; i++)
+                object[] items = (object[])Mail.Items;
+                for (var i = 0; i < items.Length; i++)
                 {
-                    NotesItem NotesTagValue = (NotesItem)NotesTagValues[i];
+                    NotesItem item = (NotesItem)items[i];
                     // Only $FILE items list embedded file names; each name is looked up as an
                     // attachment of the document.
-                    if (NotesTagValue.Name.Equals("$FILE"))
+                    if (item.Name.Equals("$FILE"))
                     {
-                        object[] files = (object[])NotesTagValue.Values;
+                        object[] files = (object[])item.Values;
                         for (var j = 0; j < files.Length; j++)
                         {
                             string attachmentName = Mail.GetAttachment(files[j].ToString()).Name;
                             string tempFile = TempAttachmentPath(attachmentName);
                             Mail.GetAttachment(files[j].ToString()).ExtractFile(tempFile);
-                            SendMailTask.Attachments.Add(attachmentName, System.IO.File.ReadAllBytes(tempFile));
+                            calendar.Attachments.Add(attachmentName, System.IO.File.ReadAllBytes(tempFile));
                             // The temp copy exists only to get the bytes and is deleted right
                             // after reading.
                             System.IO.File.Delete(tempFile);
@@ -184,7 +184,7 @@ namespace NordeLix
                     }
                 }
             }
-            return SendMailTask;
+            return calendar;
         }
     }
 }

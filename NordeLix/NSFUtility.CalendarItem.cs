@@ -23,16 +23,16 @@ namespace NordeLix
             {
                 // A failure in either list leaves the rest of that list and the whole optional
                 // list unread, because both loops share one outer try.
-                foreach (string countense in (object[])Mail.GetItemValue("INetRequiredNames"))
+                foreach (string requiredName in (object[])Mail.GetItemValue("INetRequiredNames"))
                 {
                     try
                     {
-                        if (countense != "")
+                        if (requiredName != "")
                         {
                             // The "CN=" prefix is dropped and "/O=" becomes "/". Empty names are
                             // skipped, and a name that fails to add is skipped without stopping
                             // the loop.
-                            Recipients.Add(countense.ToString().Replace("CN=", "").Replace("/O=", "/"), "", MapiRecipientType.MAPI_TO);
+                            Recipients.Add(requiredName.Replace("CN=", "").Replace("/O=", "/"), "", MapiRecipientType.MAPI_TO);
                         }
                     }
                     catch (Exception)
@@ -40,13 +40,13 @@ namespace NordeLix
 
                     }
                 }
-                foreach (string countheads in (object[])Mail.GetItemValue("INetOptionalNames"))
+                foreach (string optionalName in (object[])Mail.GetItemValue("INetOptionalNames"))
                 {
                     try
                     {
-                        if (countheads != "")
+                        if (optionalName != "")
                         {
-                            Recipients.Add(countheads.ToString().Replace("CN=", "").Replace("/O=", "/"), "", MapiRecipientType.MAPI_CC);
+                            Recipients.Add(optionalName.Replace("CN=", "").Replace("/O=", "/"), "", MapiRecipientType.MAPI_CC);
                         }
                     }
                     catch (Exception)
@@ -256,24 +256,24 @@ namespace NordeLix
             // to extract attachment from Embedded object and add it to Calendar object
             if (Mail.HasEmbedded)
             {
-                object[] EMobjValues;
-                object[] EmobjMetaValuesItems;
-                EmobjMetaValuesItems = (object[])Mail.Items;
+                object[] fileNames;
+                object[] items;
+                items = (object[])Mail.Items;
 
                 // to loop all items to check for file type
-                for (int i = 0; i < EmobjMetaValuesItems.Length; i++)
+                for (int i = 0; i < items.Length; i++)
                 {
-                    NotesItem EmItem = (NotesItem)EmobjMetaValuesItems[i];
+                    NotesItem item = (NotesItem)items[i];
 
                     // Only items named "$FILE" hold attachment names; each of their values is
                     // looked up as an attachment.
-                    if (EmItem.Name.Equals("$FILE"))
+                    if (item.Name.Equals("$FILE"))
                     {
-                        EMobjValues = (object[])EmItem.Values;
+                        fileNames = (object[])item.Values;
 
-                        for (int j = 0; j < EMobjValues.Length; j++)
+                        for (int j = 0; j < fileNames.Length; j++)
                         {
-                            string AttachmentName = Mail.GetAttachment(EMobjValues[j].ToString()).Name;
+                            string AttachmentName = Mail.GetAttachment(fileNames[j].ToString()).Name;
                             string TempFile = GetCalendarAttachmentTempPath(AttachmentName);
                             if (TempFile == null)
                             {
@@ -283,7 +283,7 @@ namespace NordeLix
                             // The attachment is written to disk first, then read back into memory,
                             // then deleted, so each temp file only lasts while one attachment is
                             // added.
-                            Mail.GetAttachment(EMobjValues[j].ToString()).ExtractFile(TempFile);
+                            Mail.GetAttachment(fileNames[j].ToString()).ExtractFile(TempFile);
 
                             CalendarObj.Attachments.Add(AttachmentName, File.ReadAllBytes(TempFile));
 

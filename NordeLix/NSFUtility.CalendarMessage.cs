@@ -18,7 +18,7 @@ namespace NordeLix
         public MapiMessage ToMapiCalendar(NotesDocument Mail)
         {
             MapiCalendar appt = new MapiCalendar();
-            MapiRecipientCollection Collect = new MapiRecipientCollection();
+            MapiRecipientCollection recipients = new MapiRecipientCollection();
       
             try
             {
@@ -30,7 +30,7 @@ namespace NordeLix
                     {
                         if (str != "")
                         {
-                            Collect.Add(str.ToString().Replace("CN=", "").Replace("/O=", "/"), "", Aspose.Email.Mapi.MapiRecipientType.MAPI_TO);
+                            recipients.Add(str.Replace("CN=", "").Replace("/O=", "/"), "", Aspose.Email.Mapi.MapiRecipientType.MAPI_TO);
                         }
                     }
                     catch (Exception e) { }
@@ -41,7 +41,7 @@ namespace NordeLix
                     {
                         if (str != "")
                         {
-                            Collect.Add(str.ToString().Replace("CN=", "").Replace("/O=", "/"), "", Aspose.Email.Mapi.MapiRecipientType.MAPI_CC);
+                            recipients.Add(str.Replace("CN=", "").Replace("/O=", "/"), "", Aspose.Email.Mapi.MapiRecipientType.MAPI_CC);
                         }
                     }
                     catch (Exception e) { }
@@ -64,22 +64,22 @@ namespace NordeLix
             // AppointmentType 1 to 4 maps to Anniversary, All Day Event, Meeting and Reminder. Any
             // other value, including an empty one, becomes Appointment. Only a Meeting carries the
             // organizer and the recipients collected above.
-            string app = DisplayString(Mail.GetItemValue("AppointmentType"));
-            if (app == "1")
+            string apptType = DisplayString(Mail.GetItemValue("AppointmentType"));
+            if (apptType == "1")
             {
                 appt = new MapiCalendar("", "", "Anniversary", new DateTime(), new DateTime());
             }
-            else if (app == "2")
+            else if (apptType == "2")
             {
                 appt = new MapiCalendar("", "", "All Day Event", new DateTime(), new DateTime());
                 appt.IsAllDay = true;
             }
-            else if (app == "3")
+            else if (apptType == "3")
             {            
-                appt = new MapiCalendar("", "", "Meeting", new DateTime(), new DateTime(),sendermail,Collect);
+                appt = new MapiCalendar("", "", "Meeting", new DateTime(), new DateTime(),sendermail,recipients);
 
             }
-            else if (app == "4")
+            else if (apptType == "4")
             {
                 appt = new MapiCalendar("", "", "Reminder", new DateTime(), new DateTime());
             }
@@ -206,10 +206,10 @@ namespace NordeLix
    
             // The appointment is saved as MSG and re-read as a MapiMessage so that the sender
             // address can be set on the resulting message.
-            MemoryStream stm = new MemoryStream();
-            appt.Save(stm, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
-            stm.Position = 0;
-            MapiMessage message = MapiMessage.FromStream(stm);
+            MemoryStream stream = new MemoryStream();
+            appt.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+            stream.Position = 0;
+            MapiMessage message = MapiMessage.FromStream(stream);
   
             message.SenderEmailAddress = sendermail;
             return message;

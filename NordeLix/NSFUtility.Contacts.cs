@@ -107,24 +107,24 @@ namespace NordeLix
                             sStyle += " valign =\"" + sAlign + "\"";
                         }
                         sHtml += "\n\t<tr " + sStyle + ">";
-                        System.Xml.XmlNodeList sRows = sNode.ChildNodes;
-                        for (int cellIndex = 0; cellIndex < sRows.Count; cellIndex++)
+                        System.Xml.XmlNodeList sCells = sNode.ChildNodes;
+                        for (int cellIndex = 0; cellIndex < sCells.Count; cellIndex++)
                         {
                             sColspan = "";
                             sAlign = "";
                             sRowspan = "";
                             sStyle = "";
-                            System.Xml.XmlNode sRow = sRows[cellIndex];
-                            if (sRow.Name == "tablecell")
+                            System.Xml.XmlNode sCell = sCells[cellIndex];
+                            if (sCell.Name == "tablecell")
                             {
                                 // A missing border width falls back to "1px" and a missing
                                 // background to "white". Only the background reaches the output.
-                                sBorderWidth = sRow.Attributes.GetNamedItem("borderwidth") != null ? sRow.Attributes.GetNamedItem("borderwidth").Value : "1px";
-                                sBgcolor = sRow.Attributes.GetNamedItem("bgcolor") != null ? sRow.Attributes.GetNamedItem("bgcolor").Value : "white";
-                                sColspan = (sRow.Attributes.GetNamedItem("columnspan") != null ? sRow.Attributes.GetNamedItem("columnspan").Value : "1");
-                                sRowspan = sRow.Attributes.GetNamedItem("rowspan") != null ? sRow.Attributes.GetNamedItem("rowspan").Value : "1";
-                                sAlign = sRow.Attributes.GetNamedItem("valign") != null ?
-                                    (sRow.Attributes.GetNamedItem("valign").Value == "center" ? "middle" : sRow.Attributes.GetNamedItem("valign").Value)
+                                sBorderWidth = sCell.Attributes.GetNamedItem("borderwidth") != null ? sCell.Attributes.GetNamedItem("borderwidth").Value : "1px";
+                                sBgcolor = sCell.Attributes.GetNamedItem("bgcolor") != null ? sCell.Attributes.GetNamedItem("bgcolor").Value : "white";
+                                sColspan = (sCell.Attributes.GetNamedItem("columnspan") != null ? sCell.Attributes.GetNamedItem("columnspan").Value : "1");
+                                sRowspan = sCell.Attributes.GetNamedItem("rowspan") != null ? sCell.Attributes.GetNamedItem("rowspan").Value : "1";
+                                sAlign = sCell.Attributes.GetNamedItem("valign") != null ?
+                                    (sCell.Attributes.GetNamedItem("valign").Value == "center" ? "middle" : sCell.Attributes.GetNamedItem("valign").Value)
                                     : "top";
                                 sStyle += "style=\"background-color:" + sBgcolor + ";\"";
                                 if (sAlign != "")
@@ -142,7 +142,7 @@ namespace NordeLix
                                 sHtml += "\n\t\t<td " + sStyle + ">";
                                 // The cell content is rendered through GetHtml, so a table nested
                                 // in a cell becomes a nested table.
-                                sHtml += "\n\t\t\t" + GetHtml(sRow);
+                                sHtml += "\n\t\t\t" + GetHtml(sCell);
                                 sHtml += "\n\t\t</td>";
                             }
                         }
@@ -183,8 +183,7 @@ namespace NordeLix
             try
             {
                 // Build message from notes object.
-                var argobjContent = Mail.GetItemValue("Body");
-                mapiContact.Body = DisplayString(argobjContent);
+                mapiContact.Body = DisplayString(Mail.GetItemValue("Body"));
             }
             catch
             {
@@ -584,8 +583,7 @@ namespace NordeLix
             try
             {
                 // Build message from notes object.
-                var argobjContent = Mail.GetItemValue("Body");
-                mapiContact.Body = DisplayString(argobjContent);
+                mapiContact.Body = DisplayString(Mail.GetItemValue("Body"));
             }
             catch
             {
@@ -1051,8 +1049,7 @@ namespace NordeLix
             mapiContact.Save(mem, Aspose.Email.Mapi.ContactSaveFormat.Msg);
             // The stream is rewound so the message is read back from its start.
             mem.Position = 0;
-            Aspose.Email.Mapi.MapiMessage converted = Aspose.Email.Mapi.MapiMessage.FromStream(mem);
-            return converted;
+            return Aspose.Email.Mapi.MapiMessage.FromStream(mem);
         }
 
     }

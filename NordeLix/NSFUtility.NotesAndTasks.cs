@@ -17,66 +17,64 @@ namespace NordeLix
     {
         public MapiNote ToMapiNoteItem(NotesDocument Mail)
         {
-            MapiNote mapiMesssage = new MapiNote();
-            object obj = Mail.Items;
-            System.Array x = (System.Array)obj;
-            for (int i = 0; i < x.Length; i++)
+            MapiNote mapiNote = new MapiNote();
+            System.Array items = (System.Array)Mail.Items;
+            for (int i = 0; i < items.Length; i++)
             {
-                NotesItem item = (NotesItem)x.GetValue(i);
+                NotesItem item = (NotesItem)items.GetValue(i);
                 if (item.Name == "Subject")
-                    mapiMesssage.Subject = item.Text;
+                    mapiNote.Subject = item.Text;
                 if (item.Name == "EntryDateTime")
-                    mapiMesssage.CreationDate = Convert.ToDateTime(item.Text).ToUniversalTime();
+                    mapiNote.CreationDate = Convert.ToDateTime(item.Text).ToUniversalTime();
                 if (item.Name == "Body" || item.Name == "Comment")
-                    mapiMesssage.Body = item.Text;
+                    mapiNote.Body = item.Text;
                 if (item.Name == "Category")
-                    mapiMesssage.Categories = new[] { item.Text };
+                    mapiNote.Categories = new[] { item.Text };
             }
             if (Mail.HasEmbedded)
             {
-                foreach (NotesItem Docsubject in (object[])Mail.Items)
+                foreach (NotesItem notesItem in (object[])Mail.Items)
                 {
-                    if (Docsubject.Name.Equals("$FILE"))
+                    if (notesItem.Name.Equals("$FILE"))
                     {
-                        foreach (var filename in (object[])Docsubject.Values)
+                        foreach (var filename in (object[])notesItem.Values)
                         {
                             Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
-                            mapiMesssage.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
+                            mapiNote.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
                                System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
                             File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
                     }
                 }//for attachments
             }
-            return mapiMesssage;
+            return mapiNote;
         }
         public MapiMessage ToMapiNote(NotesDocument Mail)
         {
-            MapiNote mapiMesssage = new MapiNote();
-            object obj = Mail.Items;
-            System.Array x = (System.Array)obj;
-            for (int i = 0; i < x.Length; i++)
+            MapiNote mapiNote = new MapiNote();
+            System.Array items = (System.Array)Mail.Items;
+            for (int i = 0; i < items.Length; i++)
             {
-                NotesItem item = (NotesItem)x.GetValue(i);
+                NotesItem item = (NotesItem)items.GetValue(i);
                 if (item.Name == "Subject")
-                    mapiMesssage.Subject = item.Text;
+                    mapiNote.Subject = item.Text;
                 if (item.Name == "EntryDateTime")
-                    mapiMesssage.CreationDate = Convert.ToDateTime(item.Text).ToUniversalTime();
+                    mapiNote.CreationDate = Convert.ToDateTime(item.Text).ToUniversalTime();
                 if (item.Name == "Body" || item.Name == "Comment")
-                    mapiMesssage.Body = item.Text;
+                    mapiNote.Body = item.Text;
                 if (item.Name == "Category")
-                    mapiMesssage.Categories = new[] { item.Text };
+                    mapiNote.Categories = new[] { item.Text };
             }
             if (Mail.HasEmbedded)
             {
-                foreach (NotesItem Docsubject in (object[])Mail.Items)
+                foreach (NotesItem notesItem in (object[])Mail.Items)
                 {
-                    if (Docsubject.Name.Equals("$FILE"))
+                    if (notesItem.Name.Equals("$FILE"))
                     {
-                        foreach (var filename in (object[])Docsubject.Values)
+                        foreach (var filename in (object[])notesItem.Values)
                         {
                             Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
-                            mapiMesssage.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
+                            mapiNote.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
                                System.IO.File.ReadAllBytes(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name)));
                             File.Delete(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                         }
@@ -84,20 +82,18 @@ namespace NordeLix
                 }//for attachments
             }
 
-            MemoryStream mmoStrMessage = new MemoryStream();
-            mapiMesssage.Save(mmoStrMessage, NoteSaveFormat.Msg);
-            mmoStrMessage.Position = 0;
-            MapiMessage message = MapiMessage.FromStream(mmoStrMessage);
-            return message;
+            MemoryStream stream = new MemoryStream();
+            mapiNote.Save(stream, NoteSaveFormat.Msg);
+            stream.Position = 0;
+            return MapiMessage.FromStream(stream);
         }
         public MapiTask ToMapiTaskItem(NotesDocument Mail)
         {
             MapiTask mpTask = new MapiTask();
-            object obj = Mail.Items;
-            System.Array x = (System.Array)obj;
-            for (int i = 0; i < x.Length; i++)
+            System.Array items = (System.Array)Mail.Items;
+            for (int i = 0; i < items.Length; i++)
             {
-                NotesItem item = (NotesItem)x.GetValue(i);
+                NotesItem item = (NotesItem)items.GetValue(i);
                 if (item.Name == "Subject")
                     mpTask.Subject = item.Text;
                 if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
@@ -120,11 +116,11 @@ namespace NordeLix
             }
             if (Mail.HasEmbedded)
             {
-                foreach (NotesItem Docsubject in (object[])Mail.Items)
+                foreach (NotesItem notesItem in (object[])Mail.Items)
                 {
-                    if (Docsubject.Name.Equals("$FILE"))
+                    if (notesItem.Name.Equals("$FILE"))
                     {
-                        foreach (var filename in (object[])Docsubject.Values)
+                        foreach (var filename in (object[])notesItem.Values)
                         {
                             Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mpTask.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
@@ -139,11 +135,10 @@ namespace NordeLix
         public MapiMessage ToMapiTask(NotesDocument Mail)
         {
             MapiTask mpTask = new MapiTask();
-            object obj = Mail.Items;
-            System.Array x = (System.Array)obj;
-            for (int i = 0; i < x.Length; i++)
+            System.Array items = (System.Array)Mail.Items;
+            for (int i = 0; i < items.Length; i++)
             {
-                NotesItem item = (NotesItem)x.GetValue(i);
+                NotesItem item = (NotesItem)items.GetValue(i);
                 if (item.Name == "Subject")
                     mpTask.Subject = item.Text;
                 if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
@@ -166,11 +161,11 @@ namespace NordeLix
             }
             if (Mail.HasEmbedded)
             {
-                foreach (NotesItem Docsubject in (object[])Mail.Items)
+                foreach (NotesItem notesItem in (object[])Mail.Items)
                 {
-                    if (Docsubject.Name.Equals("$FILE"))
+                    if (notesItem.Name.Equals("$FILE"))
                     {
-                        foreach (var filename in (object[])Docsubject.Values)
+                        foreach (var filename in (object[])notesItem.Values)
                         {
                             Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mpTask.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
@@ -180,22 +175,20 @@ namespace NordeLix
                     }
                 }//for attachments
             }
-            MemoryStream memoStrMessage = new MemoryStream();
-            mpTask.Save(memoStrMessage, TaskSaveFormat.Msg);
-            memoStrMessage.Position = 0;
-            MapiMessage message = MapiMessage.FromStream(memoStrMessage);
-            return message;
+            MemoryStream stream = new MemoryStream();
+            mpTask.Save(stream, TaskSaveFormat.Msg);
+            stream.Position = 0;
+            return MapiMessage.FromStream(stream);
         }
 
         public ExchangeTask ToMapiETask(NotesDocument Mail)
         {
             MapiTask mpTask = new MapiTask();
 
-            object obj = Mail.Items;
-            System.Array x = (System.Array)obj;
-            for (int i = 0; i < x.Length; i++)
+            System.Array items = (System.Array)Mail.Items;
+            for (int i = 0; i < items.Length; i++)
             {
-                NotesItem item = (NotesItem)x.GetValue(i);
+                NotesItem item = (NotesItem)items.GetValue(i);
                 if (item.Name == "Subject")
                     mpTask.Subject = item.Text;
                 if (item.Name.Equals("STARTDATETIME", StringComparison.OrdinalIgnoreCase))
@@ -221,11 +214,11 @@ namespace NordeLix
             }
             if (Mail.HasEmbedded)
             {
-                foreach (NotesItem Docsubject in (object[])Mail.Items)
+                foreach (NotesItem notesItem in (object[])Mail.Items)
                 {
-                    if (Docsubject.Name.Equals("$FILE"))
+                    if (notesItem.Name.Equals("$FILE"))
                     {
-                        foreach (var filename in (object[])Docsubject.Values)
+                        foreach (var filename in (object[])notesItem.Values)
                         {
                             Mail.GetAttachment(filename.ToString()).ExtractFile(TempAttachmentPath(Mail.GetAttachment(filename.ToString()).Name));
                             mpTask.Attachments.Add(Mail.GetAttachment(filename.ToString()).Name,
@@ -243,13 +236,11 @@ namespace NordeLix
             taskToAppend.Status = (ExchangeTaskStatus)mpTask.Status;
             taskToAppend.Body = mpTask.Body;
             taskToAppend.CompleteDate = mpTask.DateCompleted;
-
-            ExchangeTask message = taskToAppend;
             foreach (MapiAttachment att in mpTask.Attachments)
             {
-                message.Attachments.Add(new Aspose.Email.Attachment(new MemoryStream(att.Content), att.DisplayName));
+                taskToAppend.Attachments.Add(new Aspose.Email.Attachment(new MemoryStream(att.Content), att.DisplayName));
             }
-            return message;
+            return taskToAppend;
         }
         public string DisplayString(object obj)
         {
@@ -258,8 +249,6 @@ namespace NordeLix
 
             else
             {
-                Type t = obj.GetType();
-
                     return ((object[])obj)[0].ToString();
 
             }
@@ -272,8 +261,6 @@ namespace NordeLix
 
             else
             {
-                Type t = o.GetType();
-
                 return ((object[])o)[i].ToString();
 
             }
